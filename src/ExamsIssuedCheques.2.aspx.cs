@@ -1,0 +1,102 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Web.Profile;
+using NsCAPDAL;
+public partial class ExamsIssuedCheques : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+    }
+    protected void sds_Updating(object sender, System.Web.UI.WebControls.SqlDataSourceCommandEventArgs e)
+    {
+        
+        // The data source passes bound values through as text; each is converted to the type the
+        // stored procedure expects before it runs. An empty or unparsable date string throws here
+        // and the update fails.
+        e.Command.Parameters["@ExpId"].Value = Convert.ToInt32(e.Command.Parameters["@ExpId"].Value);
+        e.Command.Parameters["@Encashed"].Value = Convert.ToBoolean(e.Command.Parameters["@Encashed"].Value);
+        e.Command.Parameters["@EncashedDate"].Value = Convert.ToDateTime(e.Command.Parameters["@EncashedDate"].Value);
+    }
+    protected void gv_RowCommand(object sender, GridViewCommandEventArgs e)
+    {
+        
+        // CommandArgument of a ButtonField is the row index within the current page of rows.
+        CheckBox cbe = (CheckBox)gv.Rows[Convert.ToInt32(e.CommandArgument)].FindControl("cbe");
+        
+            GridViewRow row1 = gv.Rows[Convert.ToInt32(e.CommandArgument)];
+            // Cell 4 is the ChqDate column; the text must parse as a date or this throws.
+            DateTime chqDt = Convert.ToDateTime(row1.Cells[4].Text);
+            DateTime dt = new DateTime(2013, 6, 26);
+            // Only cheques dated on or before 26 June 2013 go on; later ones get no message and no
+            // change.
+            if (chqDt <= dt)
+            {
+                if (Convert.ToBoolean(cbe.Checked) == true)
+                {
+                    {
+                        CAPStoresDAL.ExamCellIssuedChequesDataTable tb1 = new CAPStoresDAL.ExamCellIssuedChequesDataTable();
+                        // The table is created empty here, so this branch only runs if rows have
+                        // been added to it.
+                        if (tb1.Rows.Count > 0)
+                        {
+                            DataRow dr1 = tb1.Rows[0];
+                            dr1.BeginEdit();
+                            dr1["Encashed"] = true;
+                            dr1.EndEdit();
+                            dr1.AcceptChanges();
+                            Response.Write("<script>alert('Successfully Updated')</script>");
+                        }
+                    }
+                }
+                else
+                {
+                    Response.Write("<script>alert('Sorry Encashed Cheques cannot be Updated. Please contact IT Team')</script>");
+                }
+            }
+        
+    }
+    protected void gv_RowDataBound(Object sender, GridViewRowEventArgs e)
+    {
+        // Skips the row being edited so its checkbox keeps the user's change.
+        if (e.Row.RowType == DataControlRowType.DataRow && gv.EditIndex != e.Row.RowIndex)
+        {
+            DataRowView drv1 = (DataRowView)e.Row.DataItem;
+            CheckBox cb = (CheckBox)e.Row.FindControl("cbe");
+            cb.Checked = Convert.ToBoolean(drv1["Encashed"]);
+            
+        }
+    }
+    protected void gv_RowUpdating(object sender, GridViewUpdateEventArgs e)
+    {
+        
+    }
+
+    protected void btn_Click(object sender, EventArgs e)
+    {
+        int i = 0;
+        int j = 0;
+        CAPStoresDAL.ExamCellIssuedChequesDataTable tb = new CAPStoresDAL.ExamCellIssuedChequesDataTable();
+        if (tb.Rows.Count > 0)
+        {
+            foreach (DataRow drow in tb.Rows)
+            {
+                i = i + 1;
+                // A cheque counts as encashed only if it is flagged and also has a date.
+                if (drow["Encashed"].ToString() == "True" && drow["EncashedDate"].ToString() != "")
+                {
+                    j++;
+                }
+            }
+            // i is the total rows, j the encashed ones; e.g. 10 rows with 4 flagged and dated
+            // shows 10 and 4.
+            Response.Write("<script>alert('No.Of Chqs-'+'" + i + "'+'No.of cheques Encashed'+'" + j + "')</script>");
+
+        }
+    }
+}
