@@ -160,6 +160,7 @@ namespace ASP {
             source.SelectParameters.Add(CreateParameter("txtToDate", "TDate"));
             source.SelectParameters.Add(CreateParameter("ddlGrantType", "GrantType"));
             source.ConnectionString = Convert.ToString(ConnectionStringsExpressionBuilder.GetConnectionString("CAPCon"), CultureInfo.CurrentCulture);
+            source.ProviderName = ConnectionStringsExpressionBuilder.GetConnectionStringProviderName("CAPCon");
             return source;
         }
         

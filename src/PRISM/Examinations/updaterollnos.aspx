@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" Theme="DefaultTheme" AutoEventWireup="true" CodeFile="updaterollnos.aspx.cs" Inherits="Examinations_updaterollnos" Title="Untitled Page" %>
+<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" Theme="DefaultTheme" AutoEventWireup="true" CodeBehind="updaterollnos.aspx.cs" Inherits="Examinations_updaterollnos" Title="Untitled Page" %>
 <%@ Register Src="~/CourseBranchSemester.ascx" TagName="CourseBranchSemester" TagPrefix="uc" %>
 <asp:Content ID="capContent" ContentPlaceHolderID="CapPlaceHolder" Runat="Server">
 <center>

@@ -1,5 +1,5 @@
 <%@ Page Title="Registrations" Language="C#" MasterPageFile="~/CAPMaster.master"
-    AutoEventWireup="true" CodeFile="registrationsbysubject.aspx.cs" Inherits="registrationsbysubject" %>
+    AutoEventWireup="true" CodeBehind="registrationsbysubject.aspx.cs" Inherits="registrationsbysubject" %>
 
 <%@ Register Src="~/CourseBranchSemester.ascx" TagName="coursebranchsemester" TagPrefix="ucr" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="server">

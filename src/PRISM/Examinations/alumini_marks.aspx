@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" Theme="DefaultTheme" AutoEventWireup="true" CodeFile="alumini_marks.aspx.cs" Inherits="Examinations_alumini_marks" Title="Alumini Students Marks" %>
+<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" Theme="DefaultTheme" AutoEventWireup="true" CodeBehind="alumini_marks.aspx.cs" Inherits="Examinations_alumini_marks" Title="Alumini Students Marks" %>
 
 <asp:Content ID="capContent" ContentPlaceHolderID="CapPlaceHolder" Runat="Server">
     <div>

@@ -1,5 +1,5 @@
 <%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" Theme="DefaultTheme"
-    AutoEventWireup="true" CodeFile="ExamCellFinReport.aspx.cs" Inherits="Examinations_ExamCellFinReport" Title="Untitled Page" %>
+    AutoEventWireup="true" CodeBehind="ExamCellFinReport.aspx.cs" Inherits="Examinations_ExamCellFinReport" Title="Untitled Page" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">
     <table align="center">
@@ -58,7 +58,7 @@
        </tr>
        
     </table>
-    <asp:SqlDataSource ID="sds" runat="server" ConnectionString="<%$ ConnectionStrings:CAPCon %>"
+    <asp:SqlDataSource ID="sds" runat="server" ConnectionString="<%$ ConnectionStrings:CAPCon %>" ProviderName="<%$ ConnectionStrings:CAPCon.ProviderName %>"
         SelectCommand="uspGetExamCellFinReport" SelectCommandType="StoredProcedure">
         <SelectParameters>
             <asp:ControlParameter ControlID="txtFromDate" Name="FromDate" PropertyName="Value" />

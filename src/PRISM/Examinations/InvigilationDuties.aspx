@@ -1,5 +1,5 @@
 <%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true"
-    CodeFile="InvigilationDuties.aspx.cs" Inherits="Examinations_InvigilationDuties"
+    CodeBehind="InvigilationDuties.aspx.cs" Inherits="Examinations_InvigilationDuties"
     Title="Untitled Page" %>
 
     <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">

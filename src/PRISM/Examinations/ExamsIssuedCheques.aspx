@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeFile="ExamsIssuedCheques.aspx.cs" Inherits="ExamsIssuedCheques" Title="ExamsIssuedCheques" %>
+<%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true" CodeBehind="ExamsIssuedCheques.aspx.cs" Inherits="ExamsIssuedCheques" Title="ExamsIssuedCheques" %>
 
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="server">
     <table>
@@ -41,7 +41,7 @@
         </tr>
        <tr>
             <td>
-                <asp:SqlDataSource ID="sds" runat="server" SelectCommand="uspGetExamCellIssuedCheques" SelectCommandType="StoredProcedure" ConnectionString="<%$ ConnectionStrings:CAPCon %>" OnUpdating="sds_Updating" UpdateCommand="uspUpdateExamCellIssuedCheques" 
+                <asp:SqlDataSource ID="sds" runat="server" SelectCommand="uspGetExamCellIssuedCheques" SelectCommandType="StoredProcedure" ConnectionString="<%$ ConnectionStrings:CAPCon %>" ProviderName="<%$ ConnectionStrings:CAPCon.ProviderName %>" OnUpdating="sds_Updating" UpdateCommand="uspUpdateExamCellIssuedCheques" 
                     UpdateCommandType="StoredProcedure">                    
                 </asp:SqlDataSource>
             </td>

@@ -40,9 +40,7 @@ public partial class ExamsIssuedCheques : System.Web.UI.Page
                 if (Convert.ToBoolean(cbe.Checked) == true)
                 {
                     {
-                        CAPStoresDAL.ExamCellIssuedChequesDataTable tb1 = new CAPStoresDAL.ExamCellIssuedChequesDataTable();
-                        // The table is created empty here, so this branch only runs if rows have
-                        // been added to it.
+                        CAPStoresDAL.ExamCellIssuedChequesDataTable tb1 = new NsCAPDAL.CAPStoresDALTableAdapters.ExamCellIssuedChequesTableAdapter().GetData();
                         if (tb1.Rows.Count > 0)
                         {
                             DataRow dr1 = tb1.Rows[0];
@@ -77,11 +75,15 @@ public partial class ExamsIssuedCheques : System.Web.UI.Page
         
     }
 
+    /// <summary>
+    /// Rebinding makes the grid's data source run its select again with the current inputs.
+    /// </summary>
     protected void btn_Click(object sender, EventArgs e)
     {
+        gv.DataBind();
         int i = 0;
         int j = 0;
-        CAPStoresDAL.ExamCellIssuedChequesDataTable tb = new CAPStoresDAL.ExamCellIssuedChequesDataTable();
+        CAPStoresDAL.ExamCellIssuedChequesDataTable tb = new NsCAPDAL.CAPStoresDALTableAdapters.ExamCellIssuedChequesTableAdapter().GetData();
         if (tb.Rows.Count > 0)
         {
             foreach (DataRow drow in tb.Rows)

@@ -1,5 +1,5 @@
 <%@ Page Language="C#" MasterPageFile="~/CAPMaster.master" AutoEventWireup="true"
-    CodeFile="progressreportnew.aspx.cs" Inherits="Examinations_progressreportnew" Title="Untitled Page" %>
+    CodeBehind="progressreportnew.aspx.cs" Inherits="Examinations_progressreportnew" Title="Untitled Page" %>
 
 <%@ Register Src="~/CourseBranchSemester.ascx" TagName="CourseBranchSemester" TagPrefix="uc4" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="CapPlaceHolder" runat="Server">

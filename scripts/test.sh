@@ -1,0 +1,8 @@
+#!/bin/bash
+# Builds, starts the site and runs the tests against it; stops what it started.
+set -e
+ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
+trap '"$ROOT/scripts/stop.sh"' EXIT
+"$ROOT/scripts/start.sh"
+export SITE_URL="http://127.0.0.1:${PORT:-8080}"
+dotnet test "$ROOT/tests/SiteTests/SiteTests.csproj" -nologo
