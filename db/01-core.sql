@@ -47,3 +47,21 @@ CREATE TABLE IF NOT EXISTS tblSubjects (
   Credits INT NOT NULL DEFAULT 0,
   DisplayOrder INT NOT NULL DEFAULT 0
 );
+
+DELIMITER //
+CREATE OR REPLACE PROCEDURE uspGetCourses()
+BEGIN
+  SELECT CourseId, CourseName FROM tblCourses ORDER BY CourseId;
+END //
+
+CREATE OR REPLACE PROCEDURE uspGetBranchesAndSemestersByCourseId(IN CourseId INT)
+BEGIN
+  SELECT b.BranchId, b.BranchName, b.BranchName AS Branch FROM tblBranches b WHERE b.CourseId = CourseId ORDER BY b.BranchId;
+  SELECT s.SemesterId, s.SemesterName, s.Batch FROM tblSemesters s WHERE s.CourseId = CourseId ORDER BY s.SemesterId;
+END //
+
+CREATE OR REPLACE PROCEDURE uspGetSections()
+BEGIN
+  SELECT SectionId, SectionName FROM tblSections ORDER BY SectionId;
+END //
+DELIMITER ;
