@@ -37,7 +37,7 @@ http {
 CONF
 nginx -c "$RUN/nginx.conf" -p "$RUN"
 for i in $(seq 120); do
-  curl -s -o /dev/null "http://127.0.0.1:$PORT/Examinations/ExamsIssuedCheques.aspx" && break
+  curl -sf -o /dev/null "http://127.0.0.1:$PORT/Examinations/ExamsIssuedCheques.aspx" && break
   sleep 1
 done
 echo "Site: http://127.0.0.1:$PORT/Examinations/ExamCellFinReport.aspx"
