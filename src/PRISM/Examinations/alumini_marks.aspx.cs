@@ -7,12 +7,10 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using AjaxControlToolkit;
 using Ajax;
 using NsCAPDAL;
 using System.Text;
 using System.Data.SqlClient;
-using NS_DataAccess;
 
 
 public partial class Examinations_alumini_marks : System.Web.UI.Page

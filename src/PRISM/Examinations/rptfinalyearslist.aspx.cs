@@ -193,9 +193,9 @@ public partial class Examinations_rptfinalyearslist : System.Web.UI.Page
                         firstTable=firstTable+1;
                     }
                 }
-                if (maxStudentMarks > 0)
+                if (studentMaxMarks > 0)
                 {
-                    percentage = (studentTotalSemMarks / maxStudentMarks) * 100;
+                    percentage = (studentTotalSemMarks / studentMaxMarks) * 100;
                 }
                 if (percentage > 0)
                 {

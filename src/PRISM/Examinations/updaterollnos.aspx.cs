@@ -7,7 +7,7 @@ using NsCAPDAL;
 using System.Data;
 public class Examinations_updaterollnos :System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    protected ASP.coursebranchsemester_ascx CourseBranchSemester1;
+    protected coursebranchsemester_ascx CourseBranchSemester1;
     CAPAdminDAL objDal;
     protected void Page_Load(object sender, EventArgs e)
     {
