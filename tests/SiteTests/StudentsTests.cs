@@ -41,4 +41,46 @@ public class StudentsTests
         Assert.Contains("value='P102' id='txt2'", html);
         Assert.Contains("value='P003' id='txt3'", html);
     }
+
+    static void OldMarks()
+    {
+        Students();
+        Site.Sql("UPDATE tblStudents SET Batch = 2020 WHERE StudentId BETWEEN 3000 AND 3002;" +
+            "DELETE FROM tblOldMarks WHERE StudentId BETWEEN 3000 AND 3999; DELETE FROM tblOldCredits WHERE StudentId BETWEEN 3000 AND 3999;" +
+            "INSERT INTO tblOldMarks VALUES (3001,3000,'I','M1_3000',20), (3001,3000,'E','M1_3000',50), (3001,3000,'I','PH_3001',15), (3001,3000,'E','PH_3001',45), (3002,3000,'E','M1_3000',30), (3002,3000,'I','M1_3000',10);" +
+            "INSERT INTO tblOldCredits VALUES (3001,3000,'E','M1_3000',100), (3001,3000,'E','PH_3001',100), (3002,3000,'E','M1_3000',100), (3002,3000,'E','PH_3001',0)");
+    }
+
+    [Fact]
+    public void AlumniCourseFillsSemestersAndBranches()
+    {
+        Students();
+        var lists = new Site().AjaxText("Examinations_alumini_marks", "FillSemesters", 3000).Split('~');
+        Assert.Contains("<option value='3001'>II Year</option>", lists[0]);
+        Assert.Contains("<option value='3000'>Pharmacy</option>", lists[1]);
+    }
+
+    [Fact]
+    public void AlumniMarksOneRowPerStudent()
+    {
+        OldMarks();
+        var site = new Site();
+        Assert.Contains("<option value=\"" + (DateTime.UtcNow.AddHours(5.5).Year - 4) + "\">", site.Get("/Examinations/alumini_marks.aspx"));
+        var text = Site.Text(site.AjaxText("Examinations_alumini_marks", "ShowExternalMarks", 3000, 3000, 3000, 2020));
+        Assert.Contains("Sl.No Roll.No Student Name M1_3000 PH_3001", text);
+        Assert.Contains("1 P001 Arun 50 [50] 45 [45] 2 P002 Mala 30 [30] [] 3 P003 Zeenat", text);
+        Assert.Equal("", site.AjaxText("Examinations_alumini_marks", "ShowExternalMarks", 3000, 3000, 3001, 2020));
+    }
+
+    [Fact]
+    public void FinalYearListAveragesEachStudentsMarks()
+    {
+        OldMarks();
+        var site = new Site();
+        Assert.Contains("B.Pharm", site.Get("/Examinations/rptfinalyearslist.aspx"));
+        var text = Site.Text(site.AjaxText("Examinations_rptfinalyearslist", "GetReport", 3000, "B.Pharm"));
+        Assert.Contains("FINAL YEAR STUDENTS LIST ( B.Pharm )", text);
+        Assert.Contains("Branch : Pharmacy", text);
+        Assert.Contains("1 P001 Arun 65.00 2 P002 Mala 40.00 3 P003 Zeenat -", text);
+    }
 }

@@ -149,6 +149,7 @@ public partial class Examinations_alumini_marks : System.Web.UI.Page
 
                     }
                     outputStr.Append("</tr>");
+                    sno++;
                 }
                 outputStr.Append("</table></div>");
             }
