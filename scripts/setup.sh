@@ -13,8 +13,9 @@ fi
 if [ ! -f "$ROOT/node_modules/jquery/dist/jquery.min.js" ]; then
   (cd "$ROOT" && npm install --no-audit --no-fund)
 fi
-mkdir -p "$ROOT/src/PRISM/Scripts" "$ROOT/src/PRISM/TempPhotos"
+mkdir -p "$ROOT/src/PRISM/Scripts" "$ROOT/src/PRISM/TempPhotos" "$ROOT/src/PRISM/default/DataControls"
 cp "$ROOT/node_modules/jquery/dist/jquery.min.js" "$ROOT/src/PRISM/Scripts/jquery.min.js"
+cp "$ROOT/stubs/calendarDateInput/calendarDateInput.js" "$ROOT/src/PRISM/default/DataControls/calendarDateInput.js"
 dotnet build "$ROOT/src/PRISM.csproj" -nologo -v q
 
 if ! mysqladmin --protocol=socket ping >/dev/null 2>&1; then

@@ -45,7 +45,7 @@ public partial class Examinations_examapplicationnew : System.Web.UI.Page
         DataTable dtsbjects = objadmin.GetSubjects(courseid, branchid, semesterid,regulation);
         if (dtsbjects != null)
         {
-            DataRow[] drgn = dtsbjects.Select("sbjecttype!='O'");
+            DataRow[] drgn = dtsbjects.Select("sbjecttype<>'O'");
             double studentsCount = Math.Ceiling(((double)drgn.Length / 2));
             sbSubjects.Append("<table width='95%'  class='reportTable' cellpadding='2' cellspacing='0' id='tblsubjects'>");
             sbSubjects.Append("<tr class='reportHeading2'><td colspan='8' align='center' class='bottomBorder'>Subject Name (As given in the syllabus)</td></tr>");

@@ -5,6 +5,117 @@
 
 
   <script type="text/javascript" language="javascript" src="../default/DataControls/calendarDateInput.js"></script>
+<script type="text/javascript">
+var fineCount = 0;
+function _onBodyLoad()
+{
+    ResetControl();
+}
+
+function _onCourseChange()
+{
+    ResetControl();
+    var courseId = $('#<%= ddlCourse.ClientID %>').val();
+    if (courseId == 0)
+    {
+        $('#tdYears').html('');
+        return;
+    }
+    var res = Examinations_examduedate.FillYears(courseId);
+    $('#tdYears').html(res.error == null ? res.value : res.error.Message);
+}
+
+// Shows the stored due date and fines ("date,amount|..."; the first is the due date).
+function _onYearChange()
+{
+    ResetControl();
+    var yearId = $('#ddlYear').val();
+    if (yearId == -1)
+        return;
+    var res = Examinations_examduedate.ShowExamFines($('#<%= ddlCourse.ClientID %>').val(), yearId);
+    if (res.error != null)
+    {
+        alert(res.error.Message);
+        return;
+    }
+    var rows = res.value.split('|');
+    for (var i = 0; i < rows.length - 1; i++)
+    {
+        var parts = rows[i].split(',');
+        var date = parts[0].split(' ')[0];
+        if (i == 0)
+            $('#txtDueDate').val(date);
+        else
+            AddFine(date, parts[1]);
+    }
+}
+
+function AddFine(date, amount)
+{
+    fineCount = fineCount + 1;
+    $('#tblFines').append("<tr><td>" + DateInputHtml('txtFineDate' + fineCount, false, 'DD-MM-YYYY', date) + "</td><td><input type='text' id='txtFineAmount"
+        + fineCount + "' size='6' value='" + amount + "' /></td></tr>");
+}
+
+function ResetControl()
+{
+    $('#txtDueDate').val('');
+    $('#tblFines tr:gt(0)').remove();
+    fineCount = 0;
+}
+
+function _selectedYear()
+{
+    var courseId = $('#<%= ddlCourse.ClientID %>').val(), yearId = $('#ddlYear').val();
+    if (courseId == 0 || yearId == null || yearId == -1)
+    {
+        alert('Select the scheme and the semester');
+        return null;
+    }
+    return [courseId, yearId];
+}
+
+// Fine rows left empty are skipped; the dates and amounts go as "d1,d2," and "a1,a2,".
+function _onSaveClick()
+{
+    var ids = _selectedYear();
+    if (ids == null)
+        return;
+    var dueDate = $('#txtDueDate').val();
+    if (DateInputParse(dueDate, 'DD-MM-YYYY') == null)
+    {
+        alert('Enter the due date as DD-MM-YYYY');
+        return;
+    }
+    var dates = '', amounts = '';
+    for (var i = 1; i <= fineCount; i++)
+    {
+        var date = $('#txtFineDate' + i).val(), amount = $('#txtFineAmount' + i).val();
+        if (date == '' && amount == '')
+            continue;
+        if (DateInputParse(date, 'DD-MM-YYYY') == null || !/^\d+$/.test(amount))
+        {
+            alert('Enter the fine date (DD-MM-YYYY) and the amount of fine ' + i);
+            return;
+        }
+        dates += date + ',';
+        amounts += amount + ',';
+    }
+    var res = Examinations_examduedate.SaveDueDate(ids[0], dueDate, dates, amounts, ids[1]);
+    alert(res.error != null ? res.error.Message : res.value == '' ? 'Saved' : res.value);
+}
+
+function _onDeleteClick()
+{
+    var ids = _selectedYear();
+    if (ids == null)
+        return;
+    var res = Examinations_examduedate.DeleteDueDate(ids[0], ids[1]);
+    if (res.error == null && res.value == '')
+        ResetControl();
+    alert(res.error != null ? res.error.Message : res.value == '' ? 'Deleted' : res.value);
+}
+</script>
 
 <div align="center"><marquee><h4 style="color:blue;"></h4></marquee></div>
 
@@ -28,6 +139,36 @@
     <asp:DropDownList ID="ddlCourse" runat="server">
     </asp:DropDownList>
  </td>   
+  </tr>
+  <tr>
+<td colspan="2"  class="oddTableRowStyle" align="left"  style="font-family:Times New Roman; font-size:18px;">
+    Semester*:
+ </td>
+ <td colspan="3"  class="oddTableRowStyle" align="left" id="tdYears">
+ </td>
+  </tr>
+  <tr>
+<td colspan="2"  class="oddTableRowStyle" align="left"  style="font-family:Times New Roman; font-size:18px;">
+    Due Date*:
+ </td>
+ <td colspan="3"  class="oddTableRowStyle" align="left">
+    <script type="text/javascript">DateInput('txtDueDate', false, 'DD-MM-YYYY')</script>
+ </td>
+  </tr>
+  <tr>
+<td colspan="2"  class="oddTableRowStyle" align="left"  style="font-family:Times New Roman; font-size:18px;">
+    Fines:
+ </td>
+ <td colspan="3"  class="oddTableRowStyle" align="left">
+    <table id="tblFines" border="0" cellpadding="2" cellspacing="0"><tr><th>Fine Date</th><th>Amount</th></tr></table>
+    <input type="button" value="Add Fine" class="buttonstyle" onclick="AddFine('', '');" />
+ </td>
+  </tr>
+  <tr>
+ <td colspan="5" align="center">
+    <input type="button" id="btnSave" value="Save" class="buttonstyle" onclick="_onSaveClick();" />
+    <input type="button" id="btnDelete" value="Delete" class="buttonstyle" onclick="_onDeleteClick();" />
+ </td>
   </tr>
 
  	<tr>
@@ -159,6 +300,7 @@ document.getElementById('newExDate').value='';
 document.getElementById('newCodingDate').value='';
 document.getElementById('newMFDate').value='';
 document.getElementById('newMEntryDate').value='';
+_onCourseChange();
 }
 </script>
 
