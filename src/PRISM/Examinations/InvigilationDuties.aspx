@@ -7,6 +7,28 @@
 function _showReport()
 {
     var result = Examinations_InvigilationDuties.getInvDuties($("#<%=ddlMonth.ClientID %>").val(), $("#<%=ddlYear.ClientID %>").val());
+    var html = '';
+    if (result.error != null)
+        html = result.error.Message;
+    else if (result.value.Tables.length == 0 || result.value.Tables[0].Rows.length == 0)
+        html = 'No invigilation duties in ' + $("#<%=ddlMonth.ClientID %>").val() + ' ' + $("#<%=ddlYear.ClientID %>").val();
+    else
+    {
+        var table = result.value.Tables[0];
+        html = "<table id='tblDuties' class='reportTable' border='1' cellpadding='3' cellspacing='0'><tr class='reportHeading2'>";
+        for (var c = 0; c < table.Columns.length; c++)
+            html += '<th>' + table.Columns[c] + '</th>';
+        html += '</tr>';
+        for (var r = 0; r < table.Rows.length; r++)
+        {
+            html += '<tr>';
+            for (var c = 0; c < table.Columns.length; c++)
+                html += '<td>' + (table.Rows[r][table.Columns[c]] == null ? '' : table.Rows[r][table.Columns[c]]) + '</td>';
+            html += '</tr>';
+        }
+        html += '</table>';
+    }
+    $('#divDuties').html(html);
 }
 </script>
     <div style="text-align:center">
@@ -35,4 +57,5 @@ function _showReport()
         </tr>
     </table>
     </div>
+    <div id="divDuties" style="clear:both"></div>
 </asp:Content>

@@ -14,6 +14,7 @@ public partial class Examinations_InvigilationDuties : System.Web.UI.Page
     DataAccessClass objDA = new DataAccessClass();
     protected void Page_Load(object sender, EventArgs e)
     {
+        Ajax.Utility.RegisterTypeForAjax(typeof(Examinations_InvigilationDuties));
         if (!IsPostBack)
         {
             for (int i = DateTime.Now.Year; i >= 2012; i--)

@@ -1,0 +1,5 @@
+public partial class Examinations_InvigilationDuties
+{
+    protected global::System.Web.UI.WebControls.DropDownList ddlMonth;
+    protected global::System.Web.UI.WebControls.DropDownList ddlYear;
+}
