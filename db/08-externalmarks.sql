@@ -366,22 +366,59 @@ BEGIN
   VALUES (pStudentId, pSubjectId, pSemester, pRegulation, pSubjectName);
 END //
 
--- Old layout: one marks value ('I'/'E') or credits value of a student's subject column (NULL: none).
+-- Old layout: one marks value ('I'/'E') or credits value of a student's subject column (NULL: none);
+-- semester 0: the semester of the column's subject.
+CREATE OR REPLACE FUNCTION fnOldColumnSemester(pSemesterId INT, pColumnName VARCHAR(50)) RETURNS INT
+READS SQL DATA
+BEGIN
+  IF pSemesterId > 0 THEN
+    RETURN pSemesterId;
+  END IF;
+  RETURN (SELECT SemesterId FROM tblSubjects WHERE SubjectId = CAST(SUBSTRING_INDEX(SUBSTRING_INDEX(pColumnName, '_', 2), '_', -1) AS INT));
+END //
+
 CREATE OR REPLACE PROCEDURE uspSaveOldMarks(IN pStudentId INT, IN pSemesterId INT, IN pExamType CHAR(1), IN pColumnName VARCHAR(50),
   IN pMarks SMALLINT)
 BEGIN
-  DELETE FROM tblOldMarks WHERE StudentId = pStudentId AND SemesterId = pSemesterId AND ExamType = pExamType AND ColumnName = pColumnName;
+  DECLARE vSemesterId INT DEFAULT fnOldColumnSemester(pSemesterId, pColumnName);
+  DELETE FROM tblOldMarks WHERE StudentId = pStudentId AND SemesterId = vSemesterId AND ExamType = pExamType AND ColumnName = pColumnName;
   IF pMarks IS NOT NULL THEN
-    INSERT INTO tblOldMarks (StudentId, SemesterId, ExamType, ColumnName, Marks) VALUES (pStudentId, pSemesterId, pExamType, pColumnName, pMarks);
+    INSERT INTO tblOldMarks (StudentId, SemesterId, ExamType, ColumnName, Marks) VALUES (pStudentId, vSemesterId, pExamType, pColumnName, pMarks);
   END IF;
 END //
 
 CREATE OR REPLACE PROCEDURE uspSaveOldCredits(IN pStudentId INT, IN pSemesterId INT, IN pColumnName VARCHAR(50), IN pCredits SMALLINT)
 BEGIN
-  DELETE FROM tblOldCredits WHERE StudentId = pStudentId AND SemesterId = pSemesterId AND ColumnName = pColumnName;
+  DECLARE vSemesterId INT DEFAULT fnOldColumnSemester(pSemesterId, pColumnName);
+  DELETE FROM tblOldCredits WHERE StudentId = pStudentId AND SemesterId = vSemesterId AND ColumnName = pColumnName;
   IF pCredits IS NOT NULL THEN
-    INSERT INTO tblOldCredits (StudentId, SemesterId, ExamType, ColumnName, Credits) VALUES (pStudentId, pSemesterId, 'E', pColumnName, pCredits);
+    INSERT INTO tblOldCredits (StudentId, SemesterId, ExamType, ColumnName, Credits) VALUES (pStudentId, vSemesterId, 'E', pColumnName, pCredits);
   END IF;
+END //
+
+-- Old layout: the supplementary exam marks of failed subjects (held month and year).
+CREATE OR REPLACE PROCEDURE uspDeleteFailedStudentDetails(IN pStudentId INT, IN pSubjectId INT, IN pHeldMonth INT, IN pHeldYear INT)
+BEGIN
+  DELETE FROM tblFailedStudentsDetails WHERE StudentId = pStudentId AND SubjectId = pSubjectId AND HeldMonth = pHeldMonth AND HeldYear = pHeldYear;
+END //
+
+CREATE OR REPLACE PROCEDURE uspInsertFailedStudentDetails(IN pStudentId INT, IN pSubjectId INT, IN pHeldMonth INT, IN pHeldYear INT,
+  IN pMarksObtained SMALLINT)
+BEGIN
+  REPLACE INTO tblFailedStudentsDetails (StudentId, SubjectId, HeldMonth, HeldYear, MarksObtained)
+  VALUES (pStudentId, pSubjectId, pHeldMonth, pHeldYear, pMarksObtained);
+END //
+
+-- Old layout import: the batch's (batch 0: the semester's) students {RollNo, StudentId} and the marks
+-- semester's subjects {SubjectCode, SubjectType, ShortForm, SubjectId}.
+CREATE OR REPLACE PROCEDURE uspGetStudentsMarks(IN pCourseId INT, IN pBranchId INT, IN pSemesterId INT, IN pMarksSemester INT, IN pBatch INT)
+BEGIN
+  CALL uspFillBatchStudents(pCourseId, pBranchId, pSemesterId, 0, pBatch);
+  CALL uspFillBatchSubjects(pCourseId, pBranchId, 0, pMarksSemester, pBatch);
+  SELECT RollNo, StudentId, StudentName FROM tmpBatchStudents ORDER BY RollNo;
+  SELECT SubjectCode, SubjectType, ShortForm, SubjectId, credits AS Credits FROM tmpBatchSubjects ORDER BY displayorder, SubjectId;
+  DROP TEMPORARY TABLE tmpBatchStudents;
+  DROP TEMPORARY TABLE tmpBatchSubjects;
 END //
 
 -- The supplementary attempts of a batch's (batch 0: the semester's) students in a marks semester's

@@ -9,10 +9,8 @@ using System.Web.UI.HtmlControls;
 using System.IO;
 using System.Text;
 
-using NsCAP;
 using System.Data.OleDb;
 using NsCAPDAL;
-using NsCAPExceptions;
 using Ajax;
 using System.Web.SessionState;
 
