@@ -80,13 +80,13 @@ public partial class General
         return html.ToString();
     }
 
-    /// <summary>The report head followed by one "head : text" line for each pair.</summary>
+    /// <summary>The report head followed by one "head : text" line for each pair (texts come HTML-encoded).</summary>
     public static string ReportHead(string title, string[] heads, string[] texts)
     {
         StringBuilder html = new StringBuilder(ReportHead(title));
         html.Append("<table width='100%' cellspacing='0' cellpadding='2'>");
         for (int i = 0; i < heads.Length; i++)
-            html.Append("<tr><td align='right' width='50%'><b>" + heads[i] + "</b></td><td>:</td><td align='left'>" + HttpUtility.HtmlEncode(texts[i]) + "</td></tr>");
+            html.Append("<tr><td align='right' width='50%'><b>" + heads[i] + "</b></td><td>:</td><td align='left'>" + texts[i] + "</td></tr>");
         html.Append("</table>");
         return html.ToString();
     }

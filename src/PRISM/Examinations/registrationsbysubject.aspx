@@ -26,6 +26,26 @@
                     </td>
                 </tr>
                 <tr>
+                    <td align="left">
+                        <table width="60%" cellspacing="0" cellpadding="2">
+                            <tr>
+                                <td align="left" class="labelStyle">
+                                    Regulation
+                                </td>
+                                <td align="left">
+                                    <span id="spnRegulation"></span>
+                                </td>
+                                <td align="left" class="labelStyle">
+                                    Subject
+                                </td>
+                                <td align="left">
+                                    <span id="spnSubjects"></span>
+                                </td>
+                            </tr>
+                        </table>
+                    </td>
+                </tr>
+                <tr>
                     <td class="menuHead1">
                         Exam Type:
                     </td>
@@ -116,6 +136,7 @@
                             <tr align="left">
                                 <td align="left">
                                     <input type="button" id="btnShow" value="Show Registrations" class="btStyle" onclick="BodyProgress(1)" />
+                                    <input type="button" id="btnHallTicket" value="Hall Tickets" class="btStyle" onclick="BodyProgress(2)" />
                                 </td>
                             </tr>
                         </table>

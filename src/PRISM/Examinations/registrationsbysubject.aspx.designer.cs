@@ -1,0 +1,4 @@
+public partial class registrationsbysubject
+{
+    protected global::coursebranchsemester_ascx CourseBranchSemester1;
+}
