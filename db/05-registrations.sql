@@ -62,15 +62,6 @@ BEGIN
   SELECT Regulation FROM tblRegulations WHERE CourseId = pCourseId ORDER BY Regulation;
 END //
 
--- Subjects of a course, branch and semester; regulation '0' is every regulation.
-CREATE OR REPLACE PROCEDURE uspGetRegulationSubjects(IN pCourseId INT, IN pBranchId INT, IN pSemesterId INT, IN pRegulation VARCHAR(10))
-BEGIN
-  SELECT SubjectId, SubjectCode, SubjectName, ShortForm, SubjectType, SubjectType AS sbjecttype, Credits
-  FROM tblSubjects
-  WHERE CourseId = pCourseId AND BranchId = pBranchId AND SemesterId = pSemesterId AND (pRegulation = '0' OR Regulation = pRegulation)
-  ORDER BY DisplayOrder, SubjectId;
-END //
-
 -- Students registered for one subject in the latest exam of the type.
 CREATE OR REPLACE PROCEDURE uspGetExamRegisteredStudentsBySubject(IN pSubjectId INT, IN pExamType CHAR(1))
 BEGIN

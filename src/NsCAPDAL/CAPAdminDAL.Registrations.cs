@@ -12,14 +12,6 @@ namespace NsCAPDAL
             return DBHelper.GetDataTable("uspGetRegulations", new MySqlParameter("pCourseId", courseId));
         }
 
-        /// <summary>Columns: SubjectId, SubjectCode, SubjectName, ShortForm, SubjectType (also as sbjecttype), Credits.
-        /// Regulation "0" is every regulation.</summary>
-        public DataTable GetSubjects(int courseId, int branchId, int semesterId, string regulation)
-        {
-            return DBHelper.GetDataTable("uspGetRegulationSubjects", new MySqlParameter("pCourseId", courseId),
-                new MySqlParameter("pBranchId", branchId), new MySqlParameter("pSemesterId", semesterId), new MySqlParameter("pRegulation", regulation));
-        }
-
         /// <summary>Students {RollNo, StudentName} registered for the subject in the latest exam of the type.</summary>
         public DataTable GetExamRegisteredStudents(int subjectId, char examType)
         {
