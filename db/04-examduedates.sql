@@ -31,10 +31,11 @@ BEGIN
   DELETE FROM tblExamDueDates WHERE CourseId = pCourseId AND YearId = pYearId;
 END //
 
+-- Regulation '0' is every regulation.
 CREATE OR REPLACE PROCEDURE uspGetSubjectsByRegulation(IN pCourseId INT, IN pBranchId INT, IN pSemesterId INT, IN pRegulation VARCHAR(10))
 BEGIN
   SELECT SubjectId, SubjectCode AS subjectcode, SubjectName AS subjectname, SubjectType AS sbjecttype FROM tblSubjects
-  WHERE CourseId = pCourseId AND BranchId = pBranchId AND SemesterId = pSemesterId AND Regulation = pRegulation
+  WHERE CourseId = pCourseId AND BranchId = pBranchId AND SemesterId = pSemesterId AND (pRegulation = '0' OR Regulation = pRegulation)
   ORDER BY DisplayOrder, SubjectId;
 END //
 DELIMITER ;

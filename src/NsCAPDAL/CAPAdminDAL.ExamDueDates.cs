@@ -52,7 +52,7 @@ namespace NsCAPDAL
             return string.Empty;
         }
 
-        /// <summary>Columns: SubjectId, subjectcode, subjectname, sbjecttype (as the callers spell them).</summary>
+        /// <summary>Columns: SubjectId, subjectcode, subjectname, sbjecttype (as the callers spell them). Regulation "0" is every regulation.</summary>
         public DataTable GetSubjects(int courseId, int branchId, int semesterId, string regulation)
         {
             return DBHelper.GetDataTable("uspGetSubjectsByRegulation", new MySqlParameter("pCourseId", courseId), new MySqlParameter("pBranchId", branchId),
