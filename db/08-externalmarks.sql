@@ -239,23 +239,13 @@ BEGIN
   DROP TEMPORARY TABLE tmpBatchSubjects;
 END //
 
--- Records an exam held ('' when done). A semester's regular exam is held once.
+-- Records an exam held ('' when done).
 CREATE OR REPLACE PROCEDURE uspSaveExamHeldMonthYear(IN pCourseId INT, IN pBatch INT, IN pSemesterId INT, IN pExamType CHAR(1),
   IN pHeldMonth INT, IN pHeldYear INT)
 BEGIN
-  DECLARE vHeld VARCHAR(20) DEFAULT NULL;
-  IF pExamType = 'R' THEN
-    SELECT CONCAT(DATE_FORMAT(MAKEDATE(HeldYear, 1) + INTERVAL (HeldMonth - 1) MONTH, '%b'), ' ', HeldYear) INTO vHeld
-    FROM tblExamHeld WHERE CourseId = pCourseId AND Batch = pBatch AND SemesterId = pSemesterId AND ExamType = 'R'
-      AND (HeldMonth <> pHeldMonth OR HeldYear <> pHeldYear) LIMIT 1;
-  END IF;
-  IF vHeld IS NOT NULL THEN
-    SELECT CONCAT('Regular exam is held on ', vHeld) AS Message;
-  ELSE
-    INSERT IGNORE INTO tblExamHeld (CourseId, Batch, SemesterId, ExamType, HeldMonth, HeldYear)
-      VALUES (pCourseId, pBatch, pSemesterId, pExamType, pHeldMonth, pHeldYear);
-    SELECT '' AS Message;
-  END IF;
+  INSERT IGNORE INTO tblExamHeld (CourseId, Batch, SemesterId, ExamType, HeldMonth, HeldYear)
+    VALUES (pCourseId, pBatch, pSemesterId, pExamType, pHeldMonth, pHeldYear);
+  SELECT '' AS Message;
 END //
 
 CREATE OR REPLACE PROCEDURE uspInsertExternalMarks(IN pBatch INT, IN pStudentId INT, IN pSemesterId INT, IN pSubjectId INT,

@@ -73,9 +73,7 @@ public class ExternalMarksTests
             Scalar("SELECT GROUP_CONCAT(SectionId, ':', SubjectId, ':', Faculty, ':', NoOfReg, ':', NoOfAttend, ':', HighMark ORDER BY SectionId, SubjectId) FROM tblFacultyAnalysis " +
                 "WHERE AnalysisTable = 'tblExternalFAnalysis2021' AND SemesterId = 181 AND (SectionId, SubjectId) IN ((1, 8001), (2, 8002))"));
         Assert.Contains("value='5'/>&nbsp;<input type='text' style='width:20px' value='40'>", site.AjaxText(Page, "ShowStudentsToMarksEntry", 8000, 8000, 182, 2, 181, true, 2021, "R", 11, 2021));
-        // A semester's regular exam is held once; saving again for the same month replaces the marks.
-        Assert.Equal("Regular exam is held on Nov 2021", site.AjaxText(Page, "SaveMarks", 8000, 8000, 182, 181, true, 2021, "R", 12, 2021,
-            new[] { 8001 }, new[] { 8001 }, new[] { "20," }, new[] { "50," }));
+        // Saving again for the same month replaces the marks.
         Assert.Equal("", site.AjaxText(Page, "SaveMarks", 8000, 8000, 182, 181, true, 2021, "R", 11, 2021,
             new[] { 8001, 8002, 8003 }, new[] { 8001 }, new[] { "20,25,15," }, new[] { "50,30,30," }));
         Assert.Equal("P:3.0", Scalar("SELECT CONCAT(Result, ':', Credits) FROM tblExternalMarks WHERE StudentId = 8001 AND SubjectId = 8002"));
