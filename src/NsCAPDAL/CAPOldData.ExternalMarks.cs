@@ -105,8 +105,8 @@ namespace NsCAPDAL
 
         /// <summary>
         /// Tables: the students {StudentId, RollNo, StudentName}; their credits {StudentId, ExamType, one
-        /// column per subject}; their marks {StudentId, ExamType 'E'/'I', the same columns}. tableName is
-        /// the batch's marks table.
+        /// column per subject}; their marks {StudentId, ExamType 'E'/'I', the same columns}; both keep their
+        /// StudentId and ExamType columns when there are no marks. tableName is the batch's marks table.
         /// </summary>
         public DataSet GetExternalMarks(int courseId, int branchId, int marksSemester, int semesterId, int section, int batch, out string tableName)
         {
@@ -120,6 +120,8 @@ namespace NsCAPDAL
             Add(ds, marks.Tables[0].Copy());
             Add(ds, Pivot(marks.Tables[2], "StudentId", columns));
             Add(ds, Pivot(marks.Tables[1], "StudentId", columns));
+            for (int t = 1; t < 3 && columns.Count == 0; t++)
+                ds.Tables[t].Columns.Add("ExamType", typeof(string));
             return ds;
         }
     }

@@ -2907,7 +2907,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
         if (dsStudents != null && dscount >= 4)
         {
             DataTable dtStudents = dsStudents.Tables[0];
-            DataTable dtRegSubjects = dsStudents.Tables[2];
+            DataTable dtRegSubjects = dsStudents.Tables[1];
             DataTable dtSupplyMarks = dsStudents.Tables[3];
             DataRow[] drwGrades = null;
             drwGrades = dtSupplyMarks.Select("grade='F'");
