@@ -43,6 +43,13 @@ public class Site
         return response.Content.ReadAsStringAsync().Result;
     }
 
+    /// <summary>Posts a file as a form's file field (multipart), as a file input does; returns the answer.</summary>
+    public string Upload(string path, string fileName, byte[] content)
+    {
+        var form = new MultipartFormDataContent { { new ByteArrayContent(content), "file", fileName } };
+        return client.PostAsync(path, form).Result.Content.ReadAsStringAsync().Result;
+    }
+
     static string Attr(string tag, string name)
     {
         var m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");

@@ -10,7 +10,7 @@ using System.IO;
 public class Examinations_internalmarks_entry : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     CAPAdminDAL objDal;
-    protected ASP.coursebranchsemester_ascx CourseBranchSemester1;
+    protected coursebranchsemester_ascx CourseBranchSemester1;
     protected System.Web.UI.WebControls.Label lblError;
     protected void Page_Load(object sender, EventArgs e)
     {
