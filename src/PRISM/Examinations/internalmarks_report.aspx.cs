@@ -14,7 +14,7 @@ public class Examinations_internalmarks_report : System.Web.UI.Page, System.Web.
     int currentRow;
     string _examName;
     protected System.Web.UI.WebControls.Label lblError;
-    protected ASP.coursebranchsemester_ascx CourseBranchSemester1;
+    protected coursebranchsemester_ascx CourseBranchSemester1;
 
     protected void Page_Load(object sender, EventArgs e)
     {
