@@ -43,7 +43,7 @@
             var ids = '', names = '';
             $('#tblExams input:checkbox:checked').not('#chkhead').each(function () {
                 ids += this.value + ',';
-                names += (names == '' ? '' : ',') + this.title;
+                names += this.title + ',';
             });
             if (ids == '' && m.indexOf('Attendance') < 0) {
                 DisplayMessage('CheckBoxListValidation,1,Failure!fa-ban,attention,' + 'Please Select Exams..!', 4500);

@@ -1495,9 +1495,10 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                 Font fch = FontFactory.GetFont("Times-Roman", 16, Font.BOLD | Font.UNDERLINE, BaseColor.BLACK);
                 Font fc1 = FontFactory.GetFont("Times-Roman", 11, Font.NORMAL, BaseColor.BLACK);
                 Font fc1b = FontFactory.GetFont("Times-Roman", 10, Font.BOLD, BaseColor.BLACK);
-                string PdfPath = HttpContext.Current.Server.MapPath("~\\TempPhotos\\");
+                string PdfPath = HttpContext.Current.Server.MapPath("~/TempPhotos/");
                 PDFfile = PdfPath + "\\progressreport.pdf";
-                PdfWriter writer = PdfWriter.GetInstance(document, new System.IO.FileStream(PDFfile, System.IO.FileMode.Create));
+                System.IO.FileStream pdfStream = new System.IO.FileStream(PDFfile, System.IO.FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(document, pdfStream);
                 document.Open();
                 try
                 {
@@ -1722,6 +1723,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     {
                         result = "success";
                         document.Close();
+                        pdfStream.Close(); // iTextSharp.LGPLv2.Core leaves the stream open
                         Session["filename"] = PDFfile;
                     }
                 }
@@ -1848,9 +1850,10 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     Font fc1b = FontFactory.GetFont("Times-Roman", 11, Font.BOLD, BaseColor.BLACK);
                     Font fc1bg = FontFactory.GetFont("Times-Roman", 10, Font.NORMAL, BaseColor.BLACK);
 
-                    PdfPath = HttpContext.Current.Server.MapPath("~\\TempPhotos\\");
+                    PdfPath = HttpContext.Current.Server.MapPath("~/TempPhotos/");
                     PDFfile = PdfPath + "\\progressreport.pdf";
-                    PdfWriter writer = PdfWriter.GetInstance(document, new System.IO.FileStream(PDFfile, System.IO.FileMode.Create));
+                    System.IO.FileStream pdfStream = new System.IO.FileStream(PDFfile, System.IO.FileMode.Create);
+                    PdfWriter writer = PdfWriter.GetInstance(document, pdfStream);
                     document.Open();
                     try
                     {
@@ -2176,6 +2179,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         {
                             result = "success";
                             document.Close();
+                            pdfStream.Close(); // iTextSharp.LGPLv2.Core leaves the stream open
                             Session["filename"] = PDFfile;
                         }
                     }
@@ -2249,9 +2253,10 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                 Font fch = FontFactory.GetFont("Times-Roman", 16, Font.BOLD | Font.UNDERLINE, BaseColor.BLACK);
                 Font fh = FontFactory.GetFont("Times-Roman", 11, Font.NORMAL, BaseColor.BLACK);
                 Font fc1b = FontFactory.GetFont("Times-Roman", 10, Font.BOLD, BaseColor.BLACK);
-                string PdfPath = HttpContext.Current.Server.MapPath("~\\TempPhotos\\");
+                string PdfPath = HttpContext.Current.Server.MapPath("~/TempPhotos/");
                 PDFfile = PdfPath + "\\progressreport.pdf";
-                PdfWriter writer = PdfWriter.GetInstance(document, new System.IO.FileStream(PDFfile, System.IO.FileMode.Create));
+                System.IO.FileStream pdfStream = new System.IO.FileStream(PDFfile, System.IO.FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(document, pdfStream);
                 document.Open();
                 try
                 {
@@ -2646,6 +2651,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     {
                         result = "success";
                         document.Close();
+                        pdfStream.Close(); // iTextSharp.LGPLv2.Core leaves the stream open
                         Session["filename"] = PDFfile;
                     }
                 }
