@@ -57,15 +57,29 @@ namespace NsCAPDAL
         /// Runs a Transact-SQL batch given by page code: statements are written one after another
         /// with no ';' between them, and names may carry owner prefixes (dbo., ECAP.dbo.). The batch
         /// is split into its statements (at delete/insert/update outside quotes and brackets), the
-        /// owner prefixes are dropped and each statement runs in the given transaction.
+        /// owner prefixes are dropped, table names are written as the database spells them (Transact-SQL
+        /// names are not case-sensitive) and each statement runs in the given transaction.
         /// </summary>
         public static void ExecuteTSql(MySqlConnection con, MySqlTransaction tran, string batch)
         {
-            foreach (string statement in SplitTSql(batch))
+            foreach (string statement in SplitTSql(TableNamesCase(con, tran, batch)))
             {
                 using (MySqlCommand cmd = new MySqlCommand(statement, con, tran))
                     cmd.ExecuteNonQuery();
             }
+        }
+
+        static readonly Regex Word = new Regex(@"'[^']*'|\w+");
+
+        static string TableNamesCase(MySqlConnection con, MySqlTransaction tran, string batch)
+        {
+            Dictionary<string, string> names = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            using (MySqlCommand cmd = new MySqlCommand("SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE()", con, tran))
+            using (MySqlDataReader reader = cmd.ExecuteReader())
+                while (reader.Read())
+                    names[reader.GetString(0)] = reader.GetString(0);
+            string name;
+            return Word.Replace(batch, m => names.TryGetValue(m.Value, out name) ? name : m.Value);
         }
 
         public static List<string> SplitTSql(string batch)

@@ -105,7 +105,7 @@ public class InternalMarksTests
     }
 
     // A minimal .xlsx: one sheet "Sheet1", numbers as numbers, text as inline strings, null = no cell.
-    static byte[] Workbook(params object[][] rows)
+    internal static byte[] Workbook(params object[][] rows)
     {
         var ms = new MemoryStream();
         using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))

@@ -2103,7 +2103,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                                         drwFailedStudents["StudentId"] = studentId;
                                                         drwFailedStudents["SubjectId"] = subjectId;
                                                         drwFailedStudents["MarksObtained"] = EMarks;
-                                                        drwToInsert["held_serialno"] = heldSernoFetched;
+                                                        drwFailedStudents["held_serialno"] = heldSernoFetched;
                                                         dtMarks.Rows.Add(drwFailedStudents);
                                                     }
                                                 }
@@ -2845,7 +2845,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                                 drwFailedStudents["StudentId"] = studentId;
                                                 drwFailedStudents["SubjectId"] = subjectId;
                                                 drwFailedStudents["MarksObtained"] = -2;
-                                                drwToInsert["held_serialno"] = heldSernoFetched;
+                                                drwFailedStudents["held_serialno"] = heldSernoFetched;
                                                 dtMarks.Rows.Add(drwFailedStudents);
                                             }
                                         }
