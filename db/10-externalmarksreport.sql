@@ -1,7 +1,6 @@
 -- External marks reports over the marks of 08-externalmarks.sql: one marks semester or every semester
 -- of a batch, with the subjects' credits and max marks and the grade points of the batch's regulation.
--- A student in a hostel has its name and room number ('-' in the reports when not in a hostel).
-ALTER TABLE tblStudents ADD COLUMN IF NOT EXISTS HostelName VARCHAR(50) NULL, ADD COLUMN IF NOT EXISTS RoomNo VARCHAR(10) NULL;
+-- Hostellers' hostel and room are in tblStudents (06-internalmarks.sql); roomno is '-' for day scholars.
 
 DELIMITER //
 -- The semesters of a course: one (pMarksSemester) or, with -1, every one up to pSemesterId; and the
@@ -57,7 +56,7 @@ BEGIN
     JOIN tmpBatchStudents st ON st.StudentId = m.StudentId
     JOIN tmpReportSubjects s ON s.SubjectId = m.SubjectId
     LEFT JOIN tblExternalGrades g ON g.CourseId = pCourseId AND g.Regulation = s.Regulation AND g.GradeLetter = m.Grade;
-  SELECT st.StudentId, st.RollNo, st.StudentName, COALESCE(s.HostelName, '-') AS hostelname, COALESCE(s.RoomNo, '-') AS roomno
+  SELECT st.StudentId, st.RollNo, st.StudentName, IFNULL(s.HostelName, '') AS hostelname, IFNULL(s.RoomNo, '-') AS roomno
     FROM tmpBatchStudents st JOIN tblStudents s ON s.StudentId = st.StudentId ORDER BY st.RollNo;
   SELECT * FROM tmpReportMarks ORDER BY StudentId, SemesterId, SubjectId;
   SELECT SubjectId, ShortForm, SubjectType AS subjecttype, Credits AS credits, SemesterId FROM tmpReportSubjects
