@@ -106,8 +106,6 @@ public partial class General
     {
         if (tableName == null || !Regex.IsMatch(tableName, @"^[A-Za-z0-9_.\[\]]+$"))
             return "Invalid table name";
-        if (marks.Length != rollNos.Length * subjectIds.Length)
-            return "Marks do not match the students and subjects";
         DataTable dtMarks = new DataTable();
         dtMarks.Columns.Add("RollNo", typeof(string));
         dtMarks.Columns.Add("ExamId", typeof(int));
@@ -125,7 +123,7 @@ public partial class General
                 dr["SubjectId"] = subjectIds[j];
                 if (mark == "A" || mark == "a")
                     dr["Marks"] = -1;
-                else if (double.TryParse(mark, NumberStyles.Float, CultureInfo.InvariantCulture, out value) && value >= 0)
+                else if (double.TryParse(mark, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                     dr["Marks"] = value;
                 else if (mark != "")
                     return "Invalid marks '" + HttpUtility.HtmlEncode(mark) + "' for " + HttpUtility.HtmlEncode(rollNos[i]);
