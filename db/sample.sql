@@ -20,7 +20,7 @@ INSERT INTO tblSubjects (SubjectId, CourseId, BranchId, SemesterId, Regulation, 
   (2, 1, 1, 4, 'R1', 'CS402', 'Network Security', 'NS', 'T', 4, 2),
   (3, 1, 1, 4, 'R1', 'CS403', 'Compiler Lab', 'CDL', 'L', 2, 3),
   (4, 1, 1, 1, 'R1', 'MA101', 'Mathematics I', 'M1', 'T', 4, 1);
-DELETE FROM tblExamCellGrants;
-DELETE FROM tblExamCellExpenses;
-INSERT INTO tblExamCellGrants (GrantDate, GrantType, Description, Amount) VALUES ('2026-06-01', 'U', 'University exam grant', 150000), ('2026-06-10', 'C', 'College grant', 50000);
-INSERT INTO tblExamCellExpenses (ExpDate, GrantType, Description, ExpAmount, ChqNo, ChqDate) VALUES ('2026-06-05', 'U', 'Answer booklets', 42000, '100201', '2026-06-05'), ('2026-06-12', 'C', 'Invigilation', 12500, '100202', '2026-06-12');
+DELETE FROM tblExamCellGrants WHERE GrantId < 100;
+DELETE FROM tblExamCellExpenses WHERE ExpId < 100;
+INSERT INTO tblExamCellGrants (GrantId, GrantDate, GrantType, Description, Amount) VALUES (1, '2026-06-01', 'U', 'University exam grant', 150000), (2, '2026-06-10', 'C', 'College grant', 50000);
+INSERT INTO tblExamCellExpenses (ExpId, ExpDate, GrantType, Description, ExpAmount, ChqNo, ChqDate) VALUES (1, '2026-06-05', 'U', 'Answer booklets', 42000, '100201', '2026-06-05'), (2, '2026-06-12', 'C', 'Invigilation', 12500, '100202', '2026-06-12');
