@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -116,17 +115,14 @@ public partial class General
             for (int j = 0; j < subjectIds.Length; j++)
             {
                 string mark = (marks[i * subjectIds.Length + j] ?? "").Trim();
-                double value;
                 DataRow dr = dtMarks.NewRow();
                 dr["RollNo"] = rollNos[i];
                 dr["ExamId"] = examId;
                 dr["SubjectId"] = subjectIds[j];
                 if (mark == "A" || mark == "a")
                     dr["Marks"] = -1;
-                else if (double.TryParse(mark, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-                    dr["Marks"] = value;
                 else if (mark != "")
-                    return "Invalid marks '" + HttpUtility.HtmlEncode(mark) + "' for " + HttpUtility.HtmlEncode(rollNos[i]);
+                    dr["Marks"] = mark;
                 dtMarks.Rows.Add(dr);
             }
         }

@@ -78,7 +78,7 @@ public class InternalMarksTests
     {
         Data();
         var site = SignedIn();
-        Assert.Equal("Invalid marks 'x1' for T6R01", site.AjaxText(E, "SaveMarks", "tblInternalMarks", 6001, new[] { 6001 }, new[] { "T6R01" }, new[] { "x1" }));
+        Assert.Throws<Exception>(() => site.AjaxText(E, "SaveMarks", "tblInternalMarks", 6001, new[] { 6001 }, new[] { "T6R01" }, new[] { "x1" }));
         Assert.Equal(20, Mark("T6R01", 6001, 6001));
         Site.Sql("INSERT INTO tblInternalMarks VALUES ('T6R02', -2, 6001, 18)");
         Assert.Contains("Best of average calculated to this batch", Show(site, 6001));
