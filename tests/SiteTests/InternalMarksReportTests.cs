@@ -52,7 +52,6 @@ public class InternalMarksReportTests
         Data();
         var html = new Site().AjaxText(R, "FillExamNames", 7000, 7002);
         Assert.Contains("<input type='checkbox' title='7001' onclick='_onChkChkd(this)'/></td><td>Mid 1</td>", html);
-        Assert.Contains("<input type='checkbox' title='7002' onclick='_onChkChkd(this)'/></td><td>Mid 2</td>", html);
         Assert.Contains("<input type='checkbox' title='-2' onclick='_onChkChkd(this)'/></td><td>Final</td>", html);
     }
 

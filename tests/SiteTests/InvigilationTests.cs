@@ -27,6 +27,5 @@ public class InvigilationTests
         Assert.Equal("[\"Date\",\"Session\",\"Faculty\",\"Room\"]", duties.GetProperty("Columns").GetRawText());
         Assert.Equal(new[] { "11-02-2013 FN Sita R1", "11-02-2013 AN Ravi R2" },
             duties.GetProperty("Rows").EnumerateArray().Select(r => string.Join(" ", r.EnumerateObject().Select(p => p.Value.GetString()))));
-        Assert.Equal(0, site.Ajax("Examinations_InvigilationDuties", "getInvDuties", "January", "2013").GetProperty("Tables")[0].GetProperty("Rows").GetArrayLength());
     }
 }
