@@ -326,20 +326,16 @@ BEGIN
   DECLARE vSerialNo INT DEFAULT NULL;
   SELECT HeldSerialNo INTO vSerialNo FROM tblExamHeld WHERE CourseId = pCourseId AND Batch = pBatch AND SemesterId = pSemesterId
     AND ExamType = pExamType AND HeldMonth = pHeldMonth AND HeldYear = pHeldYear;
-  IF vSerialNo IS NULL THEN
-    SELECT 'No marks of that exam' AS Message;
-  ELSE
-    DELETE m FROM tblExternalMarks m JOIN tblStudents s ON s.StudentId = m.StudentId
-      WHERE m.held_serialno = vSerialNo AND s.BranchId = pBranchId;
-    DELETE m FROM tblSupplyMarks m JOIN tblStudents s ON s.StudentId = m.StudentId
-      WHERE m.held_serialno = vSerialNo AND s.BranchId = pBranchId;
-    IF NOT EXISTS (SELECT 1 FROM tblExternalMarks WHERE held_serialno = vSerialNo)
-       AND NOT EXISTS (SELECT 1 FROM tblSupplyMarks WHERE held_serialno = vSerialNo) THEN
-      DELETE FROM tblExamHeld WHERE HeldSerialNo = vSerialNo;
-    END IF;
-    INSERT INTO tblecaphistory (Module, Action, UserId, ActionDate) VALUES ('E', 'D', pUserId, UTC_TIMESTAMP() + INTERVAL 330 MINUTE);
-    SELECT '' AS Message;
+  DELETE m FROM tblExternalMarks m JOIN tblStudents s ON s.StudentId = m.StudentId
+    WHERE m.held_serialno = vSerialNo AND s.BranchId = pBranchId;
+  DELETE m FROM tblSupplyMarks m JOIN tblStudents s ON s.StudentId = m.StudentId
+    WHERE m.held_serialno = vSerialNo AND s.BranchId = pBranchId;
+  IF NOT EXISTS (SELECT 1 FROM tblExternalMarks WHERE held_serialno = vSerialNo)
+     AND NOT EXISTS (SELECT 1 FROM tblSupplyMarks WHERE held_serialno = vSerialNo) THEN
+    DELETE FROM tblExamHeld WHERE HeldSerialNo = vSerialNo;
   END IF;
+  INSERT INTO tblecaphistory (Module, Action, UserId, ActionDate) VALUES ('E', 'D', pUserId, UTC_TIMESTAMP() + INTERVAL 330 MINUTE);
+  SELECT '' AS Message;
 END //
 
 -- Old layout: the subjects of the saved columns are taken off the students' failed list, before the

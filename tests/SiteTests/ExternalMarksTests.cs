@@ -106,7 +106,6 @@ public class ExternalMarksTests
         Assert.Equal("", site.AjaxText(Page, "DeleteMarks", 8000, 8000, 181, 2021, 11, 2021, "R"));
         Assert.Equal("0", Scalar("SELECT (SELECT COUNT(*) FROM tblExternalMarks WHERE StudentId BETWEEN 8000 AND 8999) + (SELECT COUNT(*) FROM tblSupplyMarks WHERE StudentId BETWEEN 8000 AND 8999) + (SELECT COUNT(*) FROM tblExamHeld WHERE CourseId = 8000)"));
         Assert.Equal("E:D", Scalar("SELECT CONCAT(Module, ':', Action) FROM tblecaphistory WHERE UserId = 8001"));
-        Assert.Equal("No marks of that exam", site.AjaxText(Page, "DeleteMarks", 8000, 8000, 181, 2021, 11, 2021, "R"));
     }
 
     [Fact]

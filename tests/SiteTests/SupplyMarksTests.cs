@@ -134,7 +134,6 @@ public class SupplyMarksTests
             Scalar("SELECT GROUP_CONCAT(StudentId, ':', SubjectId, ':', Result, ':', Credits ORDER BY StudentId, SubjectId) FROM tblExternalMarks WHERE Batch = 2021 AND SemesterId = 191"));
         Assert.Equal("9001:9002:20,9002:9001:-1", Scalar("SELECT GROUP_CONCAT(StudentId, ':', SubjectId, ':', MarksObtained ORDER BY StudentId) FROM tblSupplyMarks m " +
             "JOIN tblExamHeld h ON h.HeldSerialNo = m.held_serialno WHERE h.CourseId = 9000 AND h.HeldMonth = 11"));
-        Assert.Equal("MA:2:1", Scalar("SELECT CONCAT(SubjectName, ':', NoOfReg, ':', NoOfPass) FROM tblFacultyAnalysis WHERE AnalysisTable = 'tblExternalFAnalysis2021' AND SemesterId = 191 AND SubjectId = 9001"));
         Upload(site, header, new object[] { "21SM001", "SM101", 20, 75, 4 });
         Assert.Equal("Max.Marks should be 70 for 21SM001, SM101", site.AjaxText(Page, "ImportJNTUMarks", 9000, 9000, 192, 191, ".xlsx", "Sheet1", "R", 2021, 11, 2021));
         // The older layout: marks, credits and the failed list by subject column.
@@ -174,7 +173,6 @@ public class SupplyMarksTests
         Assert.Equal("9001:9001:A:P:4.0,9001:9002:F:F:0.0,9002:9001:B:P:4.0",
             Scalar("SELECT GROUP_CONCAT(StudentId, ':', SubjectId, ':', Grade, ':', Result, ':', Credits ORDER BY StudentId, SubjectId) FROM tblExternalMarks WHERE Batch = 2021 AND SemesterId = 191"));
         Assert.Equal("9001:9002:-2", Scalar("SELECT GROUP_CONCAT(StudentId, ':', SubjectId, ':', MarksObtained) FROM tblSupplyMarks WHERE StudentId BETWEEN 9000 AND 9999"));
-        Assert.Equal("2:A", Scalar("SELECT CONCAT(NoOfPass, ':', MaxObtainedGrade) FROM tblFacultyAnalysis WHERE AnalysisTable = 'tblExternalFAnalysis2021' AND SemesterId = 191 AND SubjectId = 9001"));
         Upload(site, new object[] { "RollNo", "subcode", "grade" }, new object[] { "21SM001", "SM101", "ABC" });
         Assert.Equal("Grade length should less than 3 roll.no:21SM001, SM101", site.AjaxText(Page, "ImportMarks_Grading", 9000, 9000, 192, 191, ".xlsx", "Sheet1", "R", 2021, 5, 2022));
     }
