@@ -27,7 +27,7 @@ CREATE TABLE IF NOT EXISTS tblInternalMarks (
   Marks DOUBLE NOT NULL,
   PRIMARY KEY (RollNo, ExamId, SubjectId)
 );
--- Module ('I' = internal marks), action ('D' = delete), who and when (Indian time).
+-- The exam cell's history: module ('I' internal, 'E' external marks), action ('D' = delete), who and when (Indian time).
 CREATE TABLE IF NOT EXISTS tblecaphistory (
   Module CHAR(1) NOT NULL,
   Action CHAR(1) NOT NULL,

@@ -75,10 +75,6 @@ CREATE TABLE IF NOT EXISTS tblFailedStudentsDetails (
   MarksObtained SMALLINT NULL,
   PRIMARY KEY (StudentId, SubjectId, HeldMonth, HeldYear)
 );
-CREATE TABLE IF NOT EXISTS tblEmployees (
-  EmployeeId INT PRIMARY KEY,
-  EmployeeName VARCHAR(100) NOT NULL
-);
 -- Who teaches a subject to a section.
 CREATE TABLE IF NOT EXISTS tblSubjectFaculty (
   SubjectId INT NOT NULL,
@@ -113,13 +109,6 @@ CREATE TABLE IF NOT EXISTS tblExternalGrades (
   FromPercent DECIMAL(5,2) NOT NULL,
   ToPercent DECIMAL(5,2) NOT NULL,
   PRIMARY KEY (CourseId, Regulation, GradeLetter)
-);
--- The exam cell's history of deletions: module ('E' = external marks), action ('D'), who and when.
-CREATE TABLE IF NOT EXISTS tblecaphistory (
-  Module CHAR(1) NOT NULL,
-  Action CHAR(1) NOT NULL,
-  UserId INT NOT NULL,
-  ActionDate DATETIME NOT NULL
 );
 
 DELIMITER //

@@ -22,26 +22,15 @@ namespace NsCAPDAL
         /// <summary>Replaces the due date and fines of the course and year by the rows of dt (SerialNo, DueDate, Amount); "" when saved.</summary>
         public string SaveExamDueDateAndFine(int courseId, int yearId, DataTable dt)
         {
-            using (MySqlConnection con = DBHelper.GetConnection())
+            return DBHelper.InTransaction(delegate(MySqlConnection con, MySqlTransaction tran)
             {
-                MySqlTransaction tran = con.BeginTransaction();
-                try
+                DBHelper.ExecuteProcedure(con, tran, "uspDeleteExamDueDate", new MySqlParameter("pCourseId", courseId), new MySqlParameter("pYearId", yearId));
+                foreach (DataRow dr in dt.Rows)
                 {
-                    DBHelper.ExecuteProcedure(con, tran, "uspDeleteExamDueDate", new MySqlParameter("pCourseId", courseId), new MySqlParameter("pYearId", yearId));
-                    foreach (DataRow dr in dt.Rows)
-                    {
-                        DBHelper.ExecuteProcedure(con, tran, "uspSaveExamDueDate", new MySqlParameter("pCourseId", courseId), new MySqlParameter("pYearId", yearId),
-                            new MySqlParameter("pSerialNo", dr["SerialNo"]), new MySqlParameter("pDueDate", dr["DueDate"]), new MySqlParameter("pAmount", dr["Amount"]));
-                    }
-                    tran.Commit();
-                    return string.Empty;
+                    DBHelper.ExecuteProcedure(con, tran, "uspSaveExamDueDate", new MySqlParameter("pCourseId", courseId), new MySqlParameter("pYearId", yearId),
+                        new MySqlParameter("pSerialNo", dr["SerialNo"]), new MySqlParameter("pDueDate", dr["DueDate"]), new MySqlParameter("pAmount", dr["Amount"]));
                 }
-                catch (Exception ex)
-                {
-                    tran.Rollback();
-                    return ex.Message;
-                }
-            }
+            });
         }
 
         /// <summary>"" when deleted.</summary>

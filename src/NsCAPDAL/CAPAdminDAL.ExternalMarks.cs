@@ -49,7 +49,7 @@ namespace NsCAPDAL
             return ds;
         }
 
-        static MySqlParameter TableNameParameter()
+        internal static MySqlParameter TableNameParameter()
         {
             MySqlParameter table = new MySqlParameter("pTableName", MySqlDbType.VarChar, 40);
             table.Direction = ParameterDirection.Output;
@@ -70,32 +70,21 @@ namespace NsCAPDAL
         /// </summary>
         public string SaveExternalMarks(DataTable marks, DataTable failed, string tableName, string sql, char examType, int batch)
         {
-            using (MySqlConnection con = DBHelper.GetConnection())
+            return DBHelper.InTransaction(delegate(MySqlConnection con, MySqlTransaction tran)
             {
-                MySqlTransaction tran = con.BeginTransaction();
-                try
-                {
-                    DBHelper.ExecuteTSql(con, tran, sql);
-                    foreach (DataRow dr in marks.Rows)
-                        DBHelper.ExecuteProcedure(con, tran, "uspInsertExternalMarks", new MySqlParameter("pBatch", batch),
-                            new MySqlParameter("pStudentId", dr["StudentId"]), new MySqlParameter("pSemesterId", dr["SemesterId"]),
-                            new MySqlParameter("pSubjectId", dr["SubjectId"]), new MySqlParameter("pIMarks", Value(dr, "IMarks")),
-                            new MySqlParameter("pEMarks", Value(dr, "EMarks")), new MySqlParameter("pGrade", Value(dr, "grade")),
-                            new MySqlParameter("pCredits", Value(dr, "Credits")), new MySqlParameter("pShortName", Value(dr, "ShortName")),
-                            new MySqlParameter("pResult", Value(dr, "Result")), new MySqlParameter("pHeldSerialNo", Value(dr, "held_serialno")));
-                    foreach (DataRow dr in failed.Rows)
-                        DBHelper.ExecuteProcedure(con, tran, "uspInsertSupplyMarks", new MySqlParameter("pStudentId", dr["StudentId"]),
-                            new MySqlParameter("pSubjectId", dr["SubjectId"]), new MySqlParameter("pMarksObtained", dr["MarksObtained"]),
-                            new MySqlParameter("pHeldSerialNo", dr["held_serialno"]));
-                    tran.Commit();
-                    return string.Empty;
-                }
-                catch (Exception ex)
-                {
-                    tran.Rollback();
-                    return ex.Message;
-                }
-            }
+                DBHelper.ExecuteTSql(con, tran, sql);
+                foreach (DataRow dr in marks.Rows)
+                    DBHelper.ExecuteProcedure(con, tran, "uspInsertExternalMarks", new MySqlParameter("pBatch", batch),
+                        new MySqlParameter("pStudentId", dr["StudentId"]), new MySqlParameter("pSemesterId", dr["SemesterId"]),
+                        new MySqlParameter("pSubjectId", dr["SubjectId"]), new MySqlParameter("pIMarks", Value(dr, "IMarks")),
+                        new MySqlParameter("pEMarks", Value(dr, "EMarks")), new MySqlParameter("pGrade", Value(dr, "grade")),
+                        new MySqlParameter("pCredits", Value(dr, "Credits")), new MySqlParameter("pShortName", Value(dr, "ShortName")),
+                        new MySqlParameter("pResult", Value(dr, "Result")), new MySqlParameter("pHeldSerialNo", Value(dr, "held_serialno")));
+                foreach (DataRow dr in failed.Rows)
+                    DBHelper.ExecuteProcedure(con, tran, "uspInsertSupplyMarks", new MySqlParameter("pStudentId", dr["StudentId"]),
+                        new MySqlParameter("pSubjectId", dr["SubjectId"]), new MySqlParameter("pMarksObtained", dr["MarksObtained"]),
+                        new MySqlParameter("pHeldSerialNo", dr["held_serialno"]));
+            });
         }
 
         static object Value(DataRow dr, string column)
@@ -119,31 +108,20 @@ namespace NsCAPDAL
         /// <summary>Replaces the faculty analysis of the marks semester kept under the table name; "" when done.</summary>
         public string SaveFacultyAnalysys(DataTable dtf, string tableName, int marksSemester, int x)
         {
-            using (MySqlConnection con = DBHelper.GetConnection())
+            return DBHelper.InTransaction(delegate(MySqlConnection con, MySqlTransaction tran)
             {
-                MySqlTransaction tran = con.BeginTransaction();
-                try
-                {
-                    DBHelper.ExecuteProcedure(con, tran, "uspDeleteFacultyAnalysis", new MySqlParameter("pAnalysisTable", tableName),
-                        new MySqlParameter("pSemesterId", marksSemester));
-                    foreach (DataRow dr in dtf.Rows)
-                        DBHelper.ExecuteProcedure(con, tran, "uspInsertFacultyAnalysis", new MySqlParameter("pAnalysisTable", tableName),
-                            new MySqlParameter("pSemesterId", dr["SemesterId"]), new MySqlParameter("pSectionId", dr["SectionId"]),
-                            new MySqlParameter("pSubjectId", dr["subjectid"]), new MySqlParameter("pSubjectName", dr["SubjectName"]),
-                            new MySqlParameter("pFaculty", dr["Faculty"]), new MySqlParameter("pFacultyId", dr["facultyid"]),
-                            new MySqlParameter("pNoOfReg", dr["NoOfReg"]), new MySqlParameter("pNoOfAttend", dr["NoOfAttend"]),
-                            new MySqlParameter("pNoOfPass", dr["NoOfPass"]), new MySqlParameter("pHighMark", dr["HighMark"]),
-                            new MySqlParameter("pMinMarks", dr["minmarks"]), new MySqlParameter("pAvgMarks", dr["avgmarks"]),
-                            new MySqlParameter("pMaxObtainedGrade", dr["maxobtainedgrade"]));
-                    tran.Commit();
-                    return string.Empty;
-                }
-                catch (Exception ex)
-                {
-                    tran.Rollback();
-                    return ex.Message;
-                }
-            }
+                DBHelper.ExecuteProcedure(con, tran, "uspDeleteFacultyAnalysis", new MySqlParameter("pAnalysisTable", tableName),
+                    new MySqlParameter("pSemesterId", marksSemester));
+                foreach (DataRow dr in dtf.Rows)
+                    DBHelper.ExecuteProcedure(con, tran, "uspInsertFacultyAnalysis", new MySqlParameter("pAnalysisTable", tableName),
+                        new MySqlParameter("pSemesterId", dr["SemesterId"]), new MySqlParameter("pSectionId", dr["SectionId"]),
+                        new MySqlParameter("pSubjectId", dr["subjectid"]), new MySqlParameter("pSubjectName", dr["SubjectName"]),
+                        new MySqlParameter("pFaculty", dr["Faculty"]), new MySqlParameter("pFacultyId", dr["facultyid"]),
+                        new MySqlParameter("pNoOfReg", dr["NoOfReg"]), new MySqlParameter("pNoOfAttend", dr["NoOfAttend"]),
+                        new MySqlParameter("pNoOfPass", dr["NoOfPass"]), new MySqlParameter("pHighMark", dr["HighMark"]),
+                        new MySqlParameter("pMinMarks", dr["minmarks"]), new MySqlParameter("pAvgMarks", dr["avgmarks"]),
+                        new MySqlParameter("pMaxObtainedGrade", dr["maxobtainedgrade"]));
+            });
         }
 
         /// <summary>The grade scale {gradeletter, gradepoints, frompercent, topercent} of a course's regulation.</summary>
@@ -174,29 +152,18 @@ namespace NsCAPDAL
         /// </summary>
         public string SaveFailedStudentsDetails(string studentIds, string subjectIds, int heldMonth, int heldYear, DataTable dtData)
         {
-            using (MySqlConnection con = DBHelper.GetConnection())
+            return DBHelper.InTransaction(delegate(MySqlConnection con, MySqlTransaction tran)
             {
-                MySqlTransaction tran = con.BeginTransaction();
-                try
-                {
-                    foreach (string studentId in studentIds.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-                        foreach (string subjectId in subjectIds.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-                            DBHelper.ExecuteProcedure(con, tran, "uspDeleteFailedStudentDetails", new MySqlParameter("pStudentId", Convert.ToInt32(studentId)),
-                                new MySqlParameter("pSubjectId", Convert.ToInt32(subjectId)), new MySqlParameter("pHeldMonth", heldMonth),
-                                new MySqlParameter("pHeldYear", heldYear));
-                    foreach (DataRow dr in dtData.Rows)
-                        DBHelper.ExecuteProcedure(con, tran, "uspInsertFailedStudentDetails", new MySqlParameter("pStudentId", dr["StudentId"]),
-                            new MySqlParameter("pSubjectId", dr["SubjectId"]), new MySqlParameter("pHeldMonth", dr["HeldMonth"]),
-                            new MySqlParameter("pHeldYear", dr["HeldYear"]), new MySqlParameter("pMarksObtained", dr["MarksObtained"]));
-                    tran.Commit();
-                    return string.Empty;
-                }
-                catch (Exception ex)
-                {
-                    tran.Rollback();
-                    return ex.Message;
-                }
-            }
+                foreach (string studentId in studentIds.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                    foreach (string subjectId in subjectIds.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                        DBHelper.ExecuteProcedure(con, tran, "uspDeleteFailedStudentDetails", new MySqlParameter("pStudentId", Convert.ToInt32(studentId)),
+                            new MySqlParameter("pSubjectId", Convert.ToInt32(subjectId)), new MySqlParameter("pHeldMonth", heldMonth),
+                            new MySqlParameter("pHeldYear", heldYear));
+                foreach (DataRow dr in dtData.Rows)
+                    DBHelper.ExecuteProcedure(con, tran, "uspInsertFailedStudentDetails", new MySqlParameter("pStudentId", dr["StudentId"]),
+                        new MySqlParameter("pSubjectId", dr["SubjectId"]), new MySqlParameter("pHeldMonth", dr["HeldMonth"]),
+                        new MySqlParameter("pHeldYear", dr["HeldYear"]), new MySqlParameter("pMarksObtained", dr["MarksObtained"]));
+            });
         }
     }
 }

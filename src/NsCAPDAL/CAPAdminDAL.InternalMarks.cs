@@ -52,29 +52,21 @@ namespace NsCAPDAL
         public string ImportMarks(int courseId, int branchId, int semesterId, int section, int examId, DataTable dtMarks)
         {
             StringBuilder notFound = new StringBuilder();
-            using (MySqlConnection con = DBHelper.GetConnection())
+            string error = DBHelper.InTransaction(delegate(MySqlConnection con, MySqlTransaction tran)
             {
-                MySqlTransaction tran = con.BeginTransaction();
-                try
+                foreach (DataRow dr in dtMarks.Rows)
                 {
-                    foreach (DataRow dr in dtMarks.Rows)
-                    {
-                        MySqlParameter stored = new MySqlParameter("p_Stored", MySqlDbType.Int32) { Direction = ParameterDirection.Output };
-                        DBHelper.ExecuteProcedure(con, tran, "uspImportInternalMark", new MySqlParameter("p_CourseId", courseId),
-                            new MySqlParameter("p_BranchId", branchId), new MySqlParameter("p_SemesterId", semesterId), new MySqlParameter("p_SectionId", section),
-                            new MySqlParameter("p_ExamId", examId), new MySqlParameter("p_RollNo", dr["RollNo"]), new MySqlParameter("p_SubjectId", dr["SubjectId"]),
-                            new MySqlParameter("p_Marks", dr["Marks"]), stored);
-                        if (Convert.ToInt32(stored.Value) == 0 && notFound.ToString().IndexOf(" " + dr["RollNo"] + ",") < 0)
-                            notFound.Append(" " + dr["RollNo"] + ",");
-                    }
-                    tran.Commit();
+                    MySqlParameter stored = new MySqlParameter("p_Stored", MySqlDbType.Int32) { Direction = ParameterDirection.Output };
+                    DBHelper.ExecuteProcedure(con, tran, "uspImportInternalMark", new MySqlParameter("p_CourseId", courseId),
+                        new MySqlParameter("p_BranchId", branchId), new MySqlParameter("p_SemesterId", semesterId), new MySqlParameter("p_SectionId", section),
+                        new MySqlParameter("p_ExamId", examId), new MySqlParameter("p_RollNo", dr["RollNo"]), new MySqlParameter("p_SubjectId", dr["SubjectId"]),
+                        new MySqlParameter("p_Marks", dr["Marks"]), stored);
+                    if (Convert.ToInt32(stored.Value) == 0 && notFound.ToString().IndexOf(" " + dr["RollNo"] + ",") < 0)
+                        notFound.Append(" " + dr["RollNo"] + ",");
                 }
-                catch (Exception ex)
-                {
-                    tran.Rollback();
-                    return ex.Message;
-                }
-            }
+            });
+            if (error != string.Empty)
+                return error;
             return notFound.Length == 0 ? "" : "Marks imported; roll numbers not in this class:" + notFound.ToString().TrimEnd(',');
         }
 
@@ -82,37 +74,26 @@ namespace NsCAPDAL
         /// Marks; a null mark only clears the stored one) in tableName, in one transaction; "" when saved.</summary>
         public string SaveInternalMarks(string tableName, DataTable dtMarks, string deleteQuery)
         {
-            using (MySqlConnection con = DBHelper.GetConnection())
+            return DBHelper.InTransaction(delegate(MySqlConnection con, MySqlTransaction tran)
             {
-                MySqlTransaction tran = con.BeginTransaction();
-                try
+                if (!string.IsNullOrEmpty(deleteQuery))
+                    DBHelper.ExecuteTSql(con, tran, deleteQuery);
+                foreach (DataRow dr in dtMarks.Rows)
                 {
-                    if (!string.IsNullOrEmpty(deleteQuery))
-                        DBHelper.ExecuteTSql(con, tran, deleteQuery);
-                    foreach (DataRow dr in dtMarks.Rows)
+                    using (MySqlCommand cmd = new MySqlCommand("DELETE FROM " + tableName + " WHERE RollNo = @RollNo AND ExamId = @ExamId AND SubjectId = @SubjectId", con, tran))
                     {
-                        using (MySqlCommand cmd = new MySqlCommand("DELETE FROM " + tableName + " WHERE RollNo = @RollNo AND ExamId = @ExamId AND SubjectId = @SubjectId", con, tran))
-                        {
-                            cmd.Parameters.AddWithValue("@RollNo", dr["RollNo"]);
-                            cmd.Parameters.AddWithValue("@ExamId", dr["ExamId"]);
-                            cmd.Parameters.AddWithValue("@SubjectId", dr["SubjectId"]);
-                            cmd.ExecuteNonQuery();
-                            if (dr["Marks"] == DBNull.Value)
-                                continue;
-                            cmd.CommandText = "INSERT INTO " + tableName + " (RollNo, ExamId, SubjectId, Marks) VALUES (@RollNo, @ExamId, @SubjectId, @Marks)";
-                            cmd.Parameters.AddWithValue("@Marks", dr["Marks"]);
-                            cmd.ExecuteNonQuery();
-                        }
+                        cmd.Parameters.AddWithValue("@RollNo", dr["RollNo"]);
+                        cmd.Parameters.AddWithValue("@ExamId", dr["ExamId"]);
+                        cmd.Parameters.AddWithValue("@SubjectId", dr["SubjectId"]);
+                        cmd.ExecuteNonQuery();
+                        if (dr["Marks"] == DBNull.Value)
+                            continue;
+                        cmd.CommandText = "INSERT INTO " + tableName + " (RollNo, ExamId, SubjectId, Marks) VALUES (@RollNo, @ExamId, @SubjectId, @Marks)";
+                        cmd.Parameters.AddWithValue("@Marks", dr["Marks"]);
+                        cmd.ExecuteNonQuery();
                     }
-                    tran.Commit();
                 }
-                catch (Exception ex)
-                {
-                    tran.Rollback();
-                    return ex.Message;
-                }
-            }
-            return "";
+            });
         }
     }
 }

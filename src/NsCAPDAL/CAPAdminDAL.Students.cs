@@ -21,24 +21,14 @@ namespace NsCAPDAL
         {
             string[] ids = studentIds.TrimEnd(',').Split(',');
             string[] numbers = rollNos.TrimEnd(',').Split(',');
-            using (MySqlConnection con = DBHelper.GetConnection())
+            string error = DBHelper.InTransaction(delegate(MySqlConnection con, MySqlTransaction tran)
             {
-                MySqlTransaction tran = con.BeginTransaction();
-                try
-                {
-                    for (int i = 0; i < ids.Length; i++)
-                        DBHelper.ExecuteProcedure(con, tran, "uspUpdateRollNo", new MySqlParameter("pStudentId", Convert.ToInt32(ids[i])),
-                            new MySqlParameter("pRollNo", numbers[i].Trim()), new MySqlParameter("pCourseId", courseId),
-                            new MySqlParameter("pBranchId", branchId), new MySqlParameter("pSemesterId", semesterId));
-                    tran.Commit();
-                    return "Roll numbers updated successfully !";
-                }
-                catch (Exception ex)
-                {
-                    tran.Rollback();
-                    return "Roll numbers not updated: " + ex.Message;
-                }
-            }
+                for (int i = 0; i < ids.Length; i++)
+                    DBHelper.ExecuteProcedure(con, tran, "uspUpdateRollNo", new MySqlParameter("pStudentId", Convert.ToInt32(ids[i])),
+                        new MySqlParameter("pRollNo", numbers[i].Trim()), new MySqlParameter("pCourseId", courseId),
+                        new MySqlParameter("pBranchId", branchId), new MySqlParameter("pSemesterId", semesterId));
+            });
+            return error == string.Empty ? "Roll numbers updated successfully !" : "Roll numbers not updated: " + error;
         }
     }
 }

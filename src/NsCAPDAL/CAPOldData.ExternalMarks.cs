@@ -61,46 +61,35 @@ namespace NsCAPDAL
         /// </summary>
         static string SaveSubjectColumns(int marksSemester, string sql, DataTable credits, DataTable failed, params DataTable[] marks)
         {
-            using (MySqlConnection con = DBHelper.GetConnection())
+            return DBHelper.InTransaction(delegate(MySqlConnection con, MySqlTransaction tran)
             {
-                MySqlTransaction tran = con.BeginTransaction();
-                try
-                {
-                    if (!string.IsNullOrEmpty(sql))
-                        DBHelper.ExecuteTSql(con, tran, sql);
-                    foreach (DataTable dt in marks)
-                        foreach (DataRow dr in dt.Rows)
-                            for (int col = 2; col < dt.Columns.Count; col++)
-                                DBHelper.ExecuteProcedure(con, tran, "uspSaveOldMarks", new MySqlParameter("pStudentId", dr["StudentId"]),
-                                    new MySqlParameter("pSemesterId", marksSemester), new MySqlParameter("pExamType", dr["ExamType"].ToString()),
-                                    new MySqlParameter("pColumnName", dt.Columns[col].ColumnName), new MySqlParameter("pMarks", dr[col]));
-                    foreach (DataRow dr in credits.Rows)
-                        for (int col = 2; col < credits.Columns.Count; col++)
-                        {
-                            DBHelper.ExecuteProcedure(con, tran, "uspSaveOldCredits", new MySqlParameter("pStudentId", dr["StudentId"]),
-                                new MySqlParameter("pSemesterId", marksSemester), new MySqlParameter("pColumnName", credits.Columns[col].ColumnName),
-                                new MySqlParameter("pCredits", dr[col]));
-                            if (failed != null)
-                                DBHelper.ExecuteProcedure(con, tran, "uspDeleteFailedStudent", new MySqlParameter("pStudentId", dr["StudentId"]),
-                                    new MySqlParameter("pSubjectId", SubjectIdOf(credits.Columns[col].ColumnName)));
-                        }
-                    if (failed != null)
+                if (!string.IsNullOrEmpty(sql))
+                    DBHelper.ExecuteTSql(con, tran, sql);
+                foreach (DataTable dt in marks)
+                    foreach (DataRow dr in dt.Rows)
+                        for (int col = 2; col < dt.Columns.Count; col++)
+                            DBHelper.ExecuteProcedure(con, tran, "uspSaveOldMarks", new MySqlParameter("pStudentId", dr["StudentId"]),
+                                new MySqlParameter("pSemesterId", marksSemester), new MySqlParameter("pExamType", dr["ExamType"].ToString()),
+                                new MySqlParameter("pColumnName", dt.Columns[col].ColumnName), new MySqlParameter("pMarks", dr[col]));
+                foreach (DataRow dr in credits.Rows)
+                    for (int col = 2; col < credits.Columns.Count; col++)
                     {
-                        foreach (DataRow dr in failed.Rows)
-                            DBHelper.ExecuteProcedure(con, tran, "uspInsertFailedStudent", new MySqlParameter("pStudentId", dr["StudentId"]),
-                                new MySqlParameter("pSubjectId", dr["SubjectId"]), new MySqlParameter("pSemester", dr["Semester"]),
-                                new MySqlParameter("pRegulation", dr["Regulation"]),
-                                new MySqlParameter("pSubjectName", failed.Columns.Contains("SubjectName") ? dr["SubjectName"] : DBNull.Value));
+                        DBHelper.ExecuteProcedure(con, tran, "uspSaveOldCredits", new MySqlParameter("pStudentId", dr["StudentId"]),
+                            new MySqlParameter("pSemesterId", marksSemester), new MySqlParameter("pColumnName", credits.Columns[col].ColumnName),
+                            new MySqlParameter("pCredits", dr[col]));
+                        if (failed != null)
+                            DBHelper.ExecuteProcedure(con, tran, "uspDeleteFailedStudent", new MySqlParameter("pStudentId", dr["StudentId"]),
+                                new MySqlParameter("pSubjectId", SubjectIdOf(credits.Columns[col].ColumnName)));
                     }
-                    tran.Commit();
-                    return string.Empty;
-                }
-                catch (Exception ex)
+                if (failed != null)
                 {
-                    tran.Rollback();
-                    return ex.Message;
+                    foreach (DataRow dr in failed.Rows)
+                        DBHelper.ExecuteProcedure(con, tran, "uspInsertFailedStudent", new MySqlParameter("pStudentId", dr["StudentId"]),
+                            new MySqlParameter("pSubjectId", dr["SubjectId"]), new MySqlParameter("pSemester", dr["Semester"]),
+                            new MySqlParameter("pRegulation", dr["Regulation"]),
+                            new MySqlParameter("pSubjectName", failed.Columns.Contains("SubjectName") ? dr["SubjectName"] : DBNull.Value));
                 }
-            }
+            });
         }
 
         /// <summary>
@@ -110,8 +99,7 @@ namespace NsCAPDAL
         /// </summary>
         public DataSet GetExternalMarks(int courseId, int branchId, int marksSemester, int semesterId, int section, int batch, out string tableName)
         {
-            MySqlParameter table = new MySqlParameter("pTableName", MySqlDbType.VarChar, 40);
-            table.Direction = ParameterDirection.Output;
+            MySqlParameter table = CAPAdminDAL.TableNameParameter();
             DBHelper.GetDataSet("uspExternalMarksTable", new MySqlParameter("pBatch", batch), table);
             tableName = table.Value.ToString();
             DataSet marks = GetOldMarks(courseId, branchId, semesterId, batch, section, marksSemester);

@@ -51,6 +51,26 @@ namespace NsCAPDAL
             }
         }
 
+        /// <summary>Runs the work in one transaction: "" when it is committed, else the error's message (rolled back).</summary>
+        public static string InTransaction(Action<MySqlConnection, MySqlTransaction> work)
+        {
+            using (MySqlConnection con = GetConnection())
+            {
+                MySqlTransaction tran = con.BeginTransaction();
+                try
+                {
+                    work(con, tran);
+                    tran.Commit();
+                    return string.Empty;
+                }
+                catch (Exception ex)
+                {
+                    tran.Rollback();
+                    return ex.Message;
+                }
+            }
+        }
+
         static readonly Regex StatementStart = new Regex(@"\G\s*\b(delete|insert|update)\b", RegexOptions.IgnoreCase);
 
         /// <summary>

@@ -20,9 +20,8 @@ public class coursebatchcontrol_ascx : UserControl
     protected override void Render(HtmlTextWriter writer)
     {
         StringBuilder html = new StringBuilder("<table><tr>");
-        html.Append("<td>Course</td><td><select id='ddlCourse' onchange='_cbcFill(this.value)'><option value='0'>-Select-</option>");
-        foreach (DataRow dr in new CAPAdminDAL().GetCourses(false)[0].Rows)
-            html.Append("<option value='" + dr["CourseId"] + "'>" + HttpUtility.HtmlEncode(dr["CourseName"].ToString()) + "</option>");
+        html.Append("<td>Course</td><td><select id='ddlCourse' onchange='_cbcFill(this.value)'>");
+        coursebranchsemester_ascx.AppendOptions(html, new CAPAdminDAL().GetCourses(false)[0], "CourseId", "CourseName");
         html.Append("</select></td>");
         html.Append("<td>Batch</td><td><select id='ddlBatch'><option value='0'>-Select-</option></select></td></tr></table>");
         html.Append("<script type='text/javascript'>function _cbcFill(courseId) {"

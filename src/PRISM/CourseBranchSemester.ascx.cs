@@ -51,7 +51,7 @@ public class coursebranchsemester_ascx : UserControl
         return HttpUtility.HtmlAttributeEncode(Convert.ToString(ViewState[key]));
     }
 
-    static void AppendOptions(StringBuilder html, DataTable dt, string valueColumn, string textColumn)
+    internal static void AppendOptions(StringBuilder html, DataTable dt, string valueColumn, string textColumn)
     {
         html.Append("<option value='0'>-Select-</option>");
         foreach (DataRow dr in dt.Rows)
