@@ -120,12 +120,11 @@ public class ProgressReportTests
         var plain = Pdf(site, "GenerateProgressReportNew_WithoutGrade_PDF", "0", 0, "PR Course");
         Assert.Contains("The Details of Attendance till 31-03-2026", plain);
         Assert.Contains("Your ward attendance is Poor with 43%", plain);
-        // The old PDF reads each student's classes attended as a number: put 11R002 in lab batch 1 so
-        // that her classes conducted are the class's.
-        Site.Sql("UPDATE tblStudents SET BatchId=1 WHERE StudentId=11002");
+        // 11R002's lab batch had 1 lab class, the class's other batch 2.
         var old = Pdf(site, "GenerateProgressReportNew_PDF_Old", "0", 0, "PR Course");
         Assert.Contains("from 01-Jul-2023 to 31-Mar-2026", old);
         Assert.Contains("Maths 4 4 100.00 25/30 28/30", old);
+        Assert.Contains("Lab 1 1 100.00", old);
         Assert.Equal("No attendance data", site.AjaxText(T, "GenerateProgressReportNew_WithoutGrade_PDF", Args("Mar-2026", "", "1", 33, "PR Course")));
     }
 

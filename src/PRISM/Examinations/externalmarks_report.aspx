@@ -31,6 +31,7 @@ function _showReport() {
     var allYears = report.charAt(0) == 'Y';
     if (course == 0 || branch == 0) { alert('Please select course and branch !'); return; }
     if (batch == 0 && semester == 0) { alert('Please select batch or semester !'); return; }
+    if (batch == 0 && (allYears && report != 'YGF' || report == 'M' && old)) { alert('Please select batch !'); return; }
     if (allYears && semester == 0) { alert('Please select the current semester !'); return; }
     if (!allYears && marksSemester == 0) { alert('Please select marks semester !'); return; }
     var P = Examinations_externalmarks_report, res;

@@ -169,11 +169,9 @@
                 <td align="left" valign="middle">
                     <select id="ddlReport" onchange="_onCancelClick()">
                         <option value="GenerateProgressReportNew">Progress Report</option>
-                        <option value="GenerateProgressReport">Progress Report (Old)</option>
                         <option value="ShowAttendanceRemaindersNew">Attendance Reminders</option>
                         <option value="ShowAttendanceRemainders">Attendance Reminders (Old)</option>
                         <option value="ShowMarksRemaindersNew">Marks Reminders</option>
-                        <option value="ShowMarksRemainders">Marks Reminders (Old)</option>
                         <option value="GenerateProgressReportNew_PDF">Progress Report PDF</option>
                         <option value="GenerateProgressReportNew_WithoutGrade_PDF">Progress Report PDF (Without Grade)</option>
                         <option value="GenerateProgressReportNew_PDF_Old">Progress Report PDF (Old)</option>

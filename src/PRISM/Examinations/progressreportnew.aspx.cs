@@ -1604,7 +1604,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                 string[] tchp = dr[cols].ToString().Split('\\');
                                 double tc = tchp.Length > 1 ? Convert.ToDouble(tchp[1]) : Convert.ToDouble(drtemp[cols]);
                                 cell = new PdfPCell(new Phrase(tc.ToString(), f)); cell.Border = PdfPCell.RIGHT + PdfPCell.BOTTOM; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
-                                double tp = Convert.ToDouble(dr[cols]);
+                                double tp = Convert.ToDouble(tchp[0]);
                                 cell = new PdfPCell(new Phrase(tp.ToString(), f)); cell.Border = PdfPCell.RIGHT + PdfPCell.BOTTOM; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
                                 tct += tc;
                                 tcp += tp;
