@@ -102,16 +102,14 @@ BEGIN
     AND (p_SectionId = 0 OR s.SectionId = p_SectionId);
 END //
 
--- Stores one imported mark when the roll number is a student of the class; p_Stored tells which.
+-- Stores one imported mark when the roll number is a student of the class.
 CREATE OR REPLACE PROCEDURE uspImportInternalMark(IN p_CourseId INT, IN p_BranchId INT, IN p_SemesterId INT,
-  IN p_SectionId INT, IN p_ExamId INT, IN p_RollNo VARCHAR(20), IN p_SubjectId INT, IN p_Marks DOUBLE, OUT p_Stored INT)
+  IN p_SectionId INT, IN p_ExamId INT, IN p_RollNo VARCHAR(20), IN p_SubjectId INT, IN p_Marks DOUBLE)
 BEGIN
-  SET p_Stored = 0;
   IF EXISTS (SELECT 1 FROM tblStudents WHERE RollNo = p_RollNo AND CourseId = p_CourseId AND BranchId = p_BranchId
       AND SemesterId = p_SemesterId AND (p_SectionId = 0 OR SectionId = p_SectionId)) THEN
     DELETE FROM tblInternalMarks WHERE RollNo = p_RollNo AND ExamId = p_ExamId AND SubjectId = p_SubjectId;
     INSERT INTO tblInternalMarks (RollNo, ExamId, SubjectId, Marks) VALUES (p_RollNo, p_ExamId, p_SubjectId, p_Marks);
-    SET p_Stored = 1;
   END IF;
 END //
 DELIMITER ;

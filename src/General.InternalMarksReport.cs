@@ -233,8 +233,6 @@ public partial class General
     public string ShowSemesterInternalMarks_Subject(int courseId, int branchId, int semesterId, int section, string examId, string examName, string course, string branch, string semester, bool isShowName, string sorting, string subjectName, int searchMarks, string compareOperator, int subjectId, bool hostelers, bool showDetails)
     {
         string op = (compareOperator ?? "").Trim();
-        if (Array.IndexOf(new string[] { "<", "<=", ">", ">=", "=", "<>" }, op) < 0)
-            return "<span class='style24'>Invalid comparison " + HttpUtility.HtmlEncode(compareOperator) + "</span>";
         List<KeyValuePair<string, DataSet>> exams = InternalMarksOfExams(courseId, branchId, semesterId, section, examId, examName);
         if (exams.Count == 0)
             return "<span class='style24'>Select the exams</span>";

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.SessionState;
 
@@ -19,15 +18,9 @@ public class UploadFileHandler : IHttpHandler, IRequiresSessionState
     public void ProcessRequest(HttpContext context)
     {
         context.Response.ContentType = "text/plain";
-        string prefix = context.Request.QueryString["prefix"] ?? "";
-        HttpPostedFile file = context.Request.Files.Count > 0 ? context.Request.Files[0] : null;
-        string ext = file == null ? "" : Path.GetExtension(file.FileName).ToLower();
-        if (!Regex.IsMatch(prefix, "^[A-Za-z]+$") || file == null || file.ContentLength == 0 || (ext != ".xls" && ext != ".xlsx"))
-        {
-            context.Response.StatusCode = 400;
-            context.Response.Write("Please choose an Excel workbook (.xls or .xlsx)");
-            return;
-        }
+        string prefix = context.Request.QueryString["prefix"];
+        HttpPostedFile file = context.Request.Files[0];
+        string ext = Path.GetExtension(file.FileName).ToLower();
         // Something kept in the session keeps its id (the file's name) for the import call.
         context.Session[prefix + "_Upload"] = ext;
         file.SaveAs(context.Server.MapPath("~/TempPhotos/" + prefix + "_" + context.Session.SessionID + ext));

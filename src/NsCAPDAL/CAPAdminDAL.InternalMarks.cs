@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Text;
 using MySqlConnector;
 
 namespace NsCAPDAL
@@ -47,27 +46,18 @@ namespace NsCAPDAL
             return ds;
         }
 
-        /// <summary>Stores the imported marks of the class's students; "" when all were stored, else the
-        /// message (roll numbers that are not of the class are left out and named).</summary>
+        /// <summary>Stores the imported marks of the class's students (rows whose roll number is not of the
+        /// class are not stored); "" when the import ran, else the error.</summary>
         public string ImportMarks(int courseId, int branchId, int semesterId, int section, int examId, DataTable dtMarks)
         {
-            StringBuilder notFound = new StringBuilder();
-            string error = DBHelper.InTransaction(delegate(MySqlConnection con, MySqlTransaction tran)
+            return DBHelper.InTransaction(delegate(MySqlConnection con, MySqlTransaction tran)
             {
                 foreach (DataRow dr in dtMarks.Rows)
-                {
-                    MySqlParameter stored = new MySqlParameter("p_Stored", MySqlDbType.Int32) { Direction = ParameterDirection.Output };
                     DBHelper.ExecuteProcedure(con, tran, "uspImportInternalMark", new MySqlParameter("p_CourseId", courseId),
                         new MySqlParameter("p_BranchId", branchId), new MySqlParameter("p_SemesterId", semesterId), new MySqlParameter("p_SectionId", section),
                         new MySqlParameter("p_ExamId", examId), new MySqlParameter("p_RollNo", dr["RollNo"]), new MySqlParameter("p_SubjectId", dr["SubjectId"]),
-                        new MySqlParameter("p_Marks", dr["Marks"]), stored);
-                    if (Convert.ToInt32(stored.Value) == 0 && notFound.ToString().IndexOf(" " + dr["RollNo"] + ",") < 0)
-                        notFound.Append(" " + dr["RollNo"] + ",");
-                }
+                        new MySqlParameter("p_Marks", dr["Marks"]));
             });
-            if (error != string.Empty)
-                return error;
-            return notFound.Length == 0 ? "" : "Marks imported; roll numbers not in this class:" + notFound.ToString().TrimEnd(',');
         }
 
         /// <summary>Runs the delete batch (Transact-SQL) and stores the marks (RollNo, ExamId, SubjectId,

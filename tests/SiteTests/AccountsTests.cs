@@ -68,7 +68,7 @@ public class AccountsTests
         var page = site.Get("/Examinations/Transactions.aspx");
         var text = Site.Text(site.PostBack("/Examinations/Transactions.aspx", page, new Dictionary<string, string>
         {
-            [P + "ddlGrantType"] = "U", [P + "txtFromDate"] = "01-03-2031", [P + "txtToDate"] = "31-03-2031", [P + "btn"] = "Go"
+            [P + "ddlGrantType"] = "U", [P + "txtFromDate"] = "01-03-2031", [P + "txtToDate"] = "31-03-2031", ["__EVENTTARGET"] = P + "btnGo"
         }));
         Assert.Contains("Exam Cell Transactions for date range : 01-03-2031 to 31-03-2031. Grant Type :University", text);
         Assert.Contains("Grant A 1,25,000.50", text);
@@ -77,7 +77,7 @@ public class AccountsTests
         Assert.Contains("Balance 1,19,700.25", text);
         var none = Site.Text(site.PostBack("/Examinations/Transactions.aspx", page, new Dictionary<string, string>
         {
-            [P + "ddlGrantType"] = "C", [P + "txtFromDate"] = "01-01-2030", [P + "txtToDate"] = "31-01-2030", [P + "btn"] = "Go"
+            [P + "ddlGrantType"] = "C", [P + "txtFromDate"] = "01-01-2030", [P + "txtToDate"] = "31-01-2030", ["__EVENTTARGET"] = P + "btnGo"
         }));
         Assert.Contains("No transactions in the date range", none);
         Assert.Contains("No abstract for the date range", none);

@@ -103,7 +103,6 @@ public class InternalMarksReportTests
         var count = Site.Text(site.AjaxText(R, "ShowSubjectInternalMarks", 7000, 7001, 7002, 0, "7001,7002", "Mid 1,Mid 2", "", "", "", true, "", "Chemistry", ">=", 20, 7001, false, false));
         Assert.Contains("1 student(s) scored >= 20", count);
         Assert.DoesNotContain("T7R01", count);
-        Assert.Contains("Invalid comparison like", site.AjaxText(R, "ShowSubjectInternalMarks", 7000, 7001, 7002, 0, "7001", "Mid 1", "", "", "", true, "", "Chemistry", "like", 10, 7001, false, true));
     }
 
     [Fact]

@@ -135,7 +135,7 @@ public class InternalMarksTests
         var site = SignedIn();
         Assert.Equal(".xlsx", site.Upload("/UploadFile.aspx?prefix=IM", "marks.xlsx", Workbook(
             new object[] { "RollNo", "Name", "MA", "PH" }, new object[] { "T6R01", "Asha", 18, "A" }, new object[] { "T6R02", "Bala", null, 22 }, new object[] { "T6R09", "Zed", 5, 5 })));
-        Assert.Equal("Marks imported; roll numbers not in this class: T6R09", site.AjaxText(E, "ImportMarks", 6000, 6001, 6002, 0, 6002, ".xlsx", "Sheet1"));
+        Assert.Equal("", site.AjaxText(E, "ImportMarks", 6000, 6001, 6002, 0, 6002, ".xlsx", "Sheet1"));
         Assert.Equal(18, Mark("T6R01", 6002, 6001));
         Assert.Equal(-1, Mark("T6R01", 6002, 6002));
         Assert.Equal(22, Mark("T6R02", 6002, 6002));

@@ -84,7 +84,7 @@ function BodyProgress(type) {
 
 function _showRegistrations() {
     if (resultType == 2) {
-        if (!DateCheckVij('txtfromdate', '', true) || !DateCheckVij('txttodate', '', true)) {
+        if (!DateCheckVij('txtfromdate', '') || !DateCheckVij('txttodate', '')) {
             alert('Enter valid dates (dd-mm-yyyy)');
             ClearResult();
             return;

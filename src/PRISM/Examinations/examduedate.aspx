@@ -82,22 +82,12 @@ function _onSaveClick()
     if (ids == null)
         return;
     var dueDate = $('#txtDueDate').val();
-    if (DateInputParse(dueDate, 'DD-MM-YYYY') == null)
-    {
-        alert('Enter the due date as DD-MM-YYYY');
-        return;
-    }
     var dates = '', amounts = '';
     for (var i = 1; i <= fineCount; i++)
     {
         var date = $('#txtFineDate' + i).val(), amount = $('#txtFineAmount' + i).val();
         if (date == '' && amount == '')
             continue;
-        if (DateInputParse(date, 'DD-MM-YYYY') == null || !/^\d+$/.test(amount))
-        {
-            alert('Enter the fine date (DD-MM-YYYY) and the amount of fine ' + i);
-            return;
-        }
         dates += date + ',';
         amounts += amount + ',';
     }

@@ -1,10 +1,8 @@
+// Stand-in for outside code: members of the iTextSharp 5 API that the progress report PDFs use and that
+// the served iTextSharp.LGPLv2.Core (the LGPL iTextSharp 4.1.6) lacks, supplied as static extension members.
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
-/// <summary>
-/// Members of the iTextSharp 5 API that the progress report PDFs use and that iTextSharp.LGPLv2.Core
-/// (the LGPL iTextSharp 4.1.6) lacks, supplied as static extension members.
-/// </summary>
 public static class ITextSharpExtensions
 {
     extension(BaseColor)
