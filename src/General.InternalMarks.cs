@@ -103,7 +103,7 @@ public partial class General
     /// in subjectIds[j] ('A' = absent, empty = none); "" when saved.</summary>
     public string SaveSemesterInternalMarks(string tableName, int examId, int[] subjectIds, string[] rollNos, string[] marks)
     {
-        if (tableName == null || !Regex.IsMatch(tableName, @"^[A-Za-z0-9_.\[\]]+$"))
+        if (tableName == null || !Regex.IsMatch(tableName, @"^tblInternalMarks[A-Za-z0-9_]*$"))
             return "Invalid table name";
         DataTable dtMarks = new DataTable();
         dtMarks.Columns.Add("RollNo", typeof(string));

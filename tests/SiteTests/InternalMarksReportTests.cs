@@ -60,6 +60,8 @@ public class InternalMarksReportTests
     {
         Data();
         var site = new Site();
+        Assert.Equal("SE", site.AjaxText(R, "SendMarksSMS", 7000, 7001, 7002, 0, 7001, "Mid 1", "Aug 2031", 20));
+        site.SignIn(7001, 1);
         var text = Site.Text(site.AjaxText(R, "SendMarksSMS", 7000, 7001, 7002, 0, 7001, "Mid 1", "Aug 2031", 20));
         Assert.Contains("T7R01 Deepa T7 9700000001 Send successfully T7R02 Esha T7 9700000002 Send successfully", text);
         Assert.DoesNotContain("T7R03", text);

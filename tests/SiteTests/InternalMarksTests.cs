@@ -92,6 +92,8 @@ public class InternalMarksTests
         Assert.Equal("SE", Show(site, 6001));
         Assert.Equal("SE", site.AjaxText(E, "SaveMarks", "tblInternalMarks", 6001, new[] { 6001 }, new[] { "T6R01" }, new[] { "1" }));
         Assert.Equal("SE", site.AjaxText(E, "DeleteInternalMarks", 6001, "tblInternalMarks", new[] { 6001 }));
+        site.Upload("/UploadFile.aspx?prefix=IM", "marks.xlsx", Workbook(new object[] { "RollNo", "Name", "MA" }, new object[] { "T6R01", "Asha", 3 }));
+        Assert.Equal("SE", site.AjaxText(E, "ImportMarks", 6000, 6001, 6002, 0, 6001, ".xlsx", "Sheet1"));
         Assert.Equal(20, Mark("T6R01", 6001, 6001));
     }
 

@@ -37,9 +37,11 @@ public class RegistrationsTests
     public void OneSubjectListsItsStudentsOfTheLatestExam()
     {
         var site = Data();
+        Site.Sql("UPDATE tblStudents SET StudentName = 'Asha D''Souza' WHERE StudentId = 5001");
+        Assert.Contains("<td align='left'>Asha D&#39;Souza</td>", site.AjaxText(T, "GetRegistrations", 5001, "B.Pharm", "Pharmacy", "II Year", "Pharmaceutics", "R", 5000, 5000, 5000, "0"));
         var text = Registrations(site, 5001, "Pharmaceutics", "R");
         Assert.Contains("REGISTERED STUDENTS Course : B.Pharm Branch : Pharmacy Semester : II Year Subject : Pharmaceutics", text);
-        Assert.Contains("S.L.No Roll Number Student Name 1 25PH001 Asha", text);
+        Assert.Contains("S.L.No Roll Number Student Name 1 25PH001 Asha D'Souza", text);
         Assert.DoesNotContain("Chitra", text); // registered in the older regular exam only
         Assert.Contains("No registrations to selected subject", Registrations(site, 5004, "Anatomy", "R"));
     }

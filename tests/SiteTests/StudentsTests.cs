@@ -19,10 +19,12 @@ public class StudentsTests
     public void ShowStudentsSortedByNameWithBoxes()
     {
         Students();
+        Site.Sql("UPDATE tblStudents SET StudentName = 'Arun D''Souza' WHERE StudentId = 3001");
         var site = new Site();
         Assert.Contains("_showStudents()", site.Get("/Examinations/updaterollnos.aspx"));
         var html = site.AjaxText(Page, "ShowStudents", 3000, 3000, 3001, 0);
         Assert.True(html.IndexOf("Arun") < html.IndexOf("Mala") && html.IndexOf("Mala") < html.IndexOf("Zeenat"));
+        Assert.Contains("<td align='left'>Arun D&#39;Souza</td>", html);
         Assert.Contains("title='3001' id='chk1'", html);
         Assert.Contains("value='P001' id='txt1'", html);
         Assert.DoesNotContain("Other class", html);
@@ -68,7 +70,7 @@ public class StudentsTests
         Assert.Contains("<option value=\"" + (DateTime.UtcNow.AddHours(5.5).Year - 4) + "\">", site.Get("/Examinations/alumini_marks.aspx"));
         var text = Site.Text(site.AjaxText("Examinations_alumini_marks", "ShowExternalMarks", 3000, 3000, 3000, 2020));
         Assert.Contains("Sl.No Roll.No Student Name M1_3000 PH_3001", text);
-        Assert.Contains("1 P001 Arun 50 [50] 45 [45] 2 P002 Mala 30 [30] [] 3 P003 Zeenat", text);
+        Assert.Contains("1 P001 Arun 50 [20] 45 [15] 2 P002 Mala 30 [10] [] 3 P003 Zeenat", text);
         Assert.Equal("", site.AjaxText("Examinations_alumini_marks", "ShowExternalMarks", 3000, 3000, 3001, 2020));
     }
 
@@ -76,11 +78,14 @@ public class StudentsTests
     public void FinalYearListAveragesEachStudentsMarks()
     {
         OldMarks();
+        Site.Sql("UPDATE tblStudents SET StudentName = 'Mala D''Souza' WHERE StudentId = 3002");
         var site = new Site();
         Assert.Contains("B.Pharm", site.Get("/Examinations/rptfinalyearslist.aspx"));
-        var text = Site.Text(site.AjaxText("Examinations_rptfinalyearslist", "GetReport", 3000, "B.Pharm"));
+        var html = site.AjaxText("Examinations_rptfinalyearslist", "GetReport", 3000, "B.Pharm");
+        Assert.Contains(">Mala D&#39;Souza</td>", html);
+        var text = Site.Text(html);
         Assert.Contains("FINAL YEAR STUDENTS LIST ( B.Pharm )", text);
         Assert.Contains("Branch : Pharmacy", text);
-        Assert.Contains("1 P001 Arun 65.00 2 P002 Mala 40.00 3 P003 Zeenat -", text);
+        Assert.Contains("1 P001 Arun 65.00 2 P002 Mala D'Souza 40.00 3 P003 Zeenat -", text);
     }
 }

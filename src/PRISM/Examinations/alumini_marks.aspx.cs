@@ -105,10 +105,10 @@ public partial class Examinations_alumini_marks : System.Web.UI.Page
         {
             DataTable dt = ds.Tables[0];
             DataTable dt1 = ds.Tables[1];
-            DataTable dt2 = ds.Tables[2];
-            if (ds.Tables.Count > 1)
+            DataTable dt2 = ds.Tables[1];
+            if (ds.Tables.Count > 2)
             {
-                dt2 = ds.Tables[1];
+                dt2 = ds.Tables[2];
             }
             if (dt1.Rows.Count > 0)
             {
@@ -135,7 +135,7 @@ public partial class Examinations_alumini_marks : System.Web.UI.Page
                         {
                             // Each cell shows the value from one table with the matching value
                             // from the other in brackets beneath it.
-                            outputStr.Append("<td align='center'>" + HttpUtility.HtmlEncode(rows[0][j].ToString()) + "<br/>[" + HttpUtility.HtmlEncode(rows1[0][j].ToString()) + "]</td>");
+                            outputStr.Append("<td align='center'>" + HttpUtility.HtmlEncode(rows[0][j].ToString()) + "<br/>[" + (rows1.Length > 0 ? HttpUtility.HtmlEncode(rows1[0][j].ToString()) : "") + "]</td>");
                         }
                     }
                     else

@@ -247,7 +247,7 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
                             // matching hidden row.
                             sbfrommzeroto40.Append("<tr><td><img src='../Images/plus.jpg' id='img0_" + slnofrommzeroto40 + "' onclick='_onImageClick(this)' title='Expand to view marks'/></td><td>" + slnofrommzeroto40 +
                                 "</td><td align='left'>" + link + "</td>" +
-                                 "<td align='left'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td><td>" + Status + "</td><td>" + per.ToString("#.00") + "</td></tr>");
+                                 "<td align='left'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td><td>" + Status + "</td><td>" + per.ToString("0.00") + "</td></tr>");
 
                             sbfrommzeroto40.Append("<tr id='tr0_" + slnofrommzeroto40 + "' style='display:none'><td></td><td colspan='4'><table width='100%' class='popupTable' cellpadding='2'  cellspacing='0' >" + sbSubs.ToString() + sbMarks.ToString() + "</table></td></tr>");
 
@@ -306,7 +306,7 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
 
 
                     sb.Append("<div id='tblReport'><table width='100%' cellpadding='0' cellspacing='1'>");
-                    sb.Append("<tr class=='gvHeaderStyle'><td style='width:14%'>0 - 39%</td><td style='width:14%'>40 - 49%</td><td style='width:14%'>50 - 59%</td>");
+                    sb.Append("<tr class='gvHeaderStyle'><td style='width:14%'>0 - 39%</td><td style='width:14%'>40 - 49%</td><td style='width:14%'>50 - 59%</td>");
                     sb.Append("<td style='width:14%'>60 - 69%</td><td style='width:14%'>70 - 79%</td><td style='width:14%'>80 - 89%</td>");
                     sb.Append("<td style='width:14%'>90 - 100%</td></tr><tr><td colspan='7'>&nbsp;</td></tr>");
 

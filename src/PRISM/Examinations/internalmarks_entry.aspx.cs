@@ -201,8 +201,10 @@ public class Examinations_internalmarks_entry : System.Web.UI.Page, System.Web.S
     [AjaxMethod(HttpSessionStateRequirement.Read)]
     public string ImportMarks(int CourseId, int BranchId, int SemesterId, int Section, int ExamId, string FileExtension,string SheetName)
     {
+        if (Session["LevelId"] == null)
+            return "SE";
         string message = "";
-        string filePath = Server.MapPath("..//TempPhotos//IM_" + Session.SessionID.ToString() + FileExtension);
+        string filePath = Server.MapPath("..//TempPhotos//IM_" + Session.SessionID.ToString() + System.IO.Path.GetExtension(FileExtension));
         if (System.IO.File.Exists(filePath))
         {
             string path = filePath;
@@ -295,7 +297,7 @@ public class Examinations_internalmarks_entry : System.Web.UI.Page, System.Web.S
     {
         if (Session["UserId"] != null)
         {
-            if (tableName != null && !Regex.IsMatch(tableName, @"^[A-Za-z0-9_.\[\]]+$"))
+            if (tableName != null && !Regex.IsMatch(tableName, @"^tblInternalMarks[A-Za-z0-9_]*$"))
                 return "Invalid table name";
             string deleteQuery;
             deleteQuery = "Delete From " + tableName + " Where ExamId=" + examId + " And SubjectId In(0";

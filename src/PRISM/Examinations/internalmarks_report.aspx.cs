@@ -65,10 +65,12 @@ public class Examinations_internalmarks_report : System.Web.UI.Page, System.Web.
         return sbTable.ToString();
 
     }
-    [AjaxMethod]
+    [AjaxMethod(HttpSessionStateRequirement.Read)]
     public string SendMarksSMS(int CourseId, int BranchId, int SemesterId, int Section, int ExamId, 
         string ExamName,string ExamHeld,int MaxMarks)
     {
+        if (Session["LevelId"] == null)
+            return "SE";
         sbFailedList = new StringBuilder();
         sbFailedList.Append("<table width='90%' style='background-color:White' cellspacing='1' cellpadding='2'>");
         objDal = new CAPAdminDAL();

@@ -61,13 +61,13 @@ public partial class registrationsbysubject : System.Web.UI.Page
                     {
                         html.Append("<tr>");
                         html.Append("<td align='left' class='cellBorder'>" + slno.ToString() + "</td>");
-                        html.Append("<td align='left'>" + dr["RollNo"].ToString() + "</td>");
-                        html.Append("<td align='left'>" + dr["StudentName"].ToString() + "</td>");
+                        html.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["RollNo"].ToString()) + "</td>");
+                        html.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td>");
                         html.Append("</tr>");
                         slno++;
                     }
                     html.Append("</table>");
-                    html.Append("</td></tr>");
+                    html.Append("</td></tr></table>");
                     html.Append("</div></center>");
                     html.Append(General.AppendUtilityButtons(true, "$('#divRegistrations').html('');ResizeIFrame();"));
                 }
@@ -110,8 +110,8 @@ public partial class registrationsbysubject : System.Web.UI.Page
                 {
                     html.Append("<tr>");
                     html.Append("<td class='cellBorder'>" + i + "</td>");
-                    html.Append("<td align='left' class='cellBorder'>" + dr["RollNo"].ToString() + "</td>");
-                    html.Append("<td align='left' class='cellBorder'>" + dr["StudentName"].ToString() + "</td>");
+                    html.Append("<td align='left' class='cellBorder'>" + HttpUtility.HtmlEncode(dr["RollNo"].ToString()) + "</td>");
+                    html.Append("<td align='left' class='cellBorder'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td>");
                     DataRow[] drStudents = dtmatrix.Select("RollNo='" + dr["RollNo"].ToString() + "'");
                     int total = 0;
                     foreach (DataRow drsubs in dtsubs.Rows)
@@ -183,7 +183,7 @@ public partial class registrationsbysubject : System.Web.UI.Page
                 StringBuilder sb = new StringBuilder();
                 bool IsReceiptPrint = false;
                 sb.Append("<tr><td>" + i + "</td><td colspan='2'  class='reportHeading2'><div style='float:left'>RollNo, Name : </div>");
-                sb.Append("<div style='float:left'>" + RollNo + ", " + drcands["StudentName"].ToString() + "</div>");
+                sb.Append("<div style='float:left'>" + HttpUtility.HtmlEncode(RollNo + ", " + drcands["StudentName"].ToString()) + "</div>");
                 sb.Append("<div style='float:left;width:20px'></div>");
                 sb.Append("<div style='float:left' class='reportHeading2'>Receipt.No: </div><div style='float:left'>" + drcands["DayReceiptNo"].ToString());
                 sb.Append(" (Entered By : " + drcands["EmployeeName"].ToString() + " )</div>");
@@ -274,8 +274,8 @@ public partial class registrationsbysubject : System.Web.UI.Page
                     html.Append("<tr>");
                     html.Append("<td valign='top'>" + i + "</td>");
                     html.Append("<td valign='top'><input type='checkbox' onclick=\"OnClickRowCheckBox('tblStudents',1)\"/></td>");
-                    html.Append("<td align='left' valign='top' name='" + dr["fathername"].ToString() + "'>" + dr["rollno"].ToString() + "</td>");
-                    html.Append("<td align='left' valign='top'>" + dr["studentname"].ToString() + "</td>");
+                    html.Append("<td align='left' valign='top' name='" + HttpUtility.HtmlEncode(dr["fathername"].ToString()) + "'>" + HttpUtility.HtmlEncode(dr["rollno"].ToString()) + "</td>");
+                    html.Append("<td align='left' valign='top'>" + HttpUtility.HtmlEncode(dr["studentname"].ToString()) + "</td>");
                     html.Append("</tr>");
                     i++;
                 }
@@ -371,8 +371,8 @@ public partial class registrationsbysubject : System.Web.UI.Page
         html.Append("<table width='100%' cellpadding='2' cellspacing='0'>");
         html.Append("<tr><td style='width:70%' valign='top'>");
         html.Append("<table width='100%' cellpadding='2' cellspacing='0'>");
-        html.Append("<tr><td align='left' style='width:20%'><strong>Student Name</strong></td><td style='width:1%'>:</td><td><strong>" + drsubjects[0]["studentname"].ToString() + "</strong></td></tr>");
-        html.Append("<tr><td align='left'><strong>Father's Name</strong></td><td>:</td><td>" + drsubjects[0]["fathername"].ToString() + "</td></tr>");
+        html.Append("<tr><td align='left' style='width:20%'><strong>Student Name</strong></td><td style='width:1%'>:</td><td><strong>" + HttpUtility.HtmlEncode(drsubjects[0]["studentname"].ToString()) + "</strong></td></tr>");
+        html.Append("<tr><td align='left'><strong>Father's Name</strong></td><td>:</td><td>" + HttpUtility.HtmlEncode(drsubjects[0]["fathername"].ToString()) + "</td></tr>");
         html.Append("<tr><td align='left'><strong>Course</strong></td><td>:</td><td>" + HttpUtility.HtmlEncode(group) + "</td></tr>");
         html.Append("<tr><td align='left'><strong>College</strong></td><td>:</td><td>" + General.CollegeName + "</td></tr>");
         html.Append("<tr><td colspan='2'>&nbsp;</td><td><img src='..\\Admissions\\barcode.aspx?code=" + drsubjects[0]["rollno"].ToString() + "' /></td></tr>");
@@ -420,7 +420,7 @@ public partial class registrationsbysubject : System.Web.UI.Page
         html.Append("</td>");
         html.Append("<td valign='top' align='center' >");
         html.Append("<table width='100%' cellpadding='2' cellspacing='0'>");
-        html.Append("<tr><td style='font-size:14px;font-weight:bold'>Regd.Number<br/>" + drsubjects[0]["rollno"].ToString() + "</td></tr>");
+        html.Append("<tr><td style='font-size:14px;font-weight:bold'>Regd.Number<br/>" + HttpUtility.HtmlEncode(drsubjects[0]["rollno"].ToString()) + "</td></tr>");
         html.Append("<tr><td>");
         General gen = new General();
         html.Append("<img src='" + gen.RetunStudentPhotoPath(drsubjects[0]["rollno"].ToString(), "0") + "' height='100' width='100'  border='0'/>");

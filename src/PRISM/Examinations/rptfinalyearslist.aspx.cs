@@ -136,7 +136,7 @@ public partial class Examinations_rptfinalyearslist : System.Web.UI.Page
                double studentTotalSemMarks = 0;
                 string rollno = General.AppendProfileLink(drStudents["RollNo"].ToString(),true);
                 sb.Append("<tr align='left' ><td class='cellBorder'>" + counter + "</td><td align='left' class='cellBorder'>"+rollno+"</td>");
-                sb.Append("<td align='left' class='cellBorder'>" + drStudents["StudentName"].ToString() + "</td>");
+                sb.Append("<td align='left' class='cellBorder'>" + HttpUtility.HtmlEncode(drStudents["StudentName"].ToString()) + "</td>");
                 evenodd = 0;
                 firstTable = 0;
                 int semesterSubjectCounter=0;

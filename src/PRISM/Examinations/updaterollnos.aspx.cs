@@ -39,10 +39,10 @@ public class Examinations_updaterollnos :System.Web.UI.Page, System.Web.SessionS
             foreach (DataRow dr in drStudents)
             {
                 sbData.Append("<tr>");
-                sbData.Append("<td><input type='checkbox' title='" + dr["StudentId"].ToString() + "' id='chk" + count + "' onclick='_onCheck(this)' value='"+dr["RollNo"].ToString()+"'/></td>");
-                sbData.Append("<td align='left'>" + dr["RollNo"].ToString() + "</td>");
-                sbData.Append("<td align='left'>" + dr["StudentName"].ToString() + "</td>");
-                sbData.Append("<td align='left'><input type='text' maxlength='15' disabled='disabled' value='" + dr["RollNo"].ToString() + "' id='txt" + count + "'/></td>");
+                sbData.Append("<td><input type='checkbox' title='" + dr["StudentId"].ToString() + "' id='chk" + count + "' onclick='_onCheck(this)' value='"+HttpUtility.HtmlEncode(dr["RollNo"].ToString())+"'/></td>");
+                sbData.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["RollNo"].ToString()) + "</td>");
+                sbData.Append("<td align='left'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td>");
+                sbData.Append("<td align='left'><input type='text' maxlength='15' disabled='disabled' value='" + HttpUtility.HtmlEncode(dr["RollNo"].ToString()) + "' id='txt" + count + "'/></td>");
                 sbData.Append("</tr>");
                 count += 1;
             }
