@@ -70,6 +70,19 @@ BEGIN
   DROP TEMPORARY TABLE tmpBatchStudents;
 END //
 
+-- The max marks {SubjectId, MaxMarks} of a course's subjects in a batch (batch 0: the semester's): the
+-- internal and external max marks of the subject's type.
+CREATE OR REPLACE PROCEDURE uspGetBatchSubjectMaxMarks(IN pCourseId INT, IN pSemesterId INT, IN pBatch INT)
+BEGIN
+  DECLARE vBatch INT DEFAULT pBatch;
+  IF pBatch = 0 THEN
+    SELECT Batch INTO vBatch FROM tblSemesters WHERE SemesterId = pSemesterId;
+  END IF;
+  SELECT s.SubjectId, m.IntMaxMarks + m.ExtMaxMarks AS MaxMarks
+  FROM tblSubjects s JOIN tblBatchMaxMarks m ON m.CourseId = s.CourseId AND m.Batch = vBatch AND m.SubjectType = s.SubjectType
+  WHERE s.CourseId = pCourseId;
+END //
+
 -- The grade scale {gradeletter, gradepoints, frompercent, topercent} of a batch's regulation.
 CREATE OR REPLACE PROCEDURE uspGetBatchExternalGrades(IN pCourseId INT, IN pBatch INT)
 BEGIN

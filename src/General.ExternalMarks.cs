@@ -7,6 +7,26 @@ using MySqlConnector;
 public partial class General
 {
     /// <summary>
+    /// The max marks (internal and external of the subject's type, in the batch; batch 0: the semester's) of the subject columns
+    /// &lt;ShortForm&gt;_&lt;SubjectId&gt;[_&lt;T/L&gt;] of an older-layout marks table, from column 2 on.
+    /// </summary>
+    public static double MaxMarks(DataColumnCollection columns, int courseId, int semesterId, int batch)
+    {
+        DataTable dtMaxMarks = NsCAPDAL.DBHelper.GetDataTable("uspGetBatchSubjectMaxMarks", new MySqlParameter("pCourseId", courseId),
+            new MySqlParameter("pSemesterId", semesterId), new MySqlParameter("pBatch", batch));
+        double maxMarks = 0;
+        for (int j = 2; j < columns.Count; j++)
+        {
+            string[] arr = columns[j].ColumnName.Split('_');
+            int subjectId;
+            if (arr.Length > 1 && int.TryParse(arr[1], out subjectId))
+                foreach (DataRow dr in dtMaxMarks.Select("SubjectId=" + subjectId))
+                    maxMarks += Convert.ToDouble(dr["MaxMarks"]);
+        }
+        return maxMarks;
+    }
+
+    /// <summary>
     /// The supplementary attempts of a batch's students (batch 0: the semester's) in a marks semester's
     /// subjects at one exam held (month and year 0: at all): {StudentId, SubjectId, ShortForm,
     /// MonthAndYear ("Nov-2025"), ObtainedMarks (NA: none)}.

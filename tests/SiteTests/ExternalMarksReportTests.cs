@@ -25,7 +25,7 @@ public class ExternalMarksReportTests
             "INSERT INTO tblSubjects (SubjectId, CourseId, BranchId, SemesterId, Regulation, SubjectCode, SubjectName, ShortForm, SubjectType, Credits, DisplayOrder) VALUES " +
             "(10001, 10000, 10000, 10001, 'R10', 'RP101', 'Maths', 'MA', 'T', 4, 1), (10002, 10000, 10000, 10001, 'R10', 'RP102', 'Physics', 'PH', 'T', 3, 2)," +
             "(10003, 10000, 10000, 10002, 'R10', 'RP201', 'Chemistry', 'CH', 'T', 4, 1), (10004, 10000, 10000, 10002, 'R10', 'RP202', 'English', 'EN', 'T', 2, 2);" +
-            "INSERT INTO tblBatches VALUES (10000, 2022, 'R10', 'N'), (10000, 2019, 'R10', 'O'); INSERT INTO tblBatchMaxMarks VALUES (10000, 2022, 'T', 30, 70, 10, 28, 40);" +
+            "INSERT INTO tblBatches VALUES (10000, 2022, 'R10', 'N'), (10000, 2019, 'R10', 'O'); INSERT INTO tblBatchMaxMarks VALUES (10000, 2022, 'T', 30, 70, 10, 28, 40), (10000, 2019, 'T', 30, 70, 10, 28, 40);" +
             "INSERT INTO tblExternalGrades VALUES (10000, 'R10', 'A', 9, 80, 100), (10000, 'R10', 'B', 7, 60, 79.99), (10000, 'R10', 'F', 0, 0, 59.99);" +
             "INSERT INTO tblExamHeld (HeldSerialNo, CourseId, Batch, SemesterId, ExamType, HeldMonth, HeldYear) VALUES (10001, 10000, 2022, 10001, 'R', 11, 2022);" +
             "INSERT INTO tblExternalMarks (Batch, StudentId, SemesterId, SubjectId, IMarks, EMarks, Grade, Credits, Result) VALUES " +
@@ -52,8 +52,9 @@ public class ExternalMarksReportTests
         Assert.Contains("122/200 4/7 F 61.00 No.Of Passed: 1 No.Of Failed: 1", Site.Text(html));
         html = site.AjaxText(Page, "ShowExternalMarks_Old", 10000, 10000, 10003, 10001, 0, 2019, "I Semester", "", "");
         Assert.Contains("EXTERNAL MARKS SATETEMENT FOR  Batch 2019", html);
+        Assert.Contains("Total Marks<br>[ 200 ]", html);
         Assert.Contains("Total Credits<br>7</td>", html);
-        Assert.Contains("1 19RP001 Chitra 20 55 4 15 10 Month/Year Marks Apr-2020 30 0 100 4 F", Site.Text(html));
+        Assert.Contains("1 19RP001 Chitra 20 55 4 15 10 Month/Year Marks Apr-2020 30 0 100 4 F 50.00", Site.Text(html));
     }
 
     [Fact]
@@ -83,8 +84,8 @@ public class ExternalMarksReportTests
         Assert.Contains("1 22RP002 Bala 122/200 4/7 61.00 1 - - - - - - - - 400 122 30.50 13 8 1", text);
         Assert.DoesNotContain("Asha", text);
         text = Site.Text(site.AjaxText(Page, "ShowAllYearsMarks_Old", 10000, 10000, 10003, 2019, "", 0));
-        Assert.Contains("Max.Marks, Credits 0, 7 0, 6 -", text);
-        Assert.Contains("1 19RP001 Chitra 100 Subject Apr-2020 PH 30 4 .00 85 4 .00 - - -", text);
+        Assert.Contains("Max.Marks, Credits 200, 7 100, 6 -", text);
+        Assert.Contains("1 19RP001 Chitra 100 Subject Apr-2020 PH 30 4 50.00 85 4 85.00 - - - 300 185 61.67 13 8", text);
     }
 
     [Fact]
@@ -110,6 +111,9 @@ public class ExternalMarksReportTests
         Assert.Contains("1 22RP001 Asha 155/200 7/7 0 8.33 6/6 0 8.23 13/13 0 74.81", text);
         Assert.Contains("2 22RP002 Bala 122/200 4/7 1 - 4/6 1 NA 8/13 2 Passed 1 Failed 1", text);
         Assert.Contains("No data found", site.AjaxText(Page, "ShowAllYearsGrades", 10000, 10000, 10003, 0, 2019, "A", "RP Course", "RP Branch", "", false));
+        // With no max marks set for the batch, semester I's subjects take no grade points.
+        Site.Sql("DELETE FROM tblBatchMaxMarks WHERE CourseId = 10000 AND Batch = 2022");
+        Assert.Contains("1 22RP001 Asha 155/0 7/7 0 8.33 6/6 0 3.85", Site.Text(site.AjaxText(Page, "ShowAllYearsGrades", 10000, 10000, 10003, 0, 2022, "A", "RP Course", "RP Branch", "", false)));
     }
 
     [Fact]

@@ -9,6 +9,7 @@ public class StudentsTests
     {
         Site.Sql("DELETE FROM tblStudents WHERE StudentId BETWEEN 3000 AND 3999; DELETE FROM tblCourses WHERE CourseId BETWEEN 3000 AND 3999;" +
             "DELETE FROM tblBranches WHERE BranchId BETWEEN 3000 AND 3999; DELETE FROM tblSemesters WHERE SemesterId BETWEEN 3000 AND 3999;" +
+            "DELETE FROM tblSubjects WHERE SubjectId BETWEEN 3000 AND 3999; DELETE FROM tblBatchMaxMarks WHERE CourseId = 3000;" +
             "INSERT INTO tblCourses VALUES (3000, 'B.Pharm'); INSERT INTO tblBranches VALUES (3000, 3000, 'Pharmacy');" +
             "INSERT INTO tblSemesters VALUES (3000, 3000, 'I Year', 2026), (3001, 3000, 'II Year', 2025);" +
             "INSERT INTO tblStudents (StudentId, RollNo, StudentName, CourseId, BranchId, SemesterId, SectionId, Batch) VALUES " +
@@ -50,7 +51,9 @@ public class StudentsTests
         Site.Sql("UPDATE tblStudents SET Batch = 2020 WHERE StudentId BETWEEN 3000 AND 3002;" +
             "DELETE FROM tblOldMarks WHERE StudentId BETWEEN 3000 AND 3999; DELETE FROM tblOldCredits WHERE StudentId BETWEEN 3000 AND 3999;" +
             "INSERT INTO tblOldMarks VALUES (3001,3000,'I','M1_3000',20), (3001,3000,'E','M1_3000',50), (3001,3000,'I','PH_3001',15), (3001,3000,'E','PH_3001',45), (3002,3000,'E','M1_3000',30), (3002,3000,'I','M1_3000',10);" +
-            "INSERT INTO tblOldCredits VALUES (3001,3000,'E','M1_3000',100), (3001,3000,'E','PH_3001',100), (3002,3000,'E','M1_3000',100), (3002,3000,'E','PH_3001',0)");
+            "INSERT INTO tblOldCredits VALUES (3001,3000,'E','M1_3000',4), (3001,3000,'E','PH_3001',3), (3002,3000,'E','M1_3000',4), (3002,3000,'E','PH_3001',0);" +
+            "INSERT INTO tblSubjects (SubjectId, CourseId, BranchId, SemesterId, SubjectCode, SubjectName, ShortForm, SubjectType) VALUES (3000,3000,3000,3000,'P101','Maths','M1','T'), (3001,3000,3000,3000,'P102','Physics','PH','T');" +
+            "INSERT INTO tblBatchMaxMarks VALUES (3000, 2025, 'T', 30, 70, 10, 28, 40)");
     }
 
     [Fact]
@@ -86,6 +89,6 @@ public class StudentsTests
         var text = Site.Text(html);
         Assert.Contains("FINAL YEAR STUDENTS LIST ( B.Pharm )", text);
         Assert.Contains("Branch : Pharmacy", text);
-        Assert.Contains("1 P001 Arun 65.00 2 P002 Mala D'Souza 40.00 3 P003 Zeenat -", text);
+        Assert.Contains("1 P001 Arun 65.00 2 P002 Mala D'Souza 20.00 3 P003 Zeenat -", text);
     }
 }

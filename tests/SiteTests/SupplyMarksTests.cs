@@ -112,9 +112,9 @@ public class SupplyMarksTests
         var site = new Site();
         // Three columns a subject: internal, external, credits (empty: worked out from the batch's pass marks).
         Assert.Equal(".xlsx", Upload(site, new object[] { "RollNo", "Name", "SM101", "E1", "C1", "SM102", "E2", "C2", "SM103", "E3", "C3" },
-            new object[] { "20SM001", "Dev", 20, 50, null, 18, 20, null, 15, "AB", 0 }));
+            new object[] { "20SM001", "Dev", 20, 50, null, 18, 20, null, null, "AB", 0 }));
         Assert.Equal("", site.AjaxText(Page, "ImportExternalMarks", 9000, 9000, 192, 191, ".xlsx", "Sheet1", "R9", "R", 2020));
-        Assert.Equal("E:LB_9003_L:-1,E:MA_9001_T:50,E:PH_9002_T:20,I:LB_9003_L:15,I:MA_9001_T:20,I:PH_9002_T:18",
+        Assert.Equal("E:LB_9003_L:-1,E:MA_9001_T:50,E:PH_9002_T:20,I:LB_9003_L:0,I:MA_9001_T:20,I:PH_9002_T:18",
             Scalar("SELECT GROUP_CONCAT(ExamType, ':', ColumnName, ':', Marks ORDER BY ExamType, ColumnName) FROM tblOldMarks WHERE StudentId = 9011 AND SemesterId = 191"));
         Assert.Equal("LB_9003_L:0,MA_9001_T:4,PH_9002_T:0", Scalar("SELECT GROUP_CONCAT(ColumnName, ':', Credits ORDER BY ColumnName) FROM tblOldCredits WHERE StudentId = 9011"));
         Assert.Equal("9002:R9,9003:R9", Scalar("SELECT GROUP_CONCAT(SubjectId, ':', Regulation ORDER BY SubjectId) FROM tblFailedStudents WHERE StudentId = 9011"));
@@ -128,9 +128,11 @@ public class SupplyMarksTests
         Batches();
         var site = new Site();
         var header = new object[] { "RollNo", "Subject", "IMarks", "EMarks", "Credits" };
-        Upload(site, header, new object[] { "21SM001", "SM101", 20, 50, 4 }, new object[] { "21SM001", "SM102", 18, 20, 0 }, new object[] { "21SM002", "SM101", 15, "AB", null });
+        // Credits from the sheet (3.5), or the subject's when the cell is empty (21SM003).
+        Upload(site, header, new object[] { "21SM001", "SM101", 20, 50, 3.5 }, new object[] { "21SM001", "SM102", 18, 20, 0 }, new object[] { "21SM002", "SM101", 15, "AB", null },
+            new object[] { "21SM003", "SM101", 20, 50, null });
         Assert.Equal("", site.AjaxText(Page, "ImportJNTUMarks", 9000, 9000, 192, 191, ".xlsx", "Sheet1", "R", 2021, 11, 2021));
-        Assert.Equal("9001:9001:P:4.0,9001:9002:F:0.0,9002:9001:F:0.0",
+        Assert.Equal("9001:9001:P:3.5,9001:9002:F:0.0,9002:9001:F:0.0,9003:9001:P:4.0",
             Scalar("SELECT GROUP_CONCAT(StudentId, ':', SubjectId, ':', Result, ':', Credits ORDER BY StudentId, SubjectId) FROM tblExternalMarks WHERE Batch = 2021 AND SemesterId = 191"));
         Assert.Equal("9001:9002:20,9002:9001:-1", Scalar("SELECT GROUP_CONCAT(StudentId, ':', SubjectId, ':', MarksObtained ORDER BY StudentId) FROM tblSupplyMarks m " +
             "JOIN tblExamHeld h ON h.HeldSerialNo = m.held_serialno WHERE h.CourseId = 9000 AND h.HeldMonth = 11"));

@@ -543,7 +543,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                         {
                             IMarks = -1;
                         }
-                        else
+                        else if (marks != "")
                         {
                             IMarks = Convert.ToInt16(dr[col]);
                         }
@@ -1270,7 +1270,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
         string tableName = string.Empty;
         DataSet dsStudents = objAdmin.GetExamRegisteredStudents(CourseId, BranchId, SemesterId,
                 Section, MarksSemester, out tableName, batch);
-        if (dsStudents != null && dsStudents.Tables.Count >= 4)
+        if (dsStudents != null && dsStudents.Tables.Count >= 5)
         {
             DataTable dtStudents = dsStudents.Tables[0];
             DataTable dtAllSubjects = dsStudents.Tables[1];
@@ -1712,7 +1712,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                 out tableName, batch, 'M');//For supply we pass mandatory M to avoid selecting of alread marks[May be some data exists..]
         StringBuilder markup = new StringBuilder();
         int dscount = dsStudents.Tables.Count;
-        if (dsStudents != null && dscount >= 3)
+        if (dsStudents != null && dscount >= 5)
         {
             DataTable dtStudents = dsStudents.Tables[0];
             DataTable dtAllSubjects = dsStudents.Tables[1];
@@ -2003,7 +2003,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                                     decimal defaultCredits = 0;
                                                     if (drwSubjectsByCode[0]["credits"] != DBNull.Value)
                                                     {
-                                                        defaultCredits = Convert.ToInt16(drwSubjectsByCode[0]["credits"]);
+                                                        defaultCredits = Convert.ToDecimal(drwSubjectsByCode[0]["credits"]);
                                                     }
                                                     drwSubjectsByCode = dtInternalMarks.Select("StudentId=" + studentId + " And SubjectId=" + subjectId);
                                                     DataRow drwToInsert = null;
@@ -2061,11 +2061,10 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                                             credits = 0;
                                                             result = 'F';
                                                         }
-                                                        else if (dr["credits"] != DBNull.Value)
+                                                        else
                                                         {
                                                             result = 'P';
-                                                            credits =Convert .ToInt16 (dr["credits"]);
-                                                            if (credits == 0)
+                                                            if (credits == 0 || dr["Credits"].ToString().Trim() == String.Empty)
                                                                 credits = defaultCredits;
                                                         }
                                                     }
@@ -2271,7 +2270,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                             drwResult = dtAllStudents.Select("EMarks Is Not Null And EMarks<>-2 And EMarks<>-1 And SectionId=" + sid +
                                                 " And SubjectId=" + subjectid.ToString () );
                                             drow["NoOfAttend"] = drwResult.Length;
-                                            object avgmark = dtAllStudents.Compute("sum(total)", "emarks is not null and emarks>0 and sectionid=" + sid + " and subjectid=" + subjectid.ToString());
+                                            object avgmark = dtAllStudents.Compute("sum(total)", "emarks is not null and emarks>=0 and sectionid=" + sid + " and subjectid=" + subjectid.ToString());
                                             if (avgmark != null && avgmark !=DBNull.Value)
                                                 drow["avgmarks"] = Convert .ToDouble (avgmark)/drwResult .Length ;
 
@@ -2326,7 +2325,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
         string tableName = string.Empty;
         DataSet dsStudents = objAdmin.GetExamRegisteredStudents(CourseId, BranchId, SemesterId, Section, MarksSemester, 
                                                 out tableName, batch,'G');
-        if (dsStudents != null && dsStudents.Tables.Count >= 4)
+        if (dsStudents != null && dsStudents.Tables.Count >= 5)
         {
             DataTable dtStudents = dsStudents.Tables[0];
             DataTable dtAllSubjects = dsStudents.Tables[1];
@@ -2904,7 +2903,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
         DataSet dsStudents = objAdmin.GetExamRegisteredStudents(CourseId, BranchId, SemesterId, 0, MarksSemester, out tableName, batch,'G');
         StringBuilder markup = new StringBuilder();
         int dscount = dsStudents.Tables.Count;
-        if (dsStudents != null && dscount >= 4)
+        if (dsStudents != null && dscount >= 5)
         {
             DataTable dtStudents = dsStudents.Tables[0];
             DataTable dtRegSubjects = dsStudents.Tables[1];

@@ -55,7 +55,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                 double totalMarks = 0;
                 DataColumnCollection dcc = dtMarks.Columns;
                 General gen = new General();
-                totalMarks = 0;
+                totalMarks = General.MaxMarks(dcc, CourseId, SemesterId, batch);
                 int i = 1;
                 int passed=0, failed=0;
                 foreach (DataRow dr in dtStudents.Rows)
@@ -289,7 +289,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                 foreach (DataRow dr in dtStudents.Rows)
                 {
                     percent=0;
-                    totalMax=0;totalObMarks=0;
+                    totalMax=0;totalObMarks=0;filledCredits=0;
                     // subject total
                     val = dtMarks.Compute("sum(totalmaxmarks)", "studentid=" + dr["studentid"].ToString());
                     if (val!=null && val!=DBNull.Value)
@@ -598,7 +598,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                         }
                     }
                     int totalCols = ds.Tables[j].Columns.Count;
-                    totalMaxMarks[k] = 0;
+                    totalMaxMarks[k] = General.MaxMarks(ds.Tables[j].Columns, courseId, semesterId, batch);
                     sbl.Append("<td colspan='3' class='headcellBorder'>" + totalMaxMarks[k] + (semCredits>0?", " + semCredits.ToString ():"") + "</td>");
                     dtallmarks[j - 2] = ds.Tables[j];
                     dtallmarks[j - 1] = ds.Tables[j + 1];
@@ -1249,7 +1249,8 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
     	                        sbStudent.Append ("0");
     	                    }
 	                        sbStudent.Append ("</td>");
-	                        subjectCredits+=Convert.ToDouble(drMarks[0]["subjectcredits"]);
+	                        if (drMarks[0]["subjectcredits"] != DBNull.Value)
+	                            subjectCredits+=Convert.ToDouble(drMarks[0]["subjectcredits"]);
 	                        any = true;
 	                    }
 	                    else
@@ -1292,8 +1293,8 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                 }
                 if (showType=="A")
                 {
-                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Passed</td><td align='left' style='color:Blue' class='cellBorder'>" +passed + "</td></td>");
-                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Failed</td><td align='left' style='color:Red' class='cellBorder'>" +failed + "</td></td>");
+                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Passed</td><td align='left' style='color:Blue' class='cellBorder'>" +passed + "</td></tr>");
+                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Failed</td><td align='left' style='color:Red' class='cellBorder'>" +failed + "</td></tr>");
                 }
                 sb.Append("</table>");
                 sb.Append("</td></tr>");
@@ -1552,8 +1553,9 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                                             gradeObtained = Convert.ToDouble(drRow["total"]);
                                         }
                                         credits +=Convert.ToDouble(drRow["credits"]);
-                                        double studPercent = (gradeObtained / totalMax *100);
-                                        DataRow [] drGrade = dtGrades.Select (studPercent + ">=frompercent and " + studPercent + "<=topercent");
+                                        double studPercent = (totalMax > 0 ? gradeObtained / totalMax *100 : 0);
+                                        string pct = studPercent.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                        DataRow [] drGrade = dtGrades.Select (pct + ">=frompercent and " + pct + "<=topercent");
                                         if (drGrade.Length>0)
                                         {
                                             if(drGrade[0]["gradepoints"]!=DBNull.Value && drRow["subjectcredits"]!=DBNull.Value)
@@ -1631,8 +1633,8 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                 }
                 if (showType=="A")
                 {
-                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Passed</td><td align='left' style='color:Blue' class='cellBorder'>" +passed + "</td></td>");
-                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Failed</td><td align='left' style='color:Red' class='cellBorder'>" +failed + "</td></td>");
+                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Passed</td><td align='left' style='color:Blue' class='cellBorder'>" +passed + "</td></tr>");
+                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Failed</td><td align='left' style='color:Red' class='cellBorder'>" +failed + "</td></tr>");
                 }
                 sb.Append("</table>");
                 sb.Append("</td></tr>");
@@ -1768,7 +1770,8 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
 	                        {
     	                        fcredits+=Convert.ToDouble(drMarks[0]["credits"]);
     	                    }
-	                        subjectCredits+=Convert.ToDouble(drMarks[0]["subjectcredits"]);
+	                        if (drMarks[0]["subjectcredits"] != DBNull.Value)
+	                            subjectCredits+=Convert.ToDouble(drMarks[0]["subjectcredits"]);
 	                        any = true;
 	                    }
 	                    else
@@ -1801,8 +1804,8 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                 }
                 if (showType=="A")
                 {
-                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Passed</td><td align='left' style='color:Blue' class='cellBorder'>" +passed + "</td></td>");
-                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Failed</td><td align='left' style='color:Red' class='cellBorder'>" +failed + "</td></td>");
+                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Passed</td><td align='left' style='color:Blue' class='cellBorder'>" +passed + "</td></tr>");
+                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Failed</td><td align='left' style='color:Red' class='cellBorder'>" +failed + "</td></tr>");
                 }
                 sb.Append("</table>");
                 sb.Append("</td></tr>");
@@ -1964,7 +1967,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                                     DataRow[] subjects = dtSubjects.Select ("subjectid=" + drRow["subjectid"].ToString ());
                                     if (subjects[0]["credits"]!=DBNull.Value)
                                     {
-                                        credits+=Convert.ToInt16(subjects [0]["credits"]);
+                                        credits+=Convert.ToDouble(subjects [0]["credits"]);
                                     }
                                     if (drRow["subjectcredits"]!=DBNull.Value && drRow["gradepoints"]!=DBNull.Value)
                                     {
@@ -1982,7 +1985,8 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                                     {
                                         subjectCharacter = 'F';
                                     }
-                                    fcredits +=Convert.ToDouble(drRow["credits"]);
+                                    if (drRow["credits"] != DBNull.Value)
+                                        fcredits +=Convert.ToDouble(drRow["credits"]);
                                 }
                                 if (subject > 0)
                                 {
@@ -2041,8 +2045,8 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                 }
                 if (showType=="A")
                 {
-                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Passed</td><td align='left' style='color:Blue' class='cellBorder'>" +passed + "</td></td>");
-                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Failed</td><td align='left' style='color:Red' class='cellBorder'>" +failed + "</td></td>");
+                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Passed</td><td align='left' style='color:Blue' class='cellBorder'>" +passed + "</td></tr>");
+                    sb.Append ("<tr><td colspan='2' align='right' class='cellBorder'>Failed</td><td align='left' style='color:Red' class='cellBorder'>" +failed + "</td></tr>");
                 }
                 sb.Append("</table>");
                 sb.Append("</td></tr>");

@@ -113,7 +113,7 @@ public partial class Examinations_rptfinalyearslist : System.Web.UI.Page
                     if (ds.Tables[evenodd].Columns.Count > 1)
                     {
                         DataColumnCollection dcc = ds.Tables[evenodd].Columns;
-                        arrMaxMarks[semesterCounter] = 0;
+                        arrMaxMarks[semesterCounter] = General.MaxMarks(dcc, courseId, semesterId, batch);
                         maxStudentMarks = maxStudentMarks + arrMaxMarks[semesterCounter];
                         itexts[evenodd - 2] = ds.Tables[evenodd];
                         itexts[evenodd - 1] = ds.Tables[evenodd + 1];
@@ -193,9 +193,9 @@ public partial class Examinations_rptfinalyearslist : System.Web.UI.Page
                         firstTable=firstTable+1;
                     }
                 }
-                if (studentMaxMarks > 0)
+                if (maxStudentMarks > 0)
                 {
-                    percentage = (studentTotalSemMarks / studentMaxMarks) * 100;
+                    percentage = (studentTotalSemMarks / maxStudentMarks) * 100;
                 }
                 if (percentage > 0)
                 {
