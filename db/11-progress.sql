@@ -88,7 +88,7 @@ END //
 -- 3 max marks per exam and subject (ExamNameId = examid); 4 classes held per subject and lab batch
 -- (SubjectId, Batch, HeldCount) followed by the course's grade scale (gradeid, frompercent,
 -- topercent, gradeletter, gradepoints), each kind of row with the other's columns NULL; 5 the
--- subjects students registered for on their own (StudendId = StudentId, electiveid = SubjectId)
+-- subjects students registered for on their own (electiveid = SubjectId)
 -- with the classes held for them; 6 classes attended per student and subject (AttendCount).
 CREATE OR REPLACE PROCEDURE uspGenerateProgressReport(IN pCourseId INT, IN pBranchId INT, IN pSemesterId INT, IN pSectionId INT,
   IN pRollNo VARCHAR(20), IN pExamIds VARCHAR(500), IN pTillDate DATE)
@@ -134,7 +134,7 @@ BEGIN
   UNION ALL
   SELECT NULL, NULL, NULL, g.GradeId, g.FromPercent, g.ToPercent, g.GradeLetter, g.GradePoints
   FROM tblInternalGrades g WHERE g.CourseId = pCourseId;
-  SELECT ss.StudentId, ss.SubjectId, ss.StudentId AS StudendId, ss.SubjectId AS electiveid,
+  SELECT ss.StudentId, ss.SubjectId, ss.SubjectId AS electiveid,
     (SELECT COUNT(*) FROM tblClassesHeld c WHERE c.SubjectId = ss.SubjectId AND c.SectionId = st.SectionId
        AND c.LabBatch IN (0, st.BatchId) AND (pTillDate IS NULL OR c.HeldDate < pTillDate)) AS HeldCount
   FROM tblStudentSubjects ss

@@ -48,8 +48,13 @@ public class ProgressReportTests
     static string Pdf(Site site, string method, params object[] more)
     {
         Assert.Equal("success", site.AjaxText(T, method, Args("Mar-2026", "", more)));
+        return Download(site);
+    }
+
+    static string Download(Site site)
+    {
         var file = Path.GetTempFileName();
-        File.WriteAllBytes(file, new HttpClient().GetByteArrayAsync(Site.Url + "/TempPhotos/progressreport.pdf").Result);
+        File.WriteAllBytes(file, site.GetBytes("/DownloadFile.aspx"));
         var p = Process.Start(new ProcessStartInfo("pdftotext", $"-layout {file} -") { RedirectStandardOutput = true })!;
         var text = p.StandardOutput.ReadToEnd();
         p.WaitForExit();
@@ -87,6 +92,10 @@ public class ProgressReportTests
         var one = Site.Text(site.AjaxText(T, "GenerateProgressReportNew", Args("Mar-2026", "11R002", "0", 0)));
         Assert.Contains("SITA DEVI", one);
         Assert.DoesNotContain("RAVI TEJA", one);
+        // 11R002 takes MA (with an extra class for her lab batch) and LB on her own: her classes held are those of her subjects.
+        Site.Sql("INSERT INTO tblStudentSubjects VALUES (11002, 11001), (11002, 11003); INSERT INTO tblClassesHeld VALUES (11011, 11001, 11000, 2, '2026-03-09')");
+        Assert.Contains("HELD 5 0 1 6 ATTEND 1 1 1 3", Site.Text(site.AjaxText(T, "GenerateProgressReportNew", Args("Mar-2026", "11R002", "0", 0))));
+        Assert.Contains("HELD 5 0 1 6 ATTEND 1 1 1 3", Site.Text(site.AjaxText(T, "ShowAttendanceRemaindersNew", 11000, 11000, 11000, 11000, "IV Sem", "PR Branch", true, "Mar-2026", "11R002", "0", 0)));
     }
 
     [Fact]
@@ -110,6 +119,7 @@ public class ProgressReportTests
     {
         Data();
         var site = new Site();
+        site.Get("/Examinations/progressreportnew.aspx");
         var graded = Pdf(site, "GenerateProgressReportNew_PDF", "0", 0, "PR Course");
         // MA: 0.8 x 28 + 0.2 x 25 = 27 of 30 = 90% -> A; attendance C 4, A 4. Subject totals 27 + 16 + 14
         // of 90 = 63%.
@@ -117,6 +127,12 @@ public class ProgressReportTests
         Assert.Matches("Maths 4 4 25 25 28 28 27 A", graded);
         Assert.Contains("Your ward attendance is Satisfactory with 100%", graded);
         Assert.Contains("his performance is Good with 63%", graded);
+        // Another user's report of one student, made before this user downloads, does not take its place.
+        Assert.Equal("success", site.AjaxText(T, "GenerateProgressReportNew_PDF", Args("Mar-2026", "", "0", 0, "PR Course")));
+        var other = new Site();
+        other.Get("/Examinations/progressreportnew.aspx");
+        Assert.Equal("success", other.AjaxText(T, "GenerateProgressReportNew_PDF", Args("Mar-2026", "11R002", "0", 0, "PR Course")));
+        Assert.Contains("Regd.No : 11R001", Download(site));
         var plain = Pdf(site, "GenerateProgressReportNew_WithoutGrade_PDF", "0", 0, "PR Course");
         Assert.Contains("The Details of Attendance till 31-03-2026", plain);
         Assert.Contains("Your ward attendance is Poor with 43%", plain);

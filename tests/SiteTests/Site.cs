@@ -16,6 +16,8 @@ public class Site
 
     public string Get(string path) => client.GetStringAsync(path).Result;
 
+    public byte[] GetBytes(string path) => client.GetByteArrayAsync(path).Result;
+
     public void SignIn(int userId, int levelId) => Get($"/SignIn.aspx?UserId={userId}&LevelId={levelId}");
 
     /// <summary>Posts the page's form back with its own hidden and text fields, changed by <paramref name="fields"/>.</summary>

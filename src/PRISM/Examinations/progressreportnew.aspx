@@ -76,7 +76,7 @@
                     $('#divReport').html(res.value);
                 else if (res.value == 'success') {
                     $('#divReport').html('');
-                    window.open('../TempPhotos/progressreport.pdf?' + new Date().getTime());
+                    window.open('../DownloadFile.aspx?' + new Date().getTime());
                 }
                 else
                     $('#divReport').html(res.value);

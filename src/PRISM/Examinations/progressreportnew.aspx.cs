@@ -271,7 +271,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     sb.Append("The progress report of your ward studying " + Semester + ", " + Branch + " is as shown below (" + ExamNames + " marks & attendance)");
                     sb.Append("</div><br/><br/><div style='width:50px;float:left'></div><div style='text-align:left;float:left' class='reportHeading1'>ATTENDANCE</div><br/>");
                     General gen = new General();
-                    sb.Append(gen.ShowStudentAttendanceHorizontal(RollNo, "", "", false, false, false));
+                    sb.Append(gen.ShowStudentAttendanceHorizontal(rollno, "", "", false, false, false));
                     DataRow[][] drm = new DataRow[len][];
                     double total = 0;
                     int a = 0;
@@ -856,7 +856,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         drsub = dtstusubjects.Select("StudentId=" + studentid + " And SubjectId=" + drsub1["SubjectId"].ToString());
                         if (drsub.Length > 0)
                         {
-                            attend = Convert.ToDouble(drsub1["HeldCount"]);
+                            attend = Convert.ToDouble(drsub[0]["HeldCount"]);
                         }
                         heldcount1[indx] = attend;
                         attend = 0;
@@ -877,7 +877,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         }
                         else
                         {
-                            drsub = dtstusubjects.Select("StudendId=" + dr1["StudentId"].ToString() + " And SubjectId=" + drsub1["SubjectId"].ToString());
+                            drsub = dtstusubjects.Select("StudentId=" + dr1["StudentId"].ToString() + " And SubjectId=" + drsub1["SubjectId"].ToString());
                         }
                         if (drsub.Length > 0)
                         {
@@ -1140,7 +1140,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         drsub = dtstudentsubjects.Select("StudentId=" + studentid + " And SubjectId=" + drsub1["SubjectId"].ToString());
                         if (drsub.Length > 0)
                         {
-                            attend = Convert.ToDouble(drsub1["HeldCount"]);
+                            attend = Convert.ToDouble(drsub[0]["HeldCount"]);
                         }
                         heldcount1[indx] = attend;
                         attend = 0;
@@ -1161,7 +1161,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         }
                         else
                         {
-                            drsub = dtstudentsubjects.Select("StudendId=" + dr["StudentId"].ToString() + " And SubjectId=" + drsub1["SubjectId"].ToString());
+                            drsub = dtstudentsubjects.Select("StudentId=" + dr["StudentId"].ToString() + " And SubjectId=" + drsub1["SubjectId"].ToString());
                         }
                         if (drsub.Length > 0)
                         {
@@ -1496,7 +1496,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                 Font fc1 = FontFactory.GetFont("Times-Roman", 11, Font.NORMAL, BaseColor.BLACK);
                 Font fc1b = FontFactory.GetFont("Times-Roman", 10, Font.BOLD, BaseColor.BLACK);
                 string PdfPath = HttpContext.Current.Server.MapPath("~/TempPhotos/");
-                PDFfile = PdfPath + "\\progressreport.pdf";
+                PDFfile = PdfPath + "\\progressreport_" + Session.SessionID + ".pdf";
                 System.IO.FileStream pdfStream = new System.IO.FileStream(PDFfile, System.IO.FileMode.Create);
                 PdfWriter writer = PdfWriter.GetInstance(document, pdfStream);
                 document.Open();
@@ -1522,6 +1522,8 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         if (dr["rollno"].ToString() != string.Empty)
                         {
                             DataRow[] drts = dtstudents.Select("rollno='" + dr["rollno"].ToString() + "'");
+                            if (drts.Length == 0)
+                                continue;
                             document.NewPage();
                             PdfPTable table = new PdfPTable(new float[] { 263.13f, 263.13f }); table.TotalWidth = 526.6f; table.LockedWidth = true;
                             table.DefaultCell.Border = 0;
@@ -1723,9 +1725,9 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     {
                         result = "success";
                         document.Close();
-                        pdfStream.Close(); // iTextSharp.LGPLv2.Core leaves the stream open
                         Session["filename"] = PDFfile;
                     }
+                    pdfStream.Close(); // iTextSharp.LGPLv2.Core leaves the stream open; a failed report closes it too
                 }
             }
         }
@@ -1851,7 +1853,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     Font fc1bg = FontFactory.GetFont("Times-Roman", 10, Font.NORMAL, BaseColor.BLACK);
 
                     PdfPath = HttpContext.Current.Server.MapPath("~/TempPhotos/");
-                    PDFfile = PdfPath + "\\progressreport.pdf";
+                    PDFfile = PdfPath + "\\progressreport_" + Session.SessionID + ".pdf";
                     System.IO.FileStream pdfStream = new System.IO.FileStream(PDFfile, System.IO.FileMode.Create);
                     PdfWriter writer = PdfWriter.GetInstance(document, pdfStream);
                     document.Open();
@@ -2179,9 +2181,9 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         {
                             result = "success";
                             document.Close();
-                            pdfStream.Close(); // iTextSharp.LGPLv2.Core leaves the stream open
                             Session["filename"] = PDFfile;
                         }
+                        pdfStream.Close(); // iTextSharp.LGPLv2.Core leaves the stream open; a failed report closes it too
                     }
                 }
                 else
@@ -2254,7 +2256,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                 Font fh = FontFactory.GetFont("Times-Roman", 11, Font.NORMAL, BaseColor.BLACK);
                 Font fc1b = FontFactory.GetFont("Times-Roman", 10, Font.BOLD, BaseColor.BLACK);
                 string PdfPath = HttpContext.Current.Server.MapPath("~/TempPhotos/");
-                PDFfile = PdfPath + "\\progressreport.pdf";
+                PDFfile = PdfPath + "\\progressreport_" + Session.SessionID + ".pdf";
                 System.IO.FileStream pdfStream = new System.IO.FileStream(PDFfile, System.IO.FileMode.Create);
                 PdfWriter writer = PdfWriter.GetInstance(document, pdfStream);
                 document.Open();
@@ -2270,6 +2272,8 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         if (dr["rollno"].ToString() != string.Empty)
                         {
                             DataRow[] drts = dtstudents.Select("rollno='" + dr["rollno"].ToString() + "'");
+                            if (drts.Length == 0)
+                                continue;
                             document.NewPage();
                             PdfPTable table = new PdfPTable(new float[] { 263.13f, 263.13f });
                             table.TotalWidth = 526.6f; table.LockedWidth = true;
@@ -2651,9 +2655,9 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     {
                         result = "success";
                         document.Close();
-                        pdfStream.Close(); // iTextSharp.LGPLv2.Core leaves the stream open
                         Session["filename"] = PDFfile;
                     }
+                    pdfStream.Close(); // iTextSharp.LGPLv2.Core leaves the stream open; a failed report closes it too
                 }
             }
         }
