@@ -7,8 +7,9 @@ using MySqlConnector;
 public partial class General
 {
     /// <summary>
-    /// The max marks (internal and external of the subject's type, in the batch; batch 0: the semester's) of the subject columns
-    /// &lt;ShortForm&gt;_&lt;SubjectId&gt;[_&lt;T/L&gt;] of an older-layout marks table, from column 2 on.
+    /// The max marks (internal and external of the subject's type, in the batch; batch 0: the
+    /// semester's) of the subject columns &lt;ShortForm&gt;_&lt;SubjectId&gt;[_&lt;T/L&gt;] of an
+    /// older-layout marks table, from column 2 on.
     /// </summary>
     public static double MaxMarks(DataColumnCollection columns, int courseId, int semesterId, int batch)
     {
