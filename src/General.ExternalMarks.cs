@@ -17,13 +17,8 @@ public partial class General
             new MySqlParameter("pSemesterId", semesterId), new MySqlParameter("pBatch", batch));
         double maxMarks = 0;
         for (int j = 2; j < columns.Count; j++)
-        {
-            string[] arr = columns[j].ColumnName.Split('_');
-            int subjectId;
-            if (arr.Length > 1 && int.TryParse(arr[1], out subjectId))
-                foreach (DataRow dr in dtMaxMarks.Select("SubjectId=" + subjectId))
-                    maxMarks += Convert.ToDouble(dr["MaxMarks"]);
-        }
+            foreach (DataRow dr in dtMaxMarks.Select("SubjectId=" + NsCAPDAL.CAPOldData.SubjectIdOf(columns[j].ColumnName)))
+                maxMarks += Convert.ToDouble(dr["MaxMarks"]);
         return maxMarks;
     }
 

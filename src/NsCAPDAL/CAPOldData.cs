@@ -59,7 +59,7 @@ namespace NsCAPDAL
             return dt;
         }
 
-        static int SubjectIdOf(string column)
+        internal static int SubjectIdOf(string column)
         {
             string[] parts = column.Split('_');
             int id;
