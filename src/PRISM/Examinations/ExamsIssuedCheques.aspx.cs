@@ -29,25 +29,25 @@ public partial class ExamsIssuedCheques : System.Web.UI.Page
         // CommandArgument of a ButtonField is the row index within the current page of rows.
         CheckBox cbe = (CheckBox)gv.Rows[Convert.ToInt32(e.CommandArgument)].FindControl("cbe");
         
-            GridViewRow row1 = gv.Rows[Convert.ToInt32(e.CommandArgument)];
+            GridViewRow row = gv.Rows[Convert.ToInt32(e.CommandArgument)];
             // Cell 4 is the ChqDate column; the text must parse as a date or this throws.
-            DateTime chqDt = Convert.ToDateTime(row1.Cells[4].Text);
+            DateTime chqDt = Convert.ToDateTime(row.Cells[4].Text);
             DateTime dt = new DateTime(2013, 6, 26);
             // Only cheques dated on or before 26 June 2013 go on; later ones get no message and no
             // change.
             if (chqDt <= dt)
             {
-                if (Convert.ToBoolean(cbe.Checked) == true)
+                if (cbe.Checked)
                 {
                     {
-                        CAPStoresDAL.ExamCellIssuedChequesDataTable tb1 = new NsCAPDAL.CAPStoresDALTableAdapters.ExamCellIssuedChequesTableAdapter().GetData();
-                        if (tb1.Rows.Count > 0)
+                        CAPStoresDAL.ExamCellIssuedChequesDataTable tb = new NsCAPDAL.CAPStoresDALTableAdapters.ExamCellIssuedChequesTableAdapter().GetData();
+                        if (tb.Rows.Count > 0)
                         {
-                            DataRow dr1 = tb1.Rows[0];
-                            dr1.BeginEdit();
-                            dr1["Encashed"] = true;
-                            dr1.EndEdit();
-                            dr1.AcceptChanges();
+                            DataRow dr = tb.Rows[0];
+                            dr.BeginEdit();
+                            dr["Encashed"] = true;
+                            dr.EndEdit();
+                            dr.AcceptChanges();
                             Response.Write("<script>alert('Successfully Updated')</script>");
                         }
                     }
@@ -64,9 +64,9 @@ public partial class ExamsIssuedCheques : System.Web.UI.Page
         // Skips the row being edited so its checkbox keeps the user's change.
         if (e.Row.RowType == DataControlRowType.DataRow && gv.EditIndex != e.Row.RowIndex)
         {
-            DataRowView drv1 = (DataRowView)e.Row.DataItem;
+            DataRowView drv = (DataRowView)e.Row.DataItem;
             CheckBox cb = (CheckBox)e.Row.FindControl("cbe");
-            cb.Checked = Convert.ToBoolean(drv1["Encashed"]);
+            cb.Checked = Convert.ToBoolean(drv["Encashed"]);
             
         }
     }
@@ -81,23 +81,21 @@ public partial class ExamsIssuedCheques : System.Web.UI.Page
     protected void btn_Click(object sender, EventArgs e)
     {
         gv.DataBind();
-        int i = 0;
-        int j = 0;
+        int cheques = 0;
+        int encashed = 0;
         CAPStoresDAL.ExamCellIssuedChequesDataTable tb = new NsCAPDAL.CAPStoresDALTableAdapters.ExamCellIssuedChequesTableAdapter().GetData();
         if (tb.Rows.Count > 0)
         {
             foreach (DataRow drow in tb.Rows)
             {
-                i = i + 1;
+                cheques = cheques + 1;
                 // A cheque counts as encashed only if it is flagged and also has a date.
                 if (drow["Encashed"].ToString() == "True" && drow["EncashedDate"].ToString() != "")
                 {
-                    j++;
+                    encashed++;
                 }
             }
-            // i is the total rows, j the encashed ones; e.g. 10 rows with 4 flagged and dated
-            // shows 10 and 4.
-            Response.Write("<script>alert('No.Of Chqs-'+'" + i + "'+'No.of cheques Encashed'+'" + j + "')</script>");
+            Response.Write("<script>alert('No.Of Chqs-'+'" + cheques + "'+'No.of cheques Encashed'+'" + encashed + "')</script>");
 
         }
     }
