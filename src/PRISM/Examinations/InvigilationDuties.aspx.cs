@@ -42,8 +42,7 @@ public partial class Examinations_InvigilationDuties : System.Web.UI.Page
                                 };
         DataAccessClass objDA = new DataAccessClass();
         // The DataSet is returned as is, including when it has no rows.
-        DataSet ds = objDA.GetTable("PR_Exam_MonthwiseInvigilation", CommandType.StoredProcedure, param);
-        return ds;
+        return objDA.GetTable("PR_Exam_MonthwiseInvigilation", CommandType.StoredProcedure, param);
     }
     #endregion
 }
