@@ -103,39 +103,39 @@ public partial class Examinations_alumini_marks : System.Web.UI.Page
         DataSet ds = objDal.GetAluminiMarks(CourseId, BranchId, SemesterId, Batch);
         if (ds != null && ds.Tables.Count > 0)
         {
-            DataTable dt = ds.Tables[0];
-            DataTable dt1 = ds.Tables[1];
-            DataTable dt2 = ds.Tables[1];
+            DataTable dtStudents = ds.Tables[0];
+            DataTable dtExternal = ds.Tables[1];
+            DataTable dtInternal = ds.Tables[1];
             if (ds.Tables.Count > 2)
             {
-                dt2 = ds.Tables[2];
+                dtInternal = ds.Tables[2];
             }
-            if (dt1.Rows.Count > 0)
+            if (dtExternal.Rows.Count > 0)
             {
-                int cols = dt1.Columns.Count;
+                int cols = dtExternal.Columns.Count;
                 outputStr.Append("<div id='tblReport'><table width='100%' cellspacing='1' cellpadding='2' background-color='Gray'>");
                 outputStr.Append("<tr class='reportMainHeading'><td colspan='" + (cols + 3) + "'>" + General.CollegeName + "</td></tr>");
                 outputStr.Append("<tr class='reportHead1' style='background-color:White'><td style='width:5%'>Sl.No</td><td style='width:10%' align='left'>Roll.No</td><td style='width:25%' align='left'>Student Name</td>");
                 // Columns from index 2 onward are the mark columns; the first two are not shown as
                 // marks.
                 for (int j = 2; j < cols; j++)
-                    outputStr.Append("<td style='width:5%' align='center'>" + HttpUtility.HtmlEncode(dt1.Columns[j].ColumnName) + "</td>");
+                    outputStr.Append("<td style='width:5%' align='center'>" + HttpUtility.HtmlEncode(dtExternal.Columns[j].ColumnName) + "</td>");
                 outputStr.Append("</tr>");
                 int sno = 1;
-                foreach (DataRow dr in dt.Rows)
+                foreach (DataRow dr in dtStudents.Rows)
                 {
                     outputStr.Append("<tr style='background-color:White'><td>" + sno + "</td><td align='left'>" + HttpUtility.HtmlEncode(dr["RollNo"].ToString()) + "</td><td align='left'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td>");
                     // Students are matched on roll number, and only the first matching row is
                     // used.
-                    DataRow[] rows = dt1.Select("RollNo='" + dr["RollNo"].ToString() + "'");
-                    DataRow[] rows1 = dt2.Select("RollNo='" + dr["RollNo"].ToString() + "'");
+                    DataRow[] rows = dtExternal.Select("RollNo='" + dr["RollNo"].ToString() + "'");
+                    DataRow[] internalRows = dtInternal.Select("RollNo='" + dr["RollNo"].ToString() + "'");
                     if (rows.Length > 0)
                     {
                         for (int j = 2; j < cols; j++)
                         {
                             // Each cell shows the value from one table with the matching value
                             // from the other in brackets beneath it.
-                            outputStr.Append("<td align='center'>" + HttpUtility.HtmlEncode(rows[0][j].ToString()) + "<br/>[" + (rows1.Length > 0 ? HttpUtility.HtmlEncode(rows1[0][j].ToString()) : "") + "]</td>");
+                            outputStr.Append("<td align='center'>" + HttpUtility.HtmlEncode(rows[0][j].ToString()) + "<br/>[" + (internalRows.Length > 0 ? HttpUtility.HtmlEncode(internalRows[0][j].ToString()) : "") + "]</td>");
                         }
                     }
                     else
