@@ -45,26 +45,26 @@ public partial class Examinations_examapplicationnew : System.Web.UI.Page
         DataTable dtsbjects = objadmin.GetSubjects(courseid, branchid, semesterid,regulation);
         if (dtsbjects != null)
         {
-            DataRow[] drgn = dtsbjects.Select("sbjecttype<>'O'");
-            double studentsCount = Math.Ceiling(((double)drgn.Length / 2));
+            DataRow[] drSubjects = dtsbjects.Select("sbjecttype<>'O'");
+            double rowsCount = Math.Ceiling(((double)drSubjects.Length / 2));
             sbSubjects.Append("<table width='95%'  class='reportTable' cellpadding='2' cellspacing='0' id='tblsubjects'>");
             sbSubjects.Append("<tr class='reportHeading2'><td colspan='8' align='center' class='bottomBorder'>Subject Name (As given in the syllabus)</td></tr>");
             int j = 0;
-            for (int i = 1; i <= studentsCount; i++)
+            for (int i = 1; i <= rowsCount; i++)
             {
                 DataRow dr = null;
-                if (j < drgn.Length)
+                if (j < drSubjects.Length)
                 {
-                    dr = drgn[j];
+                    dr = drSubjects[j];
                     sbSubjects.Append("<tr>");
                     sbSubjects.Append("<td style='width:10px'>&nbsp;</td>");
                     sbSubjects.Append("<td align='left'>" + dr["subjectcode"].ToString() + "</td>");
                     sbSubjects.Append("<td>&nbsp;</td>");
                     sbSubjects.Append("<td align='left' class='rightBorder'>" + dr["subjectname"].ToString() + "</td>");
                     j = j + 1;
-                    if (j < drgn.Length)
+                    if (j < drSubjects.Length)
                     {
-                        dr = drgn[j];
+                        dr = drSubjects[j];
                         sbSubjects.Append("<td style='width:10px'>&nbsp;</td>");
                         sbSubjects.Append("<td align='left'>" + dr["subjectcode"].ToString() + "</td>");
                         sbSubjects.Append("<td>&nbsp;</td>");
