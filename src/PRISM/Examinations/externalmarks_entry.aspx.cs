@@ -281,7 +281,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                     {
                         subType = Convert.ToChar(arrcols[arrcols.Length - 1]);
                     }
-                    int IntMarks = 0, iMarks = 0;
+                    int IntMarks = 0, extMarks = 0;
                     if (arrInternalsMarks[j] != "-")
                     {
                         if (arrInternalsMarks[j] == "A")
@@ -301,18 +301,18 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                     {
                         if (arrExternalsMarks[j] == "A")
                         {
-                            iMarks = -1;
+                            extMarks = -1;
                         }
                         else
                         {
-                            iMarks = Convert.ToInt16(arrExternalsMarks[j]);
+                            extMarks = Convert.ToInt16(arrExternalsMarks[j]);
                         }
                     }
                     else
                     {
-                        iMarks = -2;
+                        extMarks = -2;
                     }
-                    int actMarks = (IntMarks < 0 ? 0 : IntMarks) + (iMarks<0?0:iMarks);
+                    int actMarks = (IntMarks < 0 ? 0 : IntMarks) + (extMarks<0?0:extMarks);
                     int credits = 0;
                     if (entryType != "R")
                     {
@@ -322,7 +322,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                     {
                         if (subType == 'T')
                         {
-                            if (iMarks >= ExternalTheoryPass && actMarks >= TheoryPass)
+                            if (extMarks >= ExternalTheoryPass && actMarks >= TheoryPass)
                             {
                                 credits = Convert.ToInt16(arrCredits[j]);
                                 if (credits == 0)
@@ -331,7 +331,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                         }
                         else if (subType == 'L')
                         {
-                            if (iMarks >= ExternalLabPass && actMarks >= LabPass)
+                            if (extMarks >= ExternalLabPass && actMarks >= LabPass)
                             {
                                 credits = Convert.ToInt16(arrCredits[j]);
                                 if (credits == 0)
@@ -340,7 +340,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                         }
                         else if (subType == 'P')
                         {
-                            if (iMarks >= ExtrernalProjectPass && actMarks >= ProjectPass)
+                            if (extMarks >= ExtrernalProjectPass && actMarks >= ProjectPass)
                             {
                                 credits = Convert.ToInt16(arrCredits[j]);
                                 if (credits == 0)
@@ -349,7 +349,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                         }
                         else if (subType == 'M')
                         {
-                            if (iMarks >= ExternalMiniProject && actMarks >= MiniProjectPass)
+                            if (extMarks >= ExternalMiniProject && actMarks >= MiniProjectPass)
                             {
                                 credits = Convert.ToInt16(arrCredits[j]);
                                 if (credits == 0)
@@ -358,7 +358,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                         }
                         else if (subType == 'S')
                         {
-                            if (iMarks >= ExternalSeminar && actMarks >= SeminarPass)
+                            if (extMarks >= ExternalSeminar && actMarks >= SeminarPass)
                             {
                                 credits = Convert.ToInt16(arrCredits[j]);
                                 if (credits == 0)
@@ -367,7 +367,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                         }
                         else if (subType == 'V')
                         {
-                            if (iMarks >= ExternalViva && actMarks >= VivaPass)
+                            if (extMarks >= ExternalViva && actMarks >= VivaPass)
                             {
                                 credits = Convert.ToInt16(arrCredits[j]);
                                 if (credits == 0)
@@ -375,9 +375,9 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                             }
                         }
                     }
-                    if (iMarks != -2)
+                    if (extMarks != -2)
                     {
-                        drwInternalMarks[arrColNames[j]] = iMarks;
+                        drwInternalMarks[arrColNames[j]] = extMarks;
                         arrSubjectCount[j] = arrSubjectCount[j] + 1;
                     }
                     if (IntMarks != -2)
@@ -387,7 +387,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                     drwExternalMarks[arrColNames[j]] = credits;                  
                     if (credits == 0)
                     {
-                        if (iMarks >= 0 || iMarks == -1 &&  entryType=="R")
+                        if (extMarks >= 0 || extMarks == -1 &&  entryType=="R")
                         {
                             DataRow dr2 = dtCredits.NewRow();
                             dr2["StudentId"] = arrStudentId[i];
@@ -850,27 +850,26 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
             string strColNames = "";
             foreach (DataRow drw in dtsheetObj.Rows)
             {
-                string subQuery;
-                subQuery = "";
+                string colName;
+                colName = "";
                 if (drw["Subject"].ToString() != "")
                 {
-                    DataRow[] k = dtRegSubjects.Select("SubjectCode='" + drw["Subject"].ToString() + "'");
-                    if (k.Length > 0)
+                    DataRow[] drwRegSubject = dtRegSubjects.Select("SubjectCode='" + drw["Subject"].ToString() + "'");
+                    if (drwRegSubject.Length > 0)
                     {
-                        Char subjectType = Convert.ToChar(k[0]["SubjectType"]);
-                        subQuery = k[0]["ShortForm"].ToString().Trim() + "_" + k[0]["SubjectId"].ToString() + "_" + subjectType.ToString();
-                        arrSubjectIds[dtbCounts] = Convert.ToInt16(k[0]["SubjectId"]);
-                        arrSubShortNames[dtbCounts] = k[0]["ShortForm"].ToString().Trim();
+                        Char subjectType = Convert.ToChar(drwRegSubject[0]["SubjectType"]);
+                        colName = drwRegSubject[0]["ShortForm"].ToString().Trim() + "_" + drwRegSubject[0]["SubjectId"].ToString() + "_" + subjectType.ToString();
+                        arrSubjectIds[dtbCounts] = Convert.ToInt16(drwRegSubject[0]["SubjectId"]);
+                        arrSubShortNames[dtbCounts] = drwRegSubject[0]["ShortForm"].ToString().Trim();
                     }
                     else
                     {
-                        string strOutPut = drw["Subject"].ToString() + ": No subject code...plz check sheet";
-                        return strOutPut;
+                        return drw["Subject"].ToString() + ": No subject code...plz check sheet";
                     }
-                    dtInternalMarks.Columns.Add(subQuery, Type.GetType("System.Int16"));
-                    dtInternalMarksBackup.Columns.Add(subQuery, Type.GetType("System.Int16"));
-                    dtCredits.Columns.Add(subQuery, Type.GetType("System.Int16"));
-                    strColNames = strColNames + subQuery + "|";
+                    dtInternalMarks.Columns.Add(colName, Type.GetType("System.Int16"));
+                    dtInternalMarksBackup.Columns.Add(colName, Type.GetType("System.Int16"));
+                    dtCredits.Columns.Add(colName, Type.GetType("System.Int16"));
+                    strColNames = strColNames + colName + "|";
                     dtbCounts++;
                 }
             }
@@ -1014,10 +1013,10 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                     foreach (DataRow dr in dtDistinctRollNos.Rows)
                     {
                         oldRollNo = dr["RollNo"].ToString();
-                        DataRow[] drwSupplyInternals = dtStudents.Select("RollNo='" + oldRollNo + "'");
-                        if (drwSupplyInternals.Length > 0)
+                        DataRow[] drwStudent = dtStudents.Select("RollNo='" + oldRollNo + "'");
+                        if (drwStudent.Length > 0)
                         {
-                            int studentId = Convert.ToInt32(drwSupplyInternals[0]["StudentId"]);
+                            int studentId = Convert.ToInt32(drwStudent[0]["StudentId"]);
                             drwSupply = dtSupplyInternalMarks.Select("StudentId=" + studentId + " And ExamType='I'");
                             drwReg = dtSupplyInternalMarks.Select("StudentId=" + studentId + " And ExamType='E'");
                             drwCredit = dtSupplyExternalMarks.Select("StudentId=" + studentId);
@@ -1082,8 +1081,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                 }
                                 else
                                 {
-                                    string failedId = "No subject details to code " + dr2["Subject"].ToString();
-                                    return failedId;
+                                    return "No subject details to code " + dr2["Subject"].ToString();
                                 }
                             }
                             if (sbSubjectIds.Length > 0)
@@ -1189,7 +1187,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                 if (arrCol[1] != "")
                 {
                     arrSubjectIds[col - 2] = int.Parse(arrCol[1]);
-                    sbSubjects.Append(arrCol[1].ToString() + ",");
+                    sbSubjects.Append(arrCol[1] + ",");
                 }
             }
 
@@ -1419,7 +1417,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
             markup.Append("</tr>");
             {
                 int sno = 1;
-                string intmarks = string.Empty;
+                string extMarks = string.Empty;
                 markup.Append("<tbody>");
                 foreach (DataRow dr in dtStudents.Rows)
                 {
@@ -1434,12 +1432,12 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                         markup.Append("<td nowrap='nowrap' align='center'>");
                         if (drwMarks.Length > 0)
                         {
-                            intmarks = drwMarks[0]["EMarks"].ToString();
+                            extMarks = drwMarks[0]["EMarks"].ToString();
                             markup.Append("<input type='text' style='width:20px;' value='" + drwMarks[0]["IMarks"].ToString() + "'/>&nbsp;");
                             markup.Append("<input type='text' style='width:20px' value='");
-                            if (intmarks != "-2")
+                            if (extMarks != "-2")
                             {
-                                markup.Append(intmarks == "-1" ? "A" : intmarks);
+                                markup.Append(extMarks == "-1" ? "A" : extMarks);
                             }
                             markup.Append("'>");
                         }
@@ -1456,12 +1454,12 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                         markup.Append("<td nowrap='nowrap' align='center'>");
                         if (drwMarks.Length > 0)
                         {
-                            intmarks = drwMarks[0]["EMarks"].ToString();
+                            extMarks = drwMarks[0]["EMarks"].ToString();
                             markup.Append("<input type='text' style='width:20px;' value='" + drwMarks[0]["IMarks"].ToString() + "'/>&nbsp;");
                             markup.Append("<input type='text' style='width:20px' value='");
-                            if (intmarks != "-2")
+                            if (extMarks != "-2")
                             {
-                                markup.Append(intmarks == "-1" ? "A" : intmarks);
+                                markup.Append(extMarks == "-1" ? "A" : extMarks);
                             }
                             markup.Append("'>");
                         }
@@ -1478,12 +1476,12 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                         drwMarks = dtInternalMarks.Select("StudentId=" + studentId + " And SubjectId=" + drSub["SubjectId"].ToString());
                         if (drwMarks.Length > 0)
                         {
-                            intmarks = drwMarks[0]["EMarks"].ToString();
+                            extMarks = drwMarks[0]["EMarks"].ToString();
                             markup.Append("<input type='text' class='im' style='width:20px;' value='" + drwMarks[0]["IMarks"].ToString() + "'/>&nbsp;");
                             markup.Append("<input type='text' style='width:20px' value='");
-                            if (intmarks != "-2")
+                            if (extMarks != "-2")
                             {
-                                markup.Append(intmarks == "-1" ? "A" : intmarks);
+                                markup.Append(extMarks == "-1" ? "A" : extMarks);
                             }
                             markup.Append("'>");
                         }
@@ -1983,8 +1981,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                                 }
                                                 else
                                                 {
-                                                    string retMsg = "Roll.No " + rollNo + " doesn't exist in ECAP";
-                                                    return retMsg;
+                                                    return "Roll.No " + rollNo + " doesn't exist in ECAP";
                                                 }
                                             }
                                             drwSubjectsByCode = dtSubject.Select("SubjectCode='" + dr["Subject"].ToString() + "'");
@@ -2051,8 +2048,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                                     char result = '-';
                                                     if (EMarks > extMaxMarks)
                                                     {
-                                                        string retMsg = "Max.Marks should be " + extMaxMarks + " for " + dr["RollNo"].ToString() + ", " + dr["Subject"].ToString();
-                                                        return retMsg;
+                                                        return "Max.Marks should be " + extMaxMarks + " for " + dr["RollNo"].ToString() + ", " + dr["Subject"].ToString();
                                                     }
                                                     if (EMarks != -2)
                                                     {
@@ -2109,8 +2105,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                             }
                                             else
                                             {
-                                                string retMsg = "Subject code " + dr["Subject"].ToString() + " doesn't exist in ECAP";
-                                                return retMsg;
+                                                return "Subject code " + dr["Subject"].ToString() + " doesn't exist in ECAP";
                                             }
                                         }
                                     }
@@ -2778,8 +2773,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                             }
                                             else
                                             {
-                                                string retMsg = "Roll.No " + rollNo + " doesn't exist in ECAP";
-                                                return retMsg;
+                                                return "Roll.No " + rollNo + " doesn't exist in ECAP";
                                             }
                                         }
                                         //here again it is unnecessary for grading..but fetrch for excel file insertion to avoid corruption
@@ -2813,8 +2807,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                             char result = '-';
                                             if(grade.Length>2)
                                             {
-                                                string retmsg="Grade length should less than 3 roll.no:"+rollNo + ", " + dr["subcode"].ToString();
-                                                return retmsg;
+                                                return "Grade length should less than 3 roll.no:"+rollNo + ", " + dr["subcode"].ToString();
                                             }
                                             if (grade == "F" || grade=="AB")
                                             {
@@ -2850,8 +2843,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                                         }
                                         else
                                         {
-                                            string retMsg = "Subject code " + dr["subcode"].ToString() + " doesn't exist in ECAP";
-                                            return retMsg;
+                                            return "Subject code " + dr["subcode"].ToString() + " doesn't exist in ECAP";
                                         }
                                     }
                                     dtExternalMarks.AcceptChanges();
@@ -3067,8 +3059,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
     {
         CAPOldData objData = new CAPOldData();
         objAdmin = new CAPAdminDAL();
-        string output = string.Empty;
-        return output;
+        return string.Empty;
     }
 
     private string SaveAnalysis_Grade(int courseId, int branchId, int semesterId, int marksSemester, int batch)
