@@ -90,7 +90,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                         double percent = 0;
                         if (totalMarks > 0)
                         {
-                            percent = (double)totalObMarks / (double)totalMarks * 100;
+                            percent = (double)totalObMarks / totalMarks * 100;
                         }
                         dr["MarksPercent"] = percent;
                     }
@@ -106,8 +106,8 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                 int[] subjectIds = new int[colCount - 2];
                 for (int j = 2; j < colCount; j++)
                 {
-                    string c = dtMarks.Columns[j].ColumnName;
-                    string[] arr = c.Split('_');
+                    string columnName = dtMarks.Columns[j].ColumnName;
+                    string[] arr = columnName.Split('_');
                     sb.Append("<td align='center' colspan='3' class='headcellBorder'>" + arr[0] + "</td>");
                     if (arr.Length > 1)
                     {
@@ -321,7 +321,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                     percent = 0;
                     if (totalMax > 0)
                     {
-                        percent = (double)totalObMarks / (double)totalMax * 100;
+                        percent = totalObMarks / totalMax * 100;
                     }
                     dr["MarksPercent"]=percent;
                     dr["maxmarks"]=totalMax;
@@ -559,7 +559,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
             }
             DataTable dt = ds.Tables[0];
             DataTable dtMarks = ds.Tables[1];
-            General d1 = new General();
+            General gen = new General();
             int totalTables = ds.Tables.Count;
             sb.Append("<div style='overflow-x:scroll;width:800px' ><div id='tblReport' style='background-color:White;overflow:auto'>");
             sb.Append(General.ReportHead("EXTERNAL MARKS"));
@@ -575,16 +575,16 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
             DataTable[] dtallmarks = new DataTable[totalRecords*2];
             double[,] marks = new double[totalMarksRows,totalRecords * 3];
             bool[,] bPassed = new bool[totalMarksRows, totalRecords];
-            DataTable[] dtSupplyDetails = new DataTable[(int)totalRecords];
+            DataTable[] dtSupplyDetails = new DataTable[totalRecords];
             int j = 2;
             int k = 0;
             foreach (DataRow dr in dt.Rows)
             {
-                string c = dr["SemName"].ToString();
+                string semName = dr["SemName"].ToString();
                 int semid = Convert.ToInt16(dr["SemesterId"]);
-                c = c.Replace ("Semester","Sem");
-                sb.Append("<td colspan='3' class='headcellBorder'>" + c + "</td>");
-                dtSupplyDetails[k] = d1.ShowStudentsSupplyDetails(courseId,branchId,semesterId,semid,batch);
+                semName = semName.Replace ("Semester","Sem");
+                sb.Append("<td colspan='3' class='headcellBorder'>" + semName + "</td>");
+                dtSupplyDetails[k] = gen.ShowStudentsSupplyDetails(courseId,branchId,semesterId,semid,batch);
 
                 if (ds.Tables[j].Columns.Count > 1) // if table has column else no data no marks
                 {
@@ -700,7 +700,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                         {
                             if (totalMaxMarks[ct] > 0)
                             {
-                                percent = (double)subtotal / (double)totalMaxMarks[ct] * 100;
+                                percent = subtotal / totalMaxMarks[ct] * 100;
                             }
                             marks[arrIndex,n] = subtotal;
                             n++;
@@ -757,66 +757,66 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
 			    sortedStudents = dtMarks.Select("RollNo<>''");
 			}
 				j=0;k=0;
-			StringBuilder[] sb1 = new StringBuilder[totalRecords];
+			StringBuilder[] supplyHeaders = new StringBuilder[totalRecords];
 			int[] noOfCols = new int[totalRecords];
 			totalRecords *=3;
 			arrIndex = 0;
-			int leftp = 1;
+			int sno = 1;
 			k=0;
             for (int m=0;m < dtSupplyDetails.Length ; m++)
             {
-                sb1[m] = new StringBuilder ();
+                supplyHeaders[m] = new StringBuilder ();
                 noOfCols[m] = dtSupplyDetails[m].Columns.Count;
                 for (int x=2;x < noOfCols[m];x++)
                 {
-                    sb1[m].Append ("<td class='cellBorder'>" + dtSupplyDetails[m].Columns[x].ColumnName + "</td>");
+                    supplyHeaders[m].Append ("<td class='cellBorder'>" + dtSupplyDetails[m].Columns[x].ColumnName + "</td>");
                 }
             }
             
 			foreach (DataRow dr in sortedStudents)
 			{
 			    arrIndex = Convert.ToInt16(dr["ArrIndex"]);
-				sb.Append("<tr ><td class='cellBorder'>" + leftp + "</td>");
+				sb.Append("<tr ><td class='cellBorder'>" + sno + "</td>");
 				sb.Append("<td class='cellBorder' align='left'>" + dr["RollNo"].ToString() + "</td>");
 				sb.Append("<td align='left' class='cellBorder'>" + dr["StudentName"].ToString() + "</td>");
 				j=0;k=0;
-				int dsct = 0;
+				int semIndex = 0;
 				while( k <totalRecords)
 				{
-				   DataRow[] subs = dtSupplyDetails[dsct].Select ("StudentId=" + dr["StudentId"].ToString());
-				   StringBuilder sbl1 = new StringBuilder ();
+				   DataRow[] subs = dtSupplyDetails[semIndex].Select ("StudentId=" + dr["StudentId"].ToString());
+				   StringBuilder sbSupply = new StringBuilder ();
 				   if (subs.Length>0)
 				   {
-				    sbl1.Append ("<table cellspacing='0' cellpadding='2'>");
-				    sbl1.Append ("<tr class='reportHeading2WithBackground'><td class='cellBorder'>Subject</td>");
-				    sbl1.Append (sb1[dsct].ToString ());
-				    sbl1.Append ("</tr>");
-				    foreach(DataRow drrr in subs)
+				    sbSupply.Append ("<table cellspacing='0' cellpadding='2'>");
+				    sbSupply.Append ("<tr class='reportHeading2WithBackground'><td class='cellBorder'>Subject</td>");
+				    sbSupply.Append (supplyHeaders[semIndex].ToString ());
+				    sbSupply.Append ("</tr>");
+				    foreach(DataRow drSupply in subs)
 				    {
 				        StringBuilder    sbc = new StringBuilder ();
-				        for (int tabl=2;tabl<noOfCols[dsct];tabl++)
+				        for (int col=2;col<noOfCols[semIndex];col++)
 				        {
-				            if (drrr[tabl].ToString() != "-1")
+				            if (drSupply[col].ToString() != "-1")
 				            {
-    				            sbc.Append ("<td class='cellBorder'>&nbsp;" + drrr[tabl].ToString() + "</td>");
+    				            sbc.Append ("<td class='cellBorder'>&nbsp;" + drSupply[col].ToString() + "</td>");
     				        }
     				    }
     				    if (sbc.Length>0)
     				    {
-    				        sbl1.Append ("<tr>");
-    				        sbl1.Append ("<td class='cellBorder' align='left'>&nbsp;" + drrr[1].ToString () + "</td>");
-    				        sbl1.Append (sbc.ToString ());
-    				        sbl1.Append ("</tr>");
+    				        sbSupply.Append ("<tr>");
+    				        sbSupply.Append ("<td class='cellBorder' align='left'>&nbsp;" + drSupply[1].ToString () + "</td>");
+    				        sbSupply.Append (sbc.ToString ());
+    				        sbSupply.Append ("</tr>");
     				    }
     				}
-    				sbl1.Append ("</table>");
+    				sbSupply.Append ("</table>");
 				   }
 				   if (marks[arrIndex, k] != -1)
 				   {
 					    string color = (bPassed[arrIndex,j] == true?"":" style='color:red'");
 						sb.Append("<td " + color + " class='cellBorder' onmouseover='_showSupplyDetails(this)' onmouseout='_hideSupplyDetails(this)'>");
 						sb.Append(marks[arrIndex, k]);
-						sb.Append ("<div style='display:none;z-index=999;position:absolute;background-color:pink;color:Black'>" + sbl1.ToString () +"</div>");
+						sb.Append ("<div style='display:none;z-index=999;position:absolute;background-color:pink;color:Black'>" + sbSupply.ToString () +"</div>");
 						sb.Append("</td>");
 						k++;
 						sb.Append(" <td " +color + " class='cellBorder'>");
@@ -826,13 +826,13 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
 						sb.Append("<td " +color + " class='cellBorder'>");
 						sb.Append(marks[arrIndex, k].ToString("#.00"));
 						sb.Append("</td>");
-						dsct++;
+						semIndex++;
 					}
 					else
 						{
 						sb.Append("<td class='cellBorder'>-</td><td class='cellBorder'>-</td><td class='cellBorder'>-</td>");
 						k+=2;
-						dsct++;
+						semIndex++;
 					}
 					k++;
 					j++;
@@ -843,7 +843,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
 		        sb.Append("<td class='cellBorder'>" + dr["MaxCr"] + "</td>");
 				 sb.Append("<td class='cellBorder'>" + dr["TotalCredits"] + "</td>");
 				sb.Append("</tr>");
-				leftp++;
+				sno++;
 			}
 			sb.Append("</table>");
             sb.Append("</div></div>");
@@ -890,16 +890,16 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                 {
                     sb.Append("<td class='headcellBorder' align='left'>Hostel/Room</td>");
                 }
-                DataTable drSems = dtMarks.DefaultView.ToTable(true, new string[] { "SemesterId", "SubjectId" });
+                DataTable dtSemSubjects = dtMarks.DefaultView.ToTable(true, new string[] { "SemesterId", "SubjectId" });
                 foreach (DataRow dr in dtSem.Rows)
                 {
-                    string c = dr["SemesterName"].ToString();
+                    string semName = dr["SemesterName"].ToString();
                     int semid = Convert.ToInt16(dr["SemesterId"]);
-                    c = c.Replace ("Semester","Sem");
-                    sb.Append("<td colspan='4' class='headcellBorder' align='center'>" + c + "</td>");
+                    semName = semName.Replace ("Semester","Sem");
+                    sb.Append("<td colspan='4' class='headcellBorder' align='center'>" + semName + "</td>");
                     dtSupplyDetails[k] = genl.ShowStudentsSupplyDetails(courseId,branchId,semesterId,semid,batch);
                     double[] marksTotals = new double[2];
-                    drSems.Select ("SemesterId=" + dr["SemesterId"].ToString ());
+                    dtSemSubjects.Select ("SemesterId=" + dr["SemesterId"].ToString ());
                     dr["SemMaxMarks"]=marksTotals[0];
                     dr["SemCredits"]=marksTotals[1];
                     k++;
@@ -934,14 +934,14 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                 dt.Columns.Add("TotalMax", typeof(short));
                 dt.Columns.Add("TotalObt", typeof(short));
                 dt.Columns.Add("MaxCr", typeof(double));
-                double totalMarks, totalObFilledMarks;
+                double totalMarks, filledCredits;
                 foreach (DataRow dr in dt.Rows)
                 {
                     int stid = Convert.ToInt32(dr["StudentId"]);
                     k=0;
                     totalMarks = 0;
                     maxMarks=0;
-                    totalObFilledMarks=0;
+                    filledCredits=0;
                     object ovalue = dtMarks.Compute("sum(totalmaxmarks)","studentid=" + dr["studentid"].ToString ());
                     if (ovalue != null && ovalue!=DBNull.Value)
                     {
@@ -950,7 +950,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                     ovalue = dtMarks.Compute("sum(subjectcredits)","studentid=" + dr["studentid"].ToString ());
                     if (ovalue != null && ovalue!=DBNull.Value)
                     {
-                        totalObFilledMarks = Convert.ToDouble(ovalue);
+                        filledCredits = Convert.ToDouble(ovalue);
                     }
                     ovalue = dtMarks.Compute("Sum(Total)","StudentId=" + dr["StudentId"].ToString () + " And Total>0");
                     if (ovalue != null && ovalue!=DBNull.Value)
@@ -969,7 +969,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
 					dr["MarksPercent"]=tp.ToString ("#.00");
 					dr["TotalCredits"]=totalCr;
                     dr["ArrIndex"]=n;
-                    dr["MaxCr"]=totalObFilledMarks;
+                    dr["MaxCr"]=filledCredits;
                     n++;
                 }
                 dt.AcceptChanges ();
@@ -998,12 +998,12 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
 				    }
 				}
 				int arrIndex = 0;
-				int leftp = 1;
+				int sno = 1;
 				foreach (DataRow dr in sortedStudents)
 				{
 				    arrIndex = Convert.ToInt16(dr["ArrIndex"]);
 				    StringBuilder sbl = new StringBuilder();
-					sbl.Append("<tr ><td class='cellBorder'>" + leftp + "</td>");
+					sbl.Append("<tr ><td class='cellBorder'>" + sno + "</td>");
 					sbl.Append("<td class='cellBorder' align='left'>" + General.AppendProfileLink (dr["RollNo"].ToString (), true) + "</td>");
 					sbl.Append("<td align='left' class='cellBorder'>" + dr["StudentName"].ToString() + "</td>");
 					if (hostelers)
@@ -1014,7 +1014,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
 					int totalSupply = 0;
 					foreach(DataRow drSemesters in dtSem.Rows )
 					{
-					    StringBuilder sbl1 = new StringBuilder ();
+					    StringBuilder sbSupply = new StringBuilder ();
 					    object val = dtMarks.Compute ("Sum(Total)","StudentId=" + dr["StudentId"].ToString() + " And SemesterId=" + drSemesters["SemesterId"].ToString () + " And Total>0");
 					    string style = string.Empty;
 					    double semTotal=0;
@@ -1041,7 +1041,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
 					        {
 					            semTotalMarks = Convert.ToDouble (val);
 					        }
-					        sbl.Append("<td " + style + " class='cellBorder' onmouseover=\"_showSupplyDetails('" + sbl1.ToString () + "')\" onmouseout='_hideSupplyDetails(this)'>" + semTotal + "/"+ semTotalMarks + "</td>");
+					        sbl.Append("<td " + style + " class='cellBorder' onmouseover=\"_showSupplyDetails('" + sbSupply.ToString () + "')\" onmouseout='_hideSupplyDetails(this)'>" + semTotal + "/"+ semTotalMarks + "</td>");
 					        val = dtMarks.Compute ("sum(subjectcredits)","studentid=" + dr["studentid"].ToString () + " and semesterid=" + drSemesters["semesterid"].ToString ());
 					        if (val!=null && val!=DBNull.Value)
 					        {
@@ -1075,7 +1075,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
 					if (showType=="A" || (showType =="P" && bSem==true) || (showType=="F" && bSem==false))
 					{
 					    sb.Append (sbl.ToString());
-					    leftp++;
+					    sno++;
 					}
 				}
 				sb.Append("</table>");
@@ -1473,8 +1473,8 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                                 double credits=0,actualCredits=0,subject=0;
                                 char subjectCharacter = '-';
                                 char gradeType='G'; // total processing NS format 'G', EMarks processing 'M';
-                                DataRow[] drSem1 = dtMarks.Select ("studentid=" + dr["studentid"].ToString () + " and semesterid=" + drSem["semesterid"].ToString () + " and (emarks is not null and emarks<>-2)");
-                                if (drSem1.Length>0)
+                                DataRow[] drWithEMarks = dtMarks.Select ("studentid=" + dr["studentid"].ToString () + " and semesterid=" + drSem["semesterid"].ToString () + " and (emarks is not null and emarks<>-2)");
+                                if (drWithEMarks.Length>0)
                                 {
                                     gradeType='M';
                                 }
@@ -1510,7 +1510,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                                     }
                                     if (subjectCharacter=='P')
                                     {
-                                        sbStudent.Append("<td class='cellBorder' align='center'>" + Convert.ToDouble(subject/actualCredits).ToString ("#.00")+ "</td>");
+                                        sbStudent.Append("<td class='cellBorder' align='center'>" + (subject/actualCredits).ToString ("#.00")+ "</td>");
                                     }
                                     else
                                     {
@@ -1541,7 +1541,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                                                 subjectCharacter = 'P';
                                             }
                                         }
-                                        double totalMax=0, gradeObtained=0;
+                                        double totalMax=0, marksObtained=0;
                                         if (drRow["totalmaxmarks"]!=DBNull.Value)
                                         {
                                             grTotalMax+=Convert.ToDouble (drRow["totalmaxmarks"]);
@@ -1550,10 +1550,10 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                                         if (drRow["total"]!=DBNull.Value)
                                         {
                                             grTotalObt+=Convert.ToDouble (drRow["total"]);
-                                            gradeObtained = Convert.ToDouble(drRow["total"]);
+                                            marksObtained = Convert.ToDouble(drRow["total"]);
                                         }
                                         credits +=Convert.ToDouble(drRow["credits"]);
-                                        double studPercent = (totalMax > 0 ? gradeObtained / totalMax *100 : 0);
+                                        double studPercent = (totalMax > 0 ? marksObtained / totalMax *100 : 0);
                                         string pct = studPercent.ToString(System.Globalization.CultureInfo.InvariantCulture);
                                         DataRow [] drGrade = dtGrades.Select (pct + ">=frompercent and " + pct + "<=topercent");
                                         if (drGrade.Length>0)
@@ -1990,7 +1990,7 @@ public partial class Examinations_externalmarks_report : System.Web.UI.Page
                                 }
                                 if (subject > 0)
                                 {
-                                    sbStudent.Append("<td class='cellBorder' align='center'>" + Convert.ToDouble(subject/subjectCredits).ToString ("#.00")+ "</td>");
+                                    sbStudent.Append("<td class='cellBorder' align='center'>" + (subject/subjectCredits).ToString ("#.00")+ "</td>");
                                 }
                                 else
                                 {
