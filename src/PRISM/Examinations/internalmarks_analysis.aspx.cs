@@ -144,7 +144,7 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
                     // serial is also the suffix of the img and tr ids, so ids are unique within a
                     // band only.
                     int slnofrommzeroto40 = 0;
-                    int slnofrommzeroto50 = 0;
+                    int slnofrom40to50 = 0;
                     int slnofrom50to60 = 0;
                     int slnofrom60to70 = 0;
                     int slnofrom70to80 = 0;
@@ -254,11 +254,11 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
                         }
                         else if (per > 39 && per < 50)
                         {
-                            slnofrommzeroto50 = slnofrommzeroto50 + 1;
-                            sbfrom40to50.Append("<tr><td><img src='../Images/plus.jpg' id='img1_" + slnofrommzeroto50 + "' onclick='_onImageClick(this)' title='Expand to view marks'/></td><td>" + slnofrommzeroto50 + "</td><td align='left'>" + link + "</td><td align='left'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td>"
+                            slnofrom40to50 = slnofrom40to50 + 1;
+                            sbfrom40to50.Append("<tr><td><img src='../Images/plus.jpg' id='img1_" + slnofrom40to50 + "' onclick='_onImageClick(this)' title='Expand to view marks'/></td><td>" + slnofrom40to50 + "</td><td align='left'>" + link + "</td><td align='left'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td>"
                                 + "<td>" + Status + "</td><td>" + per.ToString("#.00") + "</td></tr>");
 
-                            sbfrom40to50.Append("<tr id='tr1_" + slnofrommzeroto50 + "' style='display:none'><td></td><td colspan='4'><table width='100%' class='popupTable' cellpadding='2'  cellspacing='0'>" + sbSubs.ToString() + sbMarks.ToString() + "</table></td></tr>");
+                            sbfrom40to50.Append("<tr id='tr1_" + slnofrom40to50 + "' style='display:none'><td></td><td colspan='4'><table width='100%' class='popupTable' cellpadding='2'  cellspacing='0'>" + sbSubs.ToString() + sbMarks.ToString() + "</table></td></tr>");
                         }
                         else if (per > 49 && per < 60)
                         {
@@ -312,7 +312,7 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
 
                     // Each count is passed to _showDetails along with the band number, letting the
                     // script know how many rows the chosen popup holds.
-                    sb.Append("<tr><td><span class='spanLink' onclick='_showDetails(1,"+slnofrommzeroto40 + ")'>" + slnofrommzeroto40 + "</span></td><td><span class='spanLink' onclick='_showDetails(2," + slnofrommzeroto50 + ")'>" + slnofrommzeroto50 + "</span></td>");
+                    sb.Append("<tr><td><span class='spanLink' onclick='_showDetails(1,"+slnofrommzeroto40 + ")'>" + slnofrommzeroto40 + "</span></td><td><span class='spanLink' onclick='_showDetails(2," + slnofrom40to50 + ")'>" + slnofrom40to50 + "</span></td>");
                     sb.Append("<td><span class='spanLink' onclick='_showDetails(3,"+slnofrom50to60 + ")'>" + slnofrom50to60 + "</span></td>" + 
                               "<td><span class='spanLink' onclick='_showDetails(4,"+slnofrom60to70 + ")'>" + slnofrom60to70 + "</span></td>");
                     sb.Append("<td><span class='spanLink' onclick='_showDetails(5," + slnofrom70to80 + ")'>" + slnofrom70to80 + "</span></td>" +
