@@ -204,12 +204,11 @@ public class Examinations_internalmarks_entry : System.Web.UI.Page, System.Web.S
         if (Session["LevelId"] == null)
             return "SE";
         string message = "";
-        string filePath = Server.MapPath("..//TempPhotos//IM_" + Session.SessionID.ToString() + System.IO.Path.GetExtension(FileExtension));
+        string filePath = Server.MapPath("..//TempPhotos//IM_" + Session.SessionID + System.IO.Path.GetExtension(FileExtension));
         if (System.IO.File.Exists(filePath))
         {
-            string path = filePath;
             System.Data.OleDb.OleDbConnection oledb = new System.Data.OleDb.OleDbConnection(
-            "Provider=Microsoft.Jet.OLEDB.4.0;data source=" + path + ";Extended Properties=\"Excel 8.0;IMEX=1;HDR=YES;TypeGuessRows=0;ImportMixedTypes=Text\"");
+            "Provider=Microsoft.Jet.OLEDB.4.0;data source=" + filePath + ";Extended Properties=\"Excel 8.0;IMEX=1;HDR=YES;TypeGuessRows=0;ImportMixedTypes=Text\"");
             try
             {
                 oledb.Open();
@@ -233,7 +232,7 @@ public class Examinations_internalmarks_entry : System.Web.UI.Page, System.Web.S
                     int[] subjectIds = new int[totalCount];
                     for (int j = 2; j < totalCount; j++)
                     {
-                        string subjectName = dtExcel.Columns[j].ColumnName.ToString().ToUpper();
+                        string subjectName = dtExcel.Columns[j].ColumnName.ToUpper();
                         if (subjectName != string.Empty)
                         {
                             DataRow[] rows = dtSubjects.Select("ShortForm='" + (subjectName) + "'");
