@@ -128,7 +128,7 @@ public class Examinations_internalmarks_report : System.Web.UI.Page, System.Web.
             DataRow dr;
             string cellNo;
             StringBuilder sbMessage ;
-            string subjectNames;
+            string subjectName;
             while (currentRow < _dtStudents.Rows.Count)
             {
                 dr = _dtStudents.Rows[currentRow];
@@ -143,9 +143,9 @@ public class Examinations_internalmarks_report : System.Web.UI.Page, System.Web.
                     subjectCount = 0;
                     for (; subjectCount < arrLength; subjectCount++)
                     {
-                        subjectNames = _arrSubjects[subjectCount];
-                        if (dr[subjectNames] != DBNull.Value)
-                            sbMessage.Append(subjectNames + ":" + dr[subjectNames].ToString() + ", ");
+                        subjectName = _arrSubjects[subjectCount];
+                        if (dr[subjectName] != DBNull.Value)
+                            sbMessage.Append(subjectName + ":" + dr[subjectName].ToString() + ", ");
                     }
                     arrMessages[currentRow] = "Dear Parent, your daughter " + dr["StudentName"].ToString() + " scored the following marks in the " +
                         examName + " conducted in " + examHeld + "(Max:" + maxMarks + ")" + sbMessage.ToString();                        
