@@ -65,7 +65,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
         string[] strDate = date.Split(datesep);
         // The page script rejects the "0" placeholder before calling here, so ParseExact gets a
         // month abbreviation.
-        SqlParameter[] parameters ={new SqlParameter("@intMonth",Convert.ToInt32(DateTime.ParseExact(month, "MMM", System.Globalization.CultureInfo.CurrentCulture).Month)),								
+        SqlParameter[] parameters ={new SqlParameter("@intMonth",DateTime.ParseExact(month, "MMM", System.Globalization.CultureInfo.CurrentCulture).Month),								
 								    new SqlParameter("@intYear",Convert.ToInt32(year)),
                                    new SqlParameter("@strCollege",college)
 								 };
@@ -153,7 +153,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                 DataTable dtexams = ds.Tables[3];
                 DataTable dtattendance = ds.Tables[4];
                 DataTable dtstusubjects = ds.Tables[5];
-                DataTable dtstudentelectives = ds.Tables[6];
+                DataTable dtstudentattendance = ds.Tables[6];
                 DataTable dtelectives = ds.Tables[7];
                 StringBuilder sbhead = new StringBuilder();
                 DataRow[] dsT = dtattendance.Select("SubjectType='T'");
@@ -418,7 +418,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                 DataTable dtsubjects = ds.Tables[2];
                 DataTable dtattendance = ds.Tables[3];
                 DataTable dtstudentsubjects = ds.Tables[4];
-                DataTable dtstudentelectives = ds.Tables[6];
+                DataTable dtstudentattendance = ds.Tables[6];
                 StringBuilder sbhead = new StringBuilder();
                 sb.Append("<div id='tblReport' style='background-color:white;'>");
                 foreach (DataRow dr in dtstudents.Rows)
@@ -492,7 +492,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                 DataRow[] dsL = dtsubjects.Select("SubjectType='L'");
                 int lent = dsT.Length;
                 string sf = "";
-                int tage = 0, tpage = 0;
+                int labmaxmarks = 0, theorymaxmarks = 0;
                 int ind = 0;
                 StringBuilder sbhead1 = new StringBuilder();
                 StringBuilder sbhead2 = new StringBuilder();
@@ -528,8 +528,8 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                 sbhead2.Append("<td>" + examnames[ind] + "</td>");
                                 if (dre[ind] != null)
                                 {
-                                    tpage = Convert.ToInt16(dre[ind]["TheoryMarks"]);
-                                    totalmaxmarks += tpage;
+                                    theorymaxmarks = Convert.ToInt16(dre[ind]["TheoryMarks"]);
+                                    totalmaxmarks += theorymaxmarks;
                                 }
                             }
                         }
@@ -545,8 +545,8 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                             {
                                 if (dre[ind] != null)
                                 {
-                                    tage = Convert.ToInt16(dre[ind]["LabMarks"]);
-                                    totalmaxmarks += tage;
+                                    labmaxmarks = Convert.ToInt16(dre[ind]["LabMarks"]);
+                                    totalmaxmarks += labmaxmarks;
                                 }
                                 sbhead2.Append("<td>" + examnames[ind] + "</td>");
                             }
@@ -690,7 +690,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                 DataTable dtexams = ds.Tables[3];
                 DataTable dtattendance = ds.Tables[4];
                 DataTable dtstusubjects = ds.Tables[5];
-                DataTable dtstudentelectives = ds.Tables[6];
+                DataTable dtstudentattendance = ds.Tables[6];
                 StringBuilder sbhead = new StringBuilder();
                 sbhead.Append("<tr><td class='cellBorder'>HELD\\ATTEND</td>");
                 DataRow[] dsT = dtsubjects.Select("SubjectType='T'");
@@ -843,13 +843,13 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     double[] heldcount1 = new double[tccol];
                     double[] attendcount1 = new double[tccol];
                     DataRow[] drsub = dtstusubjects.Select("StudentId=" + dr1["StudentId"].ToString());
-                    bool ind1 = drsub.Length > 0;
+                    bool hasstudentsubjects = drsub.Length > 0;
                     double attend = 0;
                     indx = 0;
                     foreach (DataRow drsub1 in dsT)
                     {
                         attend = 0;
-                        if (!ind1)
+                        if (!hasstudentsubjects)
                         {
                             attend = heldcount[indx];
                         }
@@ -860,7 +860,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         }
                         heldcount1[indx] = attend;
                         attend = 0;
-                        drsubj = dtstudentelectives.Select("StudentId=" + studentid + " And SubjectId=" + drsub1["SubjectId"].ToString());
+                        drsubj = dtstudentattendance.Select("StudentId=" + studentid + " And SubjectId=" + drsub1["SubjectId"].ToString());
                         if (drsubj.Length > 0)
                         {
                             attend = Convert.ToDouble(drsubj[0]["AttendCount"]);
@@ -871,7 +871,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     foreach (DataRow drsub1 in dsL)
                     {
                         attend = 0;
-                        if (!ind1)
+                        if (!hasstudentsubjects)
                         {
                             drsub = dtattendance.Select("SubjectId=" + drsub1["SubjectId"].ToString() + " And (Batch=" + dr1["BatchId"] + " or batch=0)");
                         }
@@ -885,7 +885,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         }
                         heldcount1[indx] = attend;
                         attend = 0;
-                        drsubj = dtstudentelectives.Select("StudentId=" + studentid + " And SubjectId=" + drsub1["SubjectId"].ToString());
+                        drsubj = dtstudentattendance.Select("StudentId=" + studentid + " And SubjectId=" + drsub1["SubjectId"].ToString());
                         if (drsubj.Length > 0)
                         {
                             attend = Convert.ToDouble(drsubj[0]["AttendCount"]);
@@ -936,7 +936,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     {
                         sb.Append(attsb.ToString());
                     }
-                    double marks = 0;
+                    double totalmarks = 0;
                     sb.Append("<tr><td>&nbsp;</td></tr>");
                     sb.Append("<tr><td class='reportHeading1'>MARKS</td></tr>");
                     sb.Append("<tr><td align='center'>");
@@ -946,7 +946,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     bool isfill = false;
                     DataRow[] dr2 = null;
                     StringBuilder tds = null;
-                    int marks1 = 0;
+                    int marks = 0;
                     foreach (DataRow dr in dsT)
                     {
                         tds = new StringBuilder();
@@ -957,11 +957,11 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                             dr2 = dtmarks.Select("RollNo='" + dr1["RollNo"].ToString() + "' And ExamId=" + examids[indx] + " And SubjectId=" + dr["SubjectId"].ToString());
                             if (dr2.Length > 0)
                             {
-                                marks1 = Convert.ToInt16(dr2[0]["Marks"]);
-                                if (marks1 >= 0)
+                                marks = Convert.ToInt16(dr2[0]["Marks"]);
+                                if (marks >= 0)
                                 {
-                                    tds.Append("<td class='cellBorder'>" + marks1 + "</td>");
-                                    marks += marks1;
+                                    tds.Append("<td class='cellBorder'>" + marks + "</td>");
+                                    totalmarks += marks;
                                 }
                                 else
                                 {
@@ -990,11 +990,11 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                 if (dr2.Length > 0)
                                 {
                                     isfill = true;
-                                    marks1 = Convert.ToInt16(dr2[0]["Marks"]);
-                                    if (marks1 >= 0)
+                                    marks = Convert.ToInt16(dr2[0]["Marks"]);
+                                    if (marks >= 0)
                                     {
-                                        tds.Append("<td class='cellBorder'>" + marks1 + "</td>");
-                                        marks += marks1;
+                                        tds.Append("<td class='cellBorder'>" + marks + "</td>");
+                                        totalmarks += marks;
                                     }
                                     else
                                     {
@@ -1012,9 +1012,9 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     double percent = 0;
                     if (totalmaxmarks > 0)
                     {
-                        percent = (marks / totalmaxmarks) * 100;
+                        percent = (totalmarks / totalmaxmarks) * 100;
                     }
-                    sb.Append("<td class='cellBorder'>" + marks + "</td><td class='cellBorder'>" + percent.ToString("#.00") + "</td></tr>");
+                    sb.Append("<td class='cellBorder'>" + totalmarks + "</td><td class='cellBorder'>" + percent.ToString("#.00") + "</td></tr>");
                     sb.Append("</table>");
                     sb.Append("</td></tr>");
                     sb.Append("<tr><td>&nbsp;</td></tr>");
@@ -1069,7 +1069,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                 DataTable dtsubjects = ds.Tables[2];
                 DataTable dtattendance = ds.Tables[4];
                 DataTable dtstudentsubjects = ds.Tables[5];
-                DataTable dtstudentelectives = ds.Tables[6];
+                DataTable dtstudentattendance = ds.Tables[6];
                 StringBuilder sbhead = new StringBuilder();
                 sbhead.Append("<tr><td class='cellBorder'>HELD\\ATTEND</td>");
                 DataRow[] dsT = dtsubjects.Select("SubjectType='T'");
@@ -1127,13 +1127,13 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     double[] heldcount1 = new double[tccol];
                     double[] attendcount1 = new double[tccol];
                     DataRow[] drsub = dtstudentsubjects.Select("StudentId=" + dr["StudentId"].ToString());
-                    bool ind1 = drsub.Length > 0;
+                    bool hasstudentsubjects = drsub.Length > 0;
                     double attend = 0;
                     indx = 0;
                     foreach (DataRow drsub1 in dsT)
                     {
                         attend = 0;
-                        if (!ind1)
+                        if (!hasstudentsubjects)
                         {
                             attend = heldcount[indx];
                         }
@@ -1144,7 +1144,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         }
                         heldcount1[indx] = attend;
                         attend = 0;
-                        drsubj = dtstudentelectives.Select("StudentId=" + studentid + " And SubjectId=" + drsub1["SubjectId"].ToString());
+                        drsubj = dtstudentattendance.Select("StudentId=" + studentid + " And SubjectId=" + drsub1["SubjectId"].ToString());
                         if (drsubj.Length > 0)
                         {
                             attend = Convert.ToDouble(drsubj[0]["AttendCount"]);
@@ -1155,7 +1155,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     foreach (DataRow drsub1 in dsL)
                     {
                         attend = 0;
-                        if (!ind1)
+                        if (!hasstudentsubjects)
                         {
                             drsub = dtattendance.Select("SubjectId=" + drsub1["SubjectId"].ToString() + " And (Batch=" + dr["BatchId"] + " or batch=0)");
                         }
@@ -1169,7 +1169,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                         }
                         heldcount1[indx] = attend;
                         attend = 0;
-                        drsubj = dtstudentelectives.Select("StudentId=" + studentid + " And SubjectId=" + drsub1["SubjectId"].ToString());
+                        drsubj = dtstudentattendance.Select("StudentId=" + studentid + " And SubjectId=" + drsub1["SubjectId"].ToString());
                         if (drsubj.Length > 0)
                         {
                             attend = Convert.ToDouble(drsubj[0]["AttendCount"]);
@@ -1274,7 +1274,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                 DataRow[] dsL = dtsubjects.Select("SubjectType='L'");
                 int lent = dsT.Length;
                 string sf = "";
-                int tage = 0, tpage = 0;
+                int labmaxmarks = 0, theorymaxmarks = 0;
                 int ind = 0;
                 StringBuilder sbhead1 = new StringBuilder();
                 StringBuilder sbhead2 = new StringBuilder();
@@ -1309,8 +1309,8 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                             sbhead2.Append("<td class='cellBorder'>" + examnames[ind] + "</td>");
                             if (dre[ind] != null)
                             {
-                                tpage = Convert.ToInt16(dre[ind]["TheoryMarks"]);
-                                totalmaxmarks += tpage;
+                                theorymaxmarks = Convert.ToInt16(dre[ind]["TheoryMarks"]);
+                                totalmaxmarks += theorymaxmarks;
                             }
                         }
                     }
@@ -1326,8 +1326,8 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                             {
                                 if (dre[ind] != null)
                                 {
-                                    tage = Convert.ToInt16(dre[ind]["LabMarks"]);
-                                    totalmaxmarks += tage;
+                                    labmaxmarks = Convert.ToInt16(dre[ind]["LabMarks"]);
+                                    totalmaxmarks += labmaxmarks;
                                 }
                                 sbhead2.Append("<td class='cellBorder'>" + examnames[ind] + "</td>");
                             }
@@ -1795,7 +1795,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
 
                 DataTable dtexamlist = dV.ToTable(true, "internalid", "examid", "examname");
                 dV = dtexamlist.DefaultView;
-                DataTable dttemp1 = dV.ToTable(true, "examname");
+                DataTable dtexamnames = dV.ToTable(true, "examname");
 
                 General gen = new General();
                 DataTable dtatts = gen.GetClassAttendance(CourseId, BranchId, SemesterId, Section, 0, string.Empty, tilldate, true);
@@ -1811,8 +1811,8 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                     {
                         for (int i = General.attendancecolindex; i < dtatts.Columns.Count - 2; i++)
                         {
-                            string[] result1 = dr[i].ToString().Split('\\');
-                            if (result1.Length == 1)
+                            string[] parts = dr[i].ToString().Split('\\');
+                            if (parts.Length == 1)
                                 dr[i] = dr[i].ToString() + "\\" + drtemp[i].ToString();
                         }
                     }
@@ -1939,10 +1939,10 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                     attgcolwidth = new float[totalexams];
                                     attgcolwidth[0] = 35f;
                                     attgcolwidth[1] = 125f;
-                                    double temp1 = 366 / (totalexams - 2);
+                                    double colwidth = 366 / (totalexams - 2);
                                     for (int i = 2; i < totalexams; i++)
                                     {
-                                        attgcolwidth[i] = float.Parse(temp1.ToString());
+                                        attgcolwidth[i] = float.Parse(colwidth.ToString());
                                     }
                                     PdfPTable tableexam = new PdfPTable(totalexams); tableexam.SetWidths(attgcolwidth);
                                     cell = new PdfPCell(new Phrase("S.No", fc1)); cell.Border = PdfPCell.BOX; cell.Rowspan = 2; cell.HorizontalAlignment = 1; cell.VerticalAlignment = 5; tableexam.AddCell(cell);
@@ -2012,7 +2012,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                             cell = new PdfPCell(new Phrase(tp.ToString(), f)); cell.Border = PdfPCell.RIGHT + PdfPCell.BOTTOM; cell.HorizontalAlignment = 1; cell.VerticalAlignment = 5; tableexam.AddCell(cell);
                                             tct += tc;
                                             tcp += tp;
-                                            DataRow[] drsubtsta = dtmarks.Select("subjectid=" + id + " and rollno='" + dr["rollno"].ToString() + "'");
+                                            DataRow[] drstumarks = dtmarks.Select("subjectid=" + id + " and rollno='" + dr["rollno"].ToString() + "'");
                                             cnt++;
 
                                             #region marks section
@@ -2020,12 +2020,12 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                             foreach (DataRow dr1 in dt1.Rows)
                                             {
                                                 DataRow[] exrs = dtexamlist.Select("internalid=" + dr1["internalid"].ToString());
-                                                double maxmarks = 0;
+                                                double securedmarks = 0;
                                                 foreach (DataRow dr2 in exrs)
                                                 {
                                                     DataRow[] exam = dtexams.Select("subjectid=" + id + " and examid=" + dr2["examid"].ToString());
-                                                    DataRow[] exams = dtmarks.Select("examid=" + dr2["examid"].ToString() + " and subjectid=" + id);
-                                                    if (exams.Length > 0)
+                                                    DataRow[] exammarks = dtmarks.Select("examid=" + dr2["examid"].ToString() + " and subjectid=" + id);
+                                                    if (exammarks.Length > 0)
                                                     {
                                                         if (exam.Length > 0 && exam[0]["maxmarks"] != DBNull.Value)
                                                         {
@@ -2047,9 +2047,9 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                                         mrk = mrk == string.Empty ? "-" : mrk;
                                                         if (mrk != "-" && mrk != "A")
                                                         {
-                                                            maxmarks += Convert.ToDouble(mrk);
+                                                            securedmarks += Convert.ToDouble(mrk);
                                                         }
-                                                        if (exrs.Length == 1 || drsubtsta.Length > 0)
+                                                        if (exrs.Length == 1 || drstumarks.Length > 0)
                                                         {
                                                             cell = new PdfPCell(new Phrase(mrk, f));
                                                         }
@@ -2065,16 +2065,16 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                                         cell.Border = PdfPCell.RIGHT + PdfPCell.BOTTOM; cell.HorizontalAlignment = 1; cell.VerticalAlignment = 5; tableexam.AddCell(cell);
                                                     }
                                                 }
-                                                if (drsubtsta.Length > 0)
+                                                if (drstumarks.Length > 0)
                                                 {
-                                                    cell = new PdfPCell(new Phrase(maxmarks.ToString(), f)); cell.Border = PdfPCell.RIGHT + PdfPCell.BOTTOM; isfill = true;
+                                                    cell = new PdfPCell(new Phrase(securedmarks.ToString(), f)); cell.Border = PdfPCell.RIGHT + PdfPCell.BOTTOM; isfill = true;
                                                 }
                                                 else
                                                 {
                                                     cell = new PdfPCell(new Phrase("-", f)); cell.Border = PdfPCell.RIGHT + PdfPCell.BOTTOM;
                                                 }
                                                 cell.HorizontalAlignment = 1; cell.VerticalAlignment = 5; tableexam.AddCell(cell);
-                                                tcmp[examcnt] += maxmarks;
+                                                tcmp[examcnt] += securedmarks;
                                                 examcnt++;
                                             }
                                             #endregion marks section
@@ -2096,11 +2096,11 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                         ids++;
                                     }
                                     double actper = 0;
-                                    double actper1 = -1;
+                                    double marksper = -1;
                                     if (tct > 0)
                                         actper = Math.Round((tcp / tct) * 100);
                                     if (actualmax > 0)
-                                        actper1 = Math.Round((totmarks / actualmax) * 100);
+                                        marksper = Math.Round((totmarks / actualmax) * 100);
                                     cell = new PdfPCell(tableexam); cell.Colspan = 2; cell.Border = 0; table.AddCell(cell);
                                     char gender = '-';
                                     string name1 = string.Empty;
@@ -2115,25 +2115,25 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                     string strresp = string.Empty;
                                     if (dt1.Rows.Count == 1)
                                     {
-                                        if (actper1 >= 0)
+                                        if (marksper >= 0)
                                         {
-                                            if (actper1 < 60)
+                                            if (marksper < 60)
                                             {
                                                 strresp = "Poor";
                                             }
-                                            else if (actper1 >= 60 && actper1 < 70)
+                                            else if (marksper >= 60 && marksper < 70)
                                             {
                                                 strresp = "Good";
                                             }
-                                            else if (actper1 >= 70 && actper1 < 80)
+                                            else if (marksper >= 70 && marksper < 80)
                                             {
                                                 strresp = "Very Good";
                                             }
-                                            else if (actper1 >= 80)
+                                            else if (marksper >= 80)
                                             {
                                                 strresp = "Excellent";
                                             }
-                                            Chunk chsub2 = new Chunk(" and " + (gender.ToString().ToUpper() == "F" ? "her" : "his") + " performance is " + strresp + " with " + actper1 + "%.", fh);
+                                            Chunk chsub2 = new Chunk(" and " + (gender.ToString().ToUpper() == "F" ? "her" : "his") + " performance is " + strresp + " with " + marksper + "%.", fh);
                                             phsub.Add(chsub2);
                                         }
                                     }
@@ -2241,7 +2241,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
 
                 DataTable dtexamlist = dV.ToTable(true, "internalid", "examid", "examname");
                 dV = dtexamlist.DefaultView;
-                DataTable dttemp1 = dV.ToTable(true, "examname");
+                DataTable dtexamnames = dV.ToTable(true, "examname");
 
                 General gen = new General();
                 DataTable dtatts = gen.GetClassAttendance(CourseId, BranchId, SemesterId, Section, 0, string.Empty, General.IndianDateFormat(dt), false);
@@ -2338,10 +2338,10 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                             attgcolwidth = new float[totalexams];
                             attgcolwidth[0] = 25f;
                             attgcolwidth[1] = 150f;
-                            double temp = 351 / (totalexams - 2);
+                            double colwidth = 351 / (totalexams - 2);
                             for (int i = 2; i < totalexams; i++)
                             {
-                                attgcolwidth[i] = float.Parse(temp.ToString());
+                                attgcolwidth[i] = float.Parse(colwidth.ToString());
                             }
                             PdfPTable tableexam = new PdfPTable(totalexams); tableexam.SetWidths(attgcolwidth);
                             cell = new PdfPCell(new Phrase("S.No", fc1b)); cell.Border = PdfPCell.BOX; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
@@ -2359,10 +2359,10 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                             cell = new PdfPCell(new Phrase(string.Empty, fh)); cell.Colspan = 2; tableexam.AddCell(cell);
                             cell = new PdfPCell(new Phrase("C", fc1b)); cell.Border = PdfPCell.BOX; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
                             cell = new PdfPCell(new Phrase("A", fc1b)); cell.Border = PdfPCell.BOX; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
-                            int totexamcols = 0;
+                            int internalmaxmarks = 0;
                             foreach (DataRow dr1 in dt1.Rows)
                             {
-                                totexamcols = 0;
+                                internalmaxmarks = 0;
                                 DataRow[] exrs = dtexamlist.Select("internalid=" + dr1["internalid"].ToString());
                                 foreach (DataRow dr2 in exrs)
                                 {
@@ -2371,15 +2371,15 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                     if (exam.Length > 0 && exam[0]["maxmarks"] != DBNull.Value && Convert.ToInt16(exam[0]["maxmarks"]) > 0)
                                     {
                                         exName = exName + "\r\n(" + exam[0]["maxmarks"].ToString() + ")";
-                                        totexamcols += Convert.ToInt16(exam[0]["maxmarks"]);
+                                        internalmaxmarks += Convert.ToInt16(exam[0]["maxmarks"]);
                                     }
                                     cell = new PdfPCell(new Phrase(exName, fc1b)); cell.Border = PdfPCell.BOX; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
                                 }
-                                cell = new PdfPCell(new Phrase("Total" + (totexamcols > 0 ? "\r\n(" + totexamcols + ")" : string.Empty), fc1b)); cell.Border = PdfPCell.BOX; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
+                                cell = new PdfPCell(new Phrase("Total" + (internalmaxmarks > 0 ? "\r\n(" + internalmaxmarks + ")" : string.Empty), fc1b)); cell.Border = PdfPCell.BOX; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
                             }
                             if (dt1.Rows.Count > 1)
                             {
-                                cell = new PdfPCell(new Phrase(totexamcols.ToString(), fc1b)); cell.Border = PdfPCell.BOX; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
+                                cell = new PdfPCell(new Phrase(internalmaxmarks.ToString(), fc1b)); cell.Border = PdfPCell.BOX; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
                             }
                             cell = new PdfPCell(new Phrase("", fc1b)); cell.Border = PdfPCell.BOX; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
                             double tct = 0, tcp = 0;
@@ -2416,7 +2416,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                 foreach (DataRow dr1 in dt1.Rows)
                                 {
                                     DataRow[] exrs = dtexamlist.Select("internalid=" + dr1["internalid"].ToString());
-                                    double maxmarks = 0;
+                                    double securedmarks = 0;
                                     foreach (DataRow dr2 in exrs)
                                     {
                                         DataRow[] exam = dtexams.Select("subjectid=" + id + " and examid=" + dr2["examid"].ToString());
@@ -2433,7 +2433,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                         mrk = mrk == string.Empty ? "-" : mrk;
                                         if (mrk != "-" && mrk != "A")
                                         {
-                                            maxmarks += Convert.ToDouble(mrk);
+                                            securedmarks += Convert.ToDouble(mrk);
                                         }
                                         if (exrs.Length == 1 || markcount > 1)
                                         {
@@ -2447,7 +2447,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                     }
                                     if (markcount > 0)
                                     {
-                                        cell = new PdfPCell(new Phrase(maxmarks.ToString(), f));
+                                        cell = new PdfPCell(new Phrase(securedmarks.ToString(), f));
                                         isfill = true;
                                     }
                                     else
@@ -2455,8 +2455,8 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                         cell = new PdfPCell(new Phrase("-", f));
                                     }
                                     cell.Border = PdfPCell.RIGHT + PdfPCell.BOTTOM; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
-                                    internaltotals[examcnt] += maxmarks;
-                                    tcmp[examcnt] += maxmarks;
+                                    internaltotals[examcnt] += securedmarks;
+                                    tcmp[examcnt] += securedmarks;
                                     examcnt++;
                                 }
                                 if (dt1.Rows.Count > 1)
@@ -2487,9 +2487,9 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                     grandtotal += subjecttotal;
                                 }
                                 string grade = "-";
-                                if (isfill && dtattendance.Rows.Count > 0 && totexamcols > 0)
+                                if (isfill && dtattendance.Rows.Count > 0 && internalmaxmarks > 0)
                                 {
-                                    double gradeper = subjecttotal / totexamcols * 100;
+                                    double gradeper = subjecttotal / internalmaxmarks * 100;
                                     DataRow[] drgrade = dtattendance.Select(gradeper + ">=frompercent and " + gradeper + "<=topercent");
                                     if (drgrade.Length > 0)
                                     {
@@ -2500,7 +2500,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                 cnt++;
                                 if (isfill)
                                 {
-                                    fullmarks += totexamcols;
+                                    fullmarks += internalmaxmarks;
                                 }
                             }
                             cell = new PdfPCell(new Phrase("TOTAL", fc1b)); cell.Colspan = 2; cell.Border = PdfPCell.LEFT + PdfPCell.RIGHT + PdfPCell.BOTTOM; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
@@ -2521,11 +2521,11 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                             }
                             cell = new PdfPCell(new Phrase("", fc1b)); cell.Border = PdfPCell.LEFT + PdfPCell.RIGHT + PdfPCell.BOTTOM; cell.HorizontalAlignment = 1; tableexam.AddCell(cell);
                             double actper = 0;
-                            double actper1 = -1;
+                            double marksper = -1;
                             if (tct > 0)
                                 actper = Math.Round((tcp / tct) * 100);
                             if (fullmarks > 0)
-                                actper1 = Math.Round((grandtotal / fullmarks) * 100);
+                                marksper = Math.Round((grandtotal / fullmarks) * 100);
                             cell = new PdfPCell(tableexam); cell.Colspan = 2; cell.Border = 0; table.AddCell(cell);
                             char gender = '-';
                             DataRow[] drexs = dtstudents.Select("rollno='" + dr["rollno"].ToString() + "'");
@@ -2534,26 +2534,26 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                                 gender = Convert.ToChar(drexs[0]["gender"]);
                             }
                             string strresp = string.Empty;
-                            if (actper1 < 60)
+                            if (marksper < 60)
                             {
                                 strresp = "Poor";
                             }
-                            else if (actper1 >= 60 && actper1 < 70)
+                            else if (marksper >= 60 && marksper < 70)
                             {
                                 strresp = "Good";
                             }
-                            else if (actper1 >= 70 && actper1 < 80)
+                            else if (marksper >= 70 && marksper < 80)
                             {
                                 strresp = "Very Good";
                             }
-                            else if (actper1 >= 80)
+                            else if (marksper >= 80)
                             {
                                 strresp = "Excellent";
                             }
                             Chunk chsub = new Chunk("Your ward attendance is " + (actper < 75 ? "Poor" : "Satisfactory") + " with " + actper + "% ", fh);
-                            Chunk chsub2 = new Chunk(" and " + (gender.ToString().ToUpper() == "F" ? "her" : "his") + " performance is " + strresp + " with " + actper1 + "%", fh);
+                            Chunk chsub2 = new Chunk(" and " + (gender.ToString().ToUpper() == "F" ? "her" : "his") + " performance is " + strresp + " with " + marksper + "%", fh);
                             Phrase phsub = new Phrase(); phsub.Add(chsub);
-                            if (actper1 >= 0)
+                            if (marksper >= 0)
                             {
                                 phsub.Add(chsub2);
                             }
@@ -2604,7 +2604,7 @@ public partial class Examinations_progressreportnew : System.Web.UI.Page
                             cell = new PdfPCell(new Phrase("Conducted Classes", fh)); cell.HorizontalAlignment = 0; table1es.AddCell(cell);
                             cell = new PdfPCell(new Phrase("A", fh)); cell.HorizontalAlignment = 0; table1es.AddCell(cell);
                             cell = new PdfPCell(new Phrase("Attended Classes", fh)); cell.HorizontalAlignment = 0; table1es.AddCell(cell);
-                            foreach (DataRow drex in dttemp1.Rows)
+                            foreach (DataRow drex in dtexamnames.Rows)
                             {
                                 cell = new PdfPCell(new Phrase(drex["examname"].ToString(), fh)); cell.HorizontalAlignment = 0; table1es.AddCell(cell);
                                 string extype = drex["examname"].ToString().Substring(0, 1).ToUpper();
