@@ -32,10 +32,10 @@ public partial class registrationsbysubject : System.Web.UI.Page
     {
         StringBuilder html = new StringBuilder();
         objAdmin = new NsCAPDAL.CAPAdminDAL();
-        char loans = Char.Parse(examType);
+        char exmType = Char.Parse(examType);
         if (SubjectId > 0)
         {
-            DataTable dt = objAdmin.GetExamRegisteredStudents(SubjectId, loans);
+            DataTable dt = objAdmin.GetExamRegisteredStudents(SubjectId, exmType);
             if (dt != null)
             {
                 if (dt.Rows.Count > 0)
@@ -194,7 +194,7 @@ public partial class registrationsbysubject : System.Web.UI.Page
                 {
                     DataRow[] drsemster = dtexmsmrs.Select("SlNo=" + drrcpts["RefSerialNo"].ToString());
                     DataRow[] drsubrefs = dtstudrefrences.Select("RollNo='" + RollNo + "' And SlNo=" + drrcpts["RefSerialNo"].ToString());
-                    StringBuilder arrSubjects = new StringBuilder();
+                    StringBuilder sbSubjects = new StringBuilder();
                     if (drsubrefs.Length > 0)
                     {
                         sb.Append("<tr class='reportData1'><td>&nbsp;</td>");
@@ -203,10 +203,10 @@ public partial class registrationsbysubject : System.Web.UI.Page
                             DataRow[] drsub = dtsubjects.Select("SubjectId=" + drsubrefs1["SubjectId"].ToString());
                             if (drsub.Length > 0)
                             {
-                                arrSubjects.Append(drsub[0]["ShortForm"].ToString() + ",");
+                                sbSubjects.Append(drsub[0]["ShortForm"].ToString() + ",");
                             }
                         }
-                        sb.Append("<td align='left'>" + drsemster[0]["SemesterName"].ToString() + " (" + arrSubjects.ToString().TrimEnd(',') + " )</td>");
+                        sb.Append("<td align='left'>" + drsemster[0]["SemesterName"].ToString() + " (" + sbSubjects.ToString().TrimEnd(',') + " )</td>");
                         sb.Append("<td align='right'>" + string.Format("{0:0.00}", drrcpts["Amount"]) + "</td>");
                         sb.Append("</tr>");
                         double fineamount = 0;
@@ -253,20 +253,20 @@ public partial class registrationsbysubject : System.Web.UI.Page
     {
         objAdmin = new NsCAPDAL.CAPAdminDAL();
         StringBuilder html = new StringBuilder();
-        string instructions = string.Empty;
-        DataSet ds = objAdmin.GetExamRegisteredStudents(courseId, branchId, semesterId, 0, regulation, Char.Parse(examType), ref instructions);
+        string heldMonthYear = string.Empty;
+        DataSet ds = objAdmin.GetExamRegisteredStudents(courseId, branchId, semesterId, 0, regulation, Char.Parse(examType), ref heldMonthYear);
         if (ds != null && ds.Tables.Count >= 2)
         {
-            DataTable dtstud = ds.Tables[0];
-            DataTable dtsubs = ds.Tables[1];
-            if (dtstud.Rows.Count > 0 && dtsubs.Rows.Count > 0)
+            DataTable dtsubjects = ds.Tables[0];
+            DataTable dtregistrations = ds.Tables[1];
+            if (dtsubjects.Rows.Count > 0 && dtregistrations.Rows.Count > 0)
             {
-                html.Append("<table width='80%' class='popupTable' cellpadding='2' cellspacing='0' id='tblStudents' title='" + instructions + "'>");
+                html.Append("<table width='80%' class='popupTable' cellpadding='2' cellspacing='0' id='tblStudents' title='" + heldMonthYear + "'>");
                 html.Append("<tr class='gvHeaderStyle'><td>Sl.No</td>");
                 html.Append("<td><input type='checkbox' onclick=\"OnClickHeaderCheckBox('tblStudents',1,this)\"/>All</td>");
                 html.Append("<td align='left'>RollNo</td><td align='left'>Student Name</td>");
                 html.Append("</tr>");
-                DataView dv = dtsubs.DefaultView;
+                DataView dv = dtregistrations.DefaultView;
                 DataTable dtroll = dv.ToTable(true, "RollNo", "StudentName", "fathername");
                 int i = 1;
                 foreach (DataRow dr in dtroll.Rows)
@@ -296,17 +296,17 @@ public partial class registrationsbysubject : System.Web.UI.Page
         StringBuilder html = new StringBuilder();
         string heldMonth = heldMonthYear.Length > 1 ? General.GetMonthName(Int32.Parse(heldMonthYear.Substring(1, 2)), true) : string.Empty;
         string heldYear = heldMonthYear.Length > 3 ? heldMonthYear.Substring(3) : string.Empty;
-        string group1 = string.Empty;
+        string examHeldMonthYear = string.Empty;
         objAdmin = new NsCAPDAL.CAPAdminDAL();
-        DataSet dsresult = objAdmin.GetExamRegisteredStudents(courseId, branchId, semesterId, 0, regulation, Char.Parse(examType), ref group1);
+        DataSet dsresult = objAdmin.GetExamRegisteredStudents(courseId, branchId, semesterId, 0, regulation, Char.Parse(examType), ref examHeldMonthYear);
         if (dsresult != null && dsresult.Tables.Count >= 2)
         {
-            DataTable dtstud = dsresult.Tables[0];
-            DataTable dtsubs = dsresult.Tables[1];
+            DataTable dtsubjects = dsresult.Tables[0];
+            DataTable dtregistrations = dsresult.Tables[1];
             html.Append("<div style=';background-color:White' id='tblReport'>");
             for (int i = 0; i < arrRollNo.Length; i++)
             {
-                DataRow[] drsubjects = dtsubs.Select("rollno='" + (arrRollNo[i] ?? string.Empty).Replace("'", "''") + "'");
+                DataRow[] drsubjects = dtregistrations.Select("rollno='" + (arrRollNo[i] ?? string.Empty).Replace("'", "''") + "'");
                 if (drsubjects.Length > 0)
                 {
                     if (i < arrRollNo.Length - 1)
@@ -317,7 +317,7 @@ public partial class registrationsbysubject : System.Web.UI.Page
                     {
                         html.Append("<table width='95%' cellpadding='2' cellspacing='0' style='width:180mm;height:275mm;table-layout:fixed;' id='tblHTicket'>");
                     }
-                    html.Append("<tr><td>" + AppendStudent(group, drsubjects, heldMonth, heldYear, dtstud) + "</td></tr>");
+                    html.Append("<tr><td>" + AppendStudent(group, drsubjects, heldMonth, heldYear, dtsubjects) + "</td></tr>");
                     html.Append("<tr><td align='center'><strong>INSTRUCTIONS TO CANDIDATES</strong></td></tr>");
                     html.Append("<tr><td align='left' class='htDatali'><ol style='text-align:justify'>");
                     html.Append("<li class='fancy_list'  >");
@@ -342,7 +342,7 @@ public partial class registrationsbysubject : System.Web.UI.Page
                     html.Append("Candidates writing for the examination in their college should approach to the chief Superintendent of the Examination centre of their hall tickets three days before the commencement of examinations. Any Particulars noted in the hall tickets different from those given the application for the examination should be immediately reported to the Chief Superintendent by the candidate concerned.");
                     html.Append("</li>");
                     html.Append("</ol></td></tr>");
-                    html.Append("<tr><td>" + AppendStudent(group, drsubjects, heldMonth, heldYear, dtstud) + "</td></tr>");
+                    html.Append("<tr><td>" + AppendStudent(group, drsubjects, heldMonth, heldYear, dtsubjects) + "</td></tr>");
                     html.Append("</table>");
                 }
             }
