@@ -102,7 +102,7 @@ public partial class Examinations_rptfinalyearslist : System.Web.UI.Page
            int firstTable = 2;
             int evenodd = 0;
             int arrCount = arrPrevSemname.Length;
-            DataTable[] itexts = new DataTable[arrCount*2];
+            DataTable[] semesterTables = new DataTable[arrCount*2];
             int semesterCounter=0;
             double maxStudentMarks=0;
             for (int i = 0; i < arrCount; i++)
@@ -115,14 +115,14 @@ public partial class Examinations_rptfinalyearslist : System.Web.UI.Page
                         DataColumnCollection dcc = ds.Tables[evenodd].Columns;
                         arrMaxMarks[semesterCounter] = General.MaxMarks(dcc, courseId, semesterId, batch);
                         maxStudentMarks = maxStudentMarks + arrMaxMarks[semesterCounter];
-                        itexts[evenodd - 2] = ds.Tables[evenodd];
-                        itexts[evenodd - 1] = ds.Tables[evenodd + 1];
+                        semesterTables[evenodd - 2] = ds.Tables[evenodd];
+                        semesterTables[evenodd - 1] = ds.Tables[evenodd + 1];
                     }
                     else
                     {
                         arrMaxMarks[semesterCounter] = 0;
-                        itexts[evenodd - 2] = null;
-                        itexts[evenodd-1] = null;                        
+                        semesterTables[evenodd - 2] = null;
+                        semesterTables[evenodd-1] = null;                        
                     }
                 }
                 firstTable = firstTable + 1;
@@ -130,33 +130,33 @@ public partial class Examinations_rptfinalyearslist : System.Web.UI.Page
             }
             int counter=1;
             DataTable dtStudents = ds.Tables[1];
-            foreach (DataRow drStudents in dtStudents.Rows)
+            foreach (DataRow drStudent in dtStudents.Rows)
             {
-               int studentId = Convert.ToInt32(drStudents["StudentId"]);
+               int studentId = Convert.ToInt32(drStudent["StudentId"]);
                double studentTotalSemMarks = 0;
-                string rollno = General.AppendProfileLink(drStudents["RollNo"].ToString(),true);
+                string rollno = General.AppendProfileLink(drStudent["RollNo"].ToString(),true);
                 sb.Append("<tr align='left' ><td class='cellBorder'>" + counter + "</td><td align='left' class='cellBorder'>"+rollno+"</td>");
-                sb.Append("<td align='left' class='cellBorder'>" + HttpUtility.HtmlEncode(drStudents["StudentName"].ToString()) + "</td>");
+                sb.Append("<td align='left' class='cellBorder'>" + HttpUtility.HtmlEncode(drStudent["StudentName"].ToString()) + "</td>");
                 evenodd = 0;
                 firstTable = 0;
                 int semesterSubjectCounter=0;
                 double studentMaxMarks=0;
                 double percentage=0;
                 semesterCounter = 0;
-                while (evenodd < itexts.Length)
+                while (evenodd < semesterTables.Length)
                 {
                     double studentPassed = 0;
                     double studentOverallMarks = 0;
-                    if (itexts[evenodd] != null)
+                    if (semesterTables[evenodd] != null)
                     {
 
-                        DataRow[] dr1 = itexts[evenodd].Select("StudentId=" + studentId);
+                        DataRow[] dr1 = semesterTables[evenodd].Select("StudentId=" + studentId);
                         evenodd = evenodd + 1;
-                        DataRow[] dr2 = itexts[evenodd].Select("StudentId=" + studentId);
+                        DataRow[] dr2 = semesterTables[evenodd].Select("StudentId=" + studentId);
                         evenodd = evenodd + 1;
                         if (dr1.Length > 0 && dr2.Length > 0)
                         {
-                            for (int j = 2; j < itexts[evenodd-1].Columns.Count; j++)
+                            for (int j = 2; j < semesterTables[evenodd-1].Columns.Count; j++)
                             {
                                 if (dr1[0][j] != DBNull.Value)
                                 {
