@@ -222,13 +222,13 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
         {
             DataRow drMaxMarks = dtBatchMaxExamHeads.Rows[0];
             int ExternalTheoryPass = 0, TheoryPass = 0, ExternalLabPass = 0, LabPass = 0,
-                ExtrernalProjectPass = 0, ProjectPass = 0, MiniProjectPass = 0, ExternalMiniProject = 0,
+                ExternalProjectPass = 0, ProjectPass = 0, MiniProjectPass = 0, ExternalMiniProject = 0,
                 ExternalViva = 0, VivaPass = 0, ExternalSeminar = 0, SeminarPass = 0;
             ExternalTheoryPass = Convert.ToInt16(drMaxMarks["ExtTheoryPass"]);
             TheoryPass = Convert.ToInt16(drMaxMarks["TotalTheoryPass"]);
             ExternalLabPass = Convert.ToInt16(drMaxMarks["ExtLabPass"]);
             LabPass = Convert.ToInt16(drMaxMarks["TotalLabPass"]);
-            ExtrernalProjectPass = Convert.ToInt16(drMaxMarks["ExtProjPass"]);
+            ExternalProjectPass = Convert.ToInt16(drMaxMarks["ExtProjPass"]);
             ProjectPass = Convert.ToInt16(drMaxMarks["TotalProjPass"]);
             ExternalMiniProject = Convert.ToInt16(drMaxMarks["ExtMiniProj"]);
             MiniProjectPass = Convert.ToInt16(drMaxMarks["TotalMiniProjPass"]);
@@ -340,7 +340,7 @@ public partial class Examinations_externalmarks_entry : System.Web.UI.Page
                         }
                         else if (subType == 'P')
                         {
-                            if (extMarks >= ExtrernalProjectPass && actMarks >= ProjectPass)
+                            if (extMarks >= ExternalProjectPass && actMarks >= ProjectPass)
                             {
                                 credits = Convert.ToInt16(arrCredits[j]);
                                 if (credits == 0)

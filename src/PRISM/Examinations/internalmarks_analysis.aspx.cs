@@ -132,7 +132,7 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
                     }
                     sbSubs.Append("</tr>");
 
-                    StringBuilder sbfrommzeroto40 = new StringBuilder();
+                    StringBuilder sbfromzeroto40 = new StringBuilder();
                     StringBuilder sbfrom40to50 = new StringBuilder();
                     StringBuilder sbfrom50to60 = new StringBuilder();
                     StringBuilder sbfrom60to70 = new StringBuilder();
@@ -143,7 +143,7 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
                     // These counters give each band's serial number and its final count; the
                     // serial is also the suffix of the img and tr ids, so ids are unique within a
                     // band only.
-                    int slnofrommzeroto40 = 0;
+                    int slnofromzeroto40 = 0;
                     int slnofrom40to50 = 0;
                     int slnofrom50to60 = 0;
                     int slnofrom60to70 = 0;
@@ -154,9 +154,9 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
                     // Band popups are div1 to div7, matching the band numbers 1 to 7 passed to
                     // _divClose and _showDetails; band 1's header widths differ slightly from the
                     // others.
-                    sbfrommzeroto40.Append("<div id='div1' style='width:95%;display:none;left:50px;top:100px;' class='popupTable'>");
-                    sbfrommzeroto40.Append("<table width='100%' class='innerTable' cellspacing='0' cellpadding='2'><tr class='gvHeaderStyle'><td style='width:5%'></td><td style='width:5%'>Sl.No</td><td style='width:15%' align='left'>Roll.No</td>");
-                    sbfrommzeroto40.Append("<td style='width:50%' align='left'>Name</td><td style='width:10%'>Status</td><td style='width:10%'>%</td><td align='right' style='font-family:Arial;font-size:16;color:Blue;cursor:hand' onclick='_divClose(1)'><b>X</b></td></tr>");
+                    sbfromzeroto40.Append("<div id='div1' style='width:95%;display:none;left:50px;top:100px;' class='popupTable'>");
+                    sbfromzeroto40.Append("<table width='100%' class='innerTable' cellspacing='0' cellpadding='2'><tr class='gvHeaderStyle'><td style='width:5%'></td><td style='width:5%'>Sl.No</td><td style='width:15%' align='left'>Roll.No</td>");
+                    sbfromzeroto40.Append("<td style='width:50%' align='left'>Name</td><td style='width:10%'>Status</td><td style='width:10%'>%</td><td align='right' style='font-family:Arial;font-size:16;color:Blue;cursor:hand' onclick='_divClose(1)'><b>X</b></td></tr>");
 
                     sbfrom40to50.Append("<div id='div2' style='width:95%;display:none;left:50px;top:100px;' class='popupTable'>");
                     sbfrom40to50.Append("<table width='100%' class='innerTable' cellspacing='0' cellpadding='2'><tr class='gvHeaderStyle'><td style='width:5%'></td><td style='width:10%'>Sl.No</td><td style='width:20%' align='left'>Roll.No</td>");
@@ -241,15 +241,15 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
                         // is 0) lands in no band and is not counted anywhere.
                         if (per >= 0 && per < 40)
                         {
-                            slnofrommzeroto40 = slnofrommzeroto40 + 1;
+                            slnofromzeroto40 = slnofromzeroto40 + 1;
                             // The img id "imgN_k" and the detail row id "trN_k" share band index N
                             // (0-6) and serial k, which the expand handler relies on to find the
                             // matching hidden row.
-                            sbfrommzeroto40.Append("<tr><td><img src='../Images/plus.jpg' id='img0_" + slnofrommzeroto40 + "' onclick='_onImageClick(this)' title='Expand to view marks'/></td><td>" + slnofrommzeroto40 +
+                            sbfromzeroto40.Append("<tr><td><img src='../Images/plus.jpg' id='img0_" + slnofromzeroto40 + "' onclick='_onImageClick(this)' title='Expand to view marks'/></td><td>" + slnofromzeroto40 +
                                 "</td><td align='left'>" + link + "</td>" +
                                  "<td align='left'>" + HttpUtility.HtmlEncode(dr["StudentName"].ToString()) + "</td><td>" + Status + "</td><td>" + per.ToString("0.00") + "</td></tr>");
 
-                            sbfrommzeroto40.Append("<tr id='tr0_" + slnofrommzeroto40 + "' style='display:none'><td></td><td colspan='4'><table width='100%' class='popupTable' cellpadding='2'  cellspacing='0' >" + sbSubs.ToString() + sbMarks.ToString() + "</table></td></tr>");
+                            sbfromzeroto40.Append("<tr id='tr0_" + slnofromzeroto40 + "' style='display:none'><td></td><td colspan='4'><table width='100%' class='popupTable' cellpadding='2'  cellspacing='0' >" + sbSubs.ToString() + sbMarks.ToString() + "</table></td></tr>");
 
                         }
                         else if (per > 39 && per < 50)
@@ -296,7 +296,7 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
                             sbfrom90to100.Append("<tr id='tr6_" + slnofrom90to100 + "' style='display:none'><td></td><td colspan='4'><table width='100%' class='popupTable' cellpadding='2' cellspacing='0'>" + sbSubs.ToString() + sbMarks.ToString() + "</table></td></tr>");
                         }
                     }
-                    sbfrommzeroto40.Append("</table></div>");
+                    sbfromzeroto40.Append("</table></div>");
                     sbfrom40to50.Append("</table></div>");
                     sbfrom50to60.Append("</table></div>");
                     sbfrom60to70.Append("</table></div>");
@@ -312,7 +312,7 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
 
                     // Each count is passed to _showDetails along with the band number, letting the
                     // script know how many rows the chosen popup holds.
-                    sb.Append("<tr><td><span class='spanLink' onclick='_showDetails(1,"+slnofrommzeroto40 + ")'>" + slnofrommzeroto40 + "</span></td><td><span class='spanLink' onclick='_showDetails(2," + slnofrom40to50 + ")'>" + slnofrom40to50 + "</span></td>");
+                    sb.Append("<tr><td><span class='spanLink' onclick='_showDetails(1,"+slnofromzeroto40 + ")'>" + slnofromzeroto40 + "</span></td><td><span class='spanLink' onclick='_showDetails(2," + slnofrom40to50 + ")'>" + slnofrom40to50 + "</span></td>");
                     sb.Append("<td><span class='spanLink' onclick='_showDetails(3,"+slnofrom50to60 + ")'>" + slnofrom50to60 + "</span></td>" + 
                               "<td><span class='spanLink' onclick='_showDetails(4,"+slnofrom60to70 + ")'>" + slnofrom60to70 + "</span></td>");
                     sb.Append("<td><span class='spanLink' onclick='_showDetails(5," + slnofrom70to80 + ")'>" + slnofrom70to80 + "</span></td>" +
@@ -323,7 +323,7 @@ public partial class Examinations_internalmarks_analysis : System.Web.UI.Page
                     // page script is expected to split the result on this character, so neither
                     // part may contain it.
                     sb.Append("</table></div>~");
-                    sb.Append(sbfrommzeroto40.ToString());
+                    sb.Append(sbfromzeroto40.ToString());
                     sb.Append(sbfrom40to50.ToString());
                     sb.Append(sbfrom50to60.ToString());
                     sb.Append(sbfrom60to70.ToString());
